@@ -1,0 +1,9 @@
+namespace DRAVEVIO.Robotics.MachiningApplication
+{
+    public enum PathCompPattern
+    {
+        Linear=0,//线性
+        Parabola=1//抛物线
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.Robotics.MachiningApplication
+{
+    public enum PathShapeType
+    {
+        Convex,Concave,Linear,Unknown
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.Robotics.MachiningApplication
+{
+    public enum PatternConfig
+    {
+        AlignTrend, AlignFlow
+    }
+}
