@@ -35,6 +35,11 @@ namespace DRAVEVIO.Robotics.Process.App
         private const string kChineseUrl = "http://is.gd/mppchi";
 
         /// <summary>
+        /// Setting (an environment variable) that, when set, replaces every address of the check.
+        /// </summary>
+        public const string kUrlSetting = "MACHINING_VERSION_CHECK_URL";
+
+        /// <summary>
         /// Timeout for each HTTP request, in milliseconds (20 seconds).
         /// </summary>
         private const int kTimeout = 20000;
@@ -98,6 +103,15 @@ namespace DRAVEVIO.Robotics.Process.App
         }
 
         /// <summary>
+        /// The address to request: the setting's when it is set, else the given one.
+        /// </summary>
+        private static string Address(string url)
+        {
+            string setting = Environment.GetEnvironmentVariable(kUrlSetting);
+            return string.IsNullOrEmpty(setting) ? url : setting;
+        }
+
+        /// <summary>
         /// 获得版本检查的地址
         /// </summary>
         /// <returns>地址.</returns>
@@ -135,7 +149,7 @@ namespace DRAVEVIO.Robotics.Process.App
             BackgroundWorker worker = sender as BackgroundWorker;
             bool isTimeout;
             // 获取版本号的页面的HTML代码
-            _html = RAHttpGet.Get(GetVersionCheckUrl(), kTimeout, out isTimeout);
+            _html = RAHttpGet.Get(Address(GetVersionCheckUrl()), kTimeout, out isTimeout);
             // 检查超时
             if (isTimeout) Result = VersionCheckResult.Timeout;
             // 是否终止
@@ -153,7 +167,7 @@ namespace DRAVEVIO.Robotics.Process.App
 
                 // 是否试用
                 if (!LicenseChecker.IsTrial())
-                    RAHttpGet.Get(GetLicenseStatisticUrl(), kTimeout, out isTimeout);
+                    RAHttpGet.Get(Address(GetLicenseStatisticUrl()), kTimeout, out isTimeout);
 
                 // 是否终止
                 if (worker.CancellationPending) return;
@@ -161,7 +175,7 @@ namespace DRAVEVIO.Robotics.Process.App
                 // CAMConverter
                 if (_app.Name == "CAMConverter")
                 {
-                    RAHttpGet.Get(kCAMConverterUrl, kTimeout, out isTimeout);
+                    RAHttpGet.Get(Address(kCAMConverterUrl), kTimeout, out isTimeout);
                 }
 
                 // 是否终止
@@ -170,7 +184,7 @@ namespace DRAVEVIO.Robotics.Process.App
                 // Chinese OS
                 if (Resources.Delete == "删除")
                 {
-                    RAHttpGet.Get(kChineseUrl, kTimeout, out isTimeout);
+                    RAHttpGet.Get(Address(kChineseUrl), kTimeout, out isTimeout);
                 }
             }
         }

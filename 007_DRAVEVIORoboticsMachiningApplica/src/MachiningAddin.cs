@@ -1,0 +1,62 @@
+using System.Reflection;
+using DRAVEVIO.Robotics.Process.App;
+using DRAVEVIO.Robotics.RobotStudio.Environment;
+
+namespace DRAVEVIO.Robotics.MachiningApplication
+{
+    /// <summary>
+    /// The add-in's start: the host calls AddinMain when it loads the add-in.
+    /// </summary>
+    public static class MachiningAddin
+    {
+        /// <summary>
+        /// Id of the add-in's ribbon tab.
+        /// </summary>
+        public const string RibbonTabId = "Addin_CamConvert_ID";
+
+        /// <summary>
+        /// The add-in's name, version and recorded version.
+        /// </summary>
+        public static RAApp App { get; private set; }
+
+        /// <summary>
+        /// Called by the host when it loads the add-in: records the version, starts the version
+        /// check and, with a valid licence, sets the add-in going.
+        /// </summary>
+        public static void AddinMain()
+        {
+            App = new RAApp("MachiningPowerPac", "Machining PowerPac",
+                Assembly.GetExecutingAssembly().GetName().Version.ToString());
+            App.SaveVersion();
+            App.VersionChecker.OnResult = OnVersionCheckResult;
+            App.VersionChecker.Start(false);
+            if (!LicenseChecker.IsValidLicense())
+            {
+                RALogger.Warning("{0}: no valid licence, the add-in is not started.", App.DisplayName);
+                return;
+            }
+            Initialize();
+        }
+
+        /// <summary>
+        /// What the add-in does once its licence is valid: adds its ribbon tab and commands.
+        /// </summary>
+        public static void Initialize()
+        {
+            RibbonTab tab = new RibbonTab(RibbonTabId, "Machining PowerPac");
+            UIEnvironment.RibbonTabs.Add(tab);
+        }
+
+        private static void OnVersionCheckResult(MachiningVersionChecker checker)
+        {
+            if (checker.HasNewVersion)
+            {
+                RALogger.Info("A new version of {0} is available: {1}", App.DisplayName, checker.Version);
+            }
+            else
+            {
+                RALogger.Info("{0} is up to date (check result: {1}).", App.DisplayName, checker.Result);
+            }
+        }
+    }
+}

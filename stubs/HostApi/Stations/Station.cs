@@ -1,0 +1,115 @@
+// Stand-in for the host's API (the station and its controllers), written from the add-in's callers.
+using System.Collections.Generic;
+
+namespace DRAVEVIO.Robotics.RobotStudio.Stations
+{
+    /// <summary>
+    /// An attachment of one station object to another.
+    /// </summary>
+    public class Attachment
+    {
+        /// <summary>
+        /// The object attached to.
+        /// </summary>
+        public ProjectObject AttachmentParent { get; set; }
+
+        /// <summary>
+        /// The attached object.
+        /// </summary>
+        public ProjectObject AttachmentChild { get; set; }
+    }
+
+    /// <summary>
+    /// The open station: controllers with their tasks, and what lies in it.
+    /// </summary>
+    public class Station : Project
+    {
+        private readonly List<RsIrc5Controller> _controllers = new List<RsIrc5Controller>();
+        private readonly List<Attachment> _attachments = new List<Attachment>();
+
+        /// <summary>
+        /// The open station, or null.
+        /// </summary>
+        public static Station ActiveStation
+        {
+            get { return ActiveProject as Station; }
+        }
+
+        /// <summary>
+        /// The task the user works in.
+        /// </summary>
+        public RsTask ActiveTask { get; set; }
+
+        /// <summary>
+        /// The controllers.
+        /// </summary>
+        public List<RsIrc5Controller> Irc5Controllers
+        {
+            get { return _controllers; }
+        }
+
+        /// <summary>
+        /// The attachments.
+        /// </summary>
+        public List<Attachment> Attachments
+        {
+            get { return _attachments; }
+        }
+    }
+
+    /// <summary>
+    /// A robot controller with its tasks and mechanical units.
+    /// </summary>
+    public class RsIrc5Controller : ProjectObject
+    {
+        private readonly List<RsTask> _tasks = new List<RsTask>();
+
+        /// <summary>
+        /// The tasks.
+        /// </summary>
+        public List<RsTask> Tasks
+        {
+            get { return _tasks; }
+        }
+
+        /// <summary>
+        /// The mechanical units of a task: its robot, then its external axes.
+        /// </summary>
+        public static RsMechanicalUnit[] FindMechanicalUnitsByTask(RsTask task)
+        {
+            return task.MechanicalUnits.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// A mechanism as a unit of a controller.
+    /// </summary>
+    public class RsMechanicalUnit : ProjectObject
+    {
+        /// <summary>
+        /// The mechanism.
+        /// </summary>
+        public Mechanism Mechanism { get; set; }
+
+        /// <summary>
+        /// The unit's frame: the mechanism's base.
+        /// </summary>
+        public Transform BaseFrame
+        {
+            get { return Mechanism.Transform; }
+        }
+
+        /// <summary>
+        /// The logical axis number of each joint.
+        /// </summary>
+        public int[] GetLogicalAxis()
+        {
+            int[] axes = new int[Mechanism.GetJointValues().Length];
+            for (int i = 0; i < axes.Length; i++)
+            {
+                axes[i] = i + 1;
+            }
+            return axes;
+        }
+    }
+}
