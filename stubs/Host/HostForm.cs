@@ -24,8 +24,8 @@ namespace ExampleHost
         {
             Text = "Example host";
             Size = new Size(1200, 800);
-            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 450 };
-            SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 450 };
+            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill };
+            SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             GraphicControl graphics = new GraphicControl { Dock = DockStyle.Fill, BackColor = Color.LightSteelBlue };
             GraphicControl.ActiveGraphicControl = graphics;
             right.Panel1.Controls.Add(graphics);
@@ -40,6 +40,8 @@ namespace ExampleHost
             Logger.MessageAdded += message => BeginInvokeIfReady(() => _log.Items.Add(message.ToString()));
             Load += (sender, e) =>
             {
+                split.SplitterDistance = 450;
+                right.SplitterDistance = 480;
                 foreach (LogMessage message in Logger.Messages)
                 {
                     _log.Items.Add(message.ToString());
@@ -92,11 +94,23 @@ namespace ExampleHost
 
         private void ShowWindow(Window window)
         {
+            window.VisibleChanged -= WindowVisibleChanged;
+            window.VisibleChanged += WindowVisibleChanged;
             TabPage page = new TabPage(window.Caption) { Tag = window };
             window.Control.Dock = DockStyle.Fill;
             page.Controls.Add(window.Control);
             _toolWindows.TabPages.Add(page);
             _toolWindows.SelectedTab = page;
+        }
+
+        private void WindowVisibleChanged(object sender, EventArgs e)
+        {
+            Window window = (Window)sender;
+            HideWindow(window);
+            if (window.Visible)
+            {
+                ShowWindow(window);
+            }
         }
 
         private void HideWindow(Window window)

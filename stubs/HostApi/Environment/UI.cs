@@ -276,6 +276,23 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// Where it docks.
         /// </summary>
         public DockStyle PreferredSide { get; set; }
+
+        /// <summary>
+        /// Docks it on a side of a reference window; the example host shows all tool windows in
+        /// one place, so only the side is kept.
+        /// </summary>
+        public void Dock(DockStyle style, ToolWindow referenceWindow)
+        {
+            PreferredSide = style;
+        }
+
+        /// <summary>
+        /// Closes it: hides it and removes it from the host's windows.
+        /// </summary>
+        public void Close()
+        {
+            UIEnvironment.Windows.Remove(this);
+        }
     }
 
     /// <summary>
