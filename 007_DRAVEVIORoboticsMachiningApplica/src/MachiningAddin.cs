@@ -47,6 +47,25 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             UIEnvironment.RibbonTabs.Add(tab);
         }
 
+        /// <summary>
+        /// Adds a command button to a group of the add-in's tab, making the group when it is new.
+        /// </summary>
+        private static CommandBarButton AddCommand(string groupId, string groupCaption, string id, string caption,
+            ExecuteCommandEventHandler execute)
+        {
+            RibbonTab tab = UIEnvironment.RibbonTabs[RibbonTabId];
+            RibbonGroup group = tab.Groups[groupId];
+            if (group == null)
+            {
+                group = new RibbonGroup(groupId, groupCaption);
+                tab.Groups.Add(group);
+            }
+            CommandBarButton button = new CommandBarButton(id, caption);
+            button.ExecuteCommand += execute;
+            group.Controls.Add(button);
+            return button;
+        }
+
         private static void OnVersionCheckResult(MachiningVersionChecker checker)
         {
             if (checker.HasNewVersion)
