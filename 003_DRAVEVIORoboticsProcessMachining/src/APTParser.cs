@@ -375,7 +375,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         cl = new CLBaseInfo();
                         cl.Position = _position;
                         cl.Direction = _direction;                        
-                        cl.Type = _rapid ? CL_MoveType.Point2Point : CL_MoveType.Linear;
+                        cl.Type = _rapid ? CL_MoveType.Joint : CL_MoveType.Linear;
                     }
 
                     break;
@@ -460,7 +460,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         // first nine are stored.
                         if (items.Length >= 9)
                         {
-                            for (int j = 0; j < Math.Min(_subCoordnates.Length, items.Length); j++)
+                            for (int j = 0; j < System.Math.Min(_subCoordnates.Length, items.Length); j++)
                                 _subCoordnates[j] = Double.Parse(items[j]);
                         }
                     }

@@ -5,9 +5,7 @@ using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.Process.Motion;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.Math;
-using DRAVEVIO.Robotics.RobotSystems.Internal;
 using DRAVEVIO.Robotics.RobotStudio;
-using DRAVEVIO.Robotics.RobotSystems;
 
 namespace DRAVEVIO.Robotics.Process.Machining
 {

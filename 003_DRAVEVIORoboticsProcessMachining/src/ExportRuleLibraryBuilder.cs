@@ -34,7 +34,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             return Result;
         }
 
-        private static ExportRuleLibrary CreateHardCodeTemplate()
+        internal static ExportRuleLibrary CreateHardCodeTemplate()
         {
             ExportRuleLibrary Result = new ExportRuleLibrary();
             Result._name = "BuiltIn_Export_Rules_library";

@@ -375,7 +375,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
             pvGetWCSPosDir(out cldata.Position, out cldata.Direction);
 
-            cldata.Type = isRapid ? CL_MoveType.Rapid : CL_MoveType.Linear;
+            cldata.Type = isRapid ? CL_MoveType.Joint : CL_MoveType.Linear;
             return cldata;
         }
         private bool pvIsSetPosition()

@@ -1,5 +1,4 @@
 using DRAVEVIO.Robotics.Math;
-using DRAVEVIO.Robotics.Process.Machining.RobotMachining;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,7 +28,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
         private GcodeDigest _digest = new GcodeDigest();
         public GCodeParser()
         {
-            // Six work offset slots, index 0 to 5, matching the G54_Define to G59_Define behavior
+            // Six work offset slots, index 0 to 5, matching the SubCoord0 to SubCoord5 behavior
             // range; slot 0 starts as used.
             _listSubCoordSys.Clear();
             _listSubCoordSys.Add(new double[] { 0, 0, 0 });
@@ -156,7 +155,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                                 if (rule._keynumber == number)
                                 {
                                     // Maps the rule behavior to a zero-based offset index; this
-                                    // assumes the G54_Define behavior has the value 22.
+                                    // assumes the SubCoord0 behavior has the value 22.
                                     int index = (int)rule._behavior - 22;
                                     if (!_digest.SubCoords.Contains(index))
                                     {
@@ -365,9 +364,9 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 {
                     var behavior = _ruleLibrary._rules[keywordIndex]._behavior;
                     // Applying a G54 to G59 definition marks that work offset as used.
-                    if (behavior >= e_CNCBehavior.G54_Define && behavior <= e_CNCBehavior.G59_Define)
+                    if (behavior >= e_CNCBehavior.SubCoord0 && behavior <= e_CNCBehavior.SubCoord5)
                     {
-                        UpdateSubCoordIndexList((int)behavior - (int)e_CNCBehavior.G54_Define);
+                        UpdateSubCoordIndexList((int)behavior - (int)e_CNCBehavior.SubCoord0);
                     }
                     for (int i = 0; i < outIndexRangeCollection.Count; i++)
                     {

@@ -142,7 +142,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
         }
 
         /// <summary>
-        /// Returns all rules whose behavior lies between G54_Define and G59_Define, in library
+        /// Returns all rules whose behavior lies between SubCoord0 and SubCoord5, in library
         /// order.
         /// </summary>
         public List<GcodeRule> GetSubCoordRules()
@@ -150,7 +150,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             List<GcodeRule> subCoordRules = new List<GcodeRule>();
             foreach (GcodeRule rule in this._rules)
             {
-                if (rule._behavior >= e_CNCBehavior.G54_Define && rule._behavior <= e_CNCBehavior.G59_Define)
+                if (rule._behavior >= e_CNCBehavior.SubCoord0 && rule._behavior <= e_CNCBehavior.SubCoord5)
                 {
                     subCoordRules.Add(rule);
                 }

@@ -5,32 +5,6 @@ using DRAVEVIO.Robotics.Process.App;
 
 namespace DRAVEVIO.Robotics.Process.Machining
 {
-    public enum InputType
-    {
-        GripperName,
-        PathName,
-        ProgramDescription,
-        StationName,
-        CycleName,
-        ToolName,
-        ProgramName,
-        PositionName,
-        MouldName,
-        GeneralString
-    };
-
-    public enum InputErrorType
-    {
-        EmptyString,
-        InvalidCharacter1,
-        InvalidCharecter2,
-        LengthTooLong,
-        FormatError,
-        UnknownError,
-        InvalidRapidName,
-        OK
-    };
-
     public struct NameType
     {
         public string Type;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAVEVIO.Robotics.Process.Motion;
 using DRAVEVIO.Robotics.Math;
-using RobToolPath = DRAVEVIO.Robotics.Process.Machining.ToolPath;
 
 namespace DRAVEVIO.Robotics.Process.Machining
 {

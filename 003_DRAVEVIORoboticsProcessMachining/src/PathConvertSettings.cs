@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.Math;
-using DRAVEVIO.Robotics.RobotSystems;
 
 namespace DRAVEVIO.Robotics.Process.Machining
 {

@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Windows;
+using System.Runtime.CompilerServices;
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.RobotStudio.Stations;

@@ -357,7 +357,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             {
                 _bSetPreviousTarget = true; 
                 // get the rotating angle over the Z axis on base matrix
-                double angle06 = quadrantInfo.Angle + quadrantInfo.Index * Math.PI / 2d;
+                double angle06 = quadrantInfo.Angle + quadrantInfo.Index * System.Math.PI / 2d;
                 ResultMat.Rotate(ResultMat.Translation, ResultMat.GetAxisVector(Axis.Z), angle06);
             }
             // After the spin about Z, the frame is tilted straight toward the target Z, so X keeps
@@ -387,7 +387,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             ZCrossedAxis.Normalize();
             // Acos needs a dot product within [-1, 1]; destZVec is normalized by the callers
             // before it gets here.
-            double rotateAngle = Math.Acos(ZDir.Dot(destZVec));
+            double rotateAngle = System.Math.Acos(ZDir.Dot(destZVec));
             Vector3 tarNormalized = destZVec;
             tarNormalized.Normalize();
             mat.Rotate(Vector3.ZeroVector, ZCrossedAxis, rotateAngle);
@@ -463,7 +463,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         }
                         // vec and axis are both unit length, so the result lies in [0, pi/2]
                         // inside a quadrant.
-                        quadInfo.Angle = Math.Acos(axis.Dot(vec));
+                        quadInfo.Angle = System.Math.Acos(axis.Dot(vec));
                     }
                 }
             return true;

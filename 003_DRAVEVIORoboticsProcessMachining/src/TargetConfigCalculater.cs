@@ -146,10 +146,10 @@ namespace DRAVEVIO.Robotics.Process.Machining
         /// </summary>
         private static void pvSphericalInterp(ref List<TargetInfo> listTargetInfo, PathConvertSettings settings)
         {
-            // NoZRotation selects the terminal-axis-X mode; otherwise the object-vertical mode is
-            // used.
+            // NoZRotation selects the terminal-axis-X mode (NoZRotation); otherwise the
+            // object-vertical mode (WithZRotation) is used.
             SphericalInterpolationHelper.eSphericalInterpType type = settings._targetConfigSettings.AxisSettings.NoZRotation ?
-                SphericalInterpolationHelper.eSphericalInterpType.TERMINAL_AXIS_X : SphericalInterpolationHelper.eSphericalInterpType.OBJECT_VERTICAL;
+                SphericalInterpolationHelper.eSphericalInterpType.NoZRotation : SphericalInterpolationHelper.eSphericalInterpType.WithZRotation;
             double angleZ = Globals.DegToRad(settings._targetConfigSettings.AxisSettings.AngleZ);
             List<Matrix4> lis_mat = new List<Matrix4>();
             SphericalInterpolationHelper sip = new SphericalInterpolationHelper();

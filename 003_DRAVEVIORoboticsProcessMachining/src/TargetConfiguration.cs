@@ -8,7 +8,6 @@ using DRAVEVIO.Robotics.Process.App;
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.Process.Motion;
 using System.Xml.Serialization;
-using DRAVEVIO.Robotics.Process.Machining.Properties;
 
 namespace DRAVEVIO.Robotics.Process.Machining
 {

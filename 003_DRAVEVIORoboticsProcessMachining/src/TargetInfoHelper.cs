@@ -1,6 +1,5 @@
 using System;
 using DRAVEVIO.Robotics.Math;
-using RobToolPath = DRAVEVIO.Robotics.Process.Machining.ToolPath;
 using DRAVEVIO.Robotics.Process.Motion;
 
 namespace DRAVEVIO.Robotics.Process.Machining
@@ -154,7 +153,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
         {
             // Builds a unit normal from the X and Y tilt angles: its x grows with tan(Y), and y/z
             // follow the X angle.
-            Vector3 xyPlane = new Vector3() { x = Math.Tan(XYZ.y), y = -Math.Sin(XYZ.x), z = Math.Cos(XYZ.x) };
+            Vector3 xyPlane = new Vector3() { x = System.Math.Tan(XYZ.y), y = -System.Math.Sin(XYZ.x), z = System.Math.Cos(XYZ.x) };
             xyPlane.Normalize();//the projected plane in xy
 
             // Near plus or minus X the normal is almost parallel to the seed X axis, and the cross
@@ -170,8 +169,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
             Matrix4 zeroAng_s_Mat = new Matrix4() { x = new Vector4(xAxis, 0.0), y = new Vector4(yAxis, 0.0), z = new Vector4(xyPlane, 0.0) };
 
             // The third angle is a spin about the local Z, applied after the tilt frame.
-            xAxis.x = Math.Cos(XYZ.z);
-            xAxis.y = Math.Sin(XYZ.z);
+            xAxis.x = System.Math.Cos(XYZ.z);
+            xAxis.y = System.Math.Sin(XYZ.z);
             xAxis.z = 0.0;
             xAxis.Normalize();
             xyPlane = new Vector3(0.0, 0.0, 1.0);

@@ -63,14 +63,14 @@ namespace DRAVEVIO.Robotics.Process.Machining
         {
             switch (mode)
             {
-                case LinearTrackInterpolationMode.FIXED:
+                case LinearTrackInterpolationMode.EXACT_TRACK:
                     CurrentValue = FixedValue;
                     break;
-                case LinearTrackInterpolationMode.DISTANCE:
+                case LinearTrackInterpolationMode.POSE:
                     CurrentValue = DistanceValue;
                     break;
-                // REVERSE and any unknown mode set CurrentValue to 0.
-                case LinearTrackInterpolationMode.REVERSE:
+                // MINIMUM_BOUNDING and any unknown mode set CurrentValue to 0.
+                case LinearTrackInterpolationMode.MINIMUM_BOUNDING:
                 default:
                     CurrentValue = 0;
                     break;

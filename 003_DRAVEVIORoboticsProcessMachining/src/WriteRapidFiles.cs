@@ -232,22 +232,22 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 case "%Target_j1":
                     // Joints are stored in radians and written in degrees; for example, 1.5707963
                     // rad gives 90.
-                    result = (node.Joints[0] / Math.PI * 180.0).ToString(ci);
+                    result = (node.Joints[0] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_j2":
-                    result = (node.Joints[1] / Math.PI * 180.0).ToString(ci);
+                    result = (node.Joints[1] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_j3":
-                    result = (node.Joints[2] / Math.PI * 180.0).ToString(ci);
+                    result = (node.Joints[2] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_j4":
-                    result = (node.Joints[3] / Math.PI * 180.0).ToString(ci);
+                    result = (node.Joints[3] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_j5":
-                    result = (node.Joints[4] / Math.PI * 180.0).ToString(ci);
+                    result = (node.Joints[4] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_j6":
-                    result = (node.Joints[5] / Math.PI * 180.0).ToString(ci);
+                    result = (node.Joints[5] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_exj1":
                     // External axes are always scaled by 1000 here and the 9E+09 marker is not

@@ -24,6 +24,20 @@ namespace DRAVEVIO.Robotics.Math
             this.q4 = q4;
         }
 
+        /// <summary>
+        /// The rotation of ZYX Euler angles (rx, ry, rz), as Matrix4.EulerZYX.
+        /// </summary>
+        public Quaternion(double rx, double ry, double rz)
+        {
+            double cx = System.Math.Cos(rx / 2), sx = System.Math.Sin(rx / 2);
+            double cy = System.Math.Cos(ry / 2), sy = System.Math.Sin(ry / 2);
+            double cz = System.Math.Cos(rz / 2), sz = System.Math.Sin(rz / 2);
+            q1 = cx * cy * cz + sx * sy * sz;
+            q2 = sx * cy * cz - cx * sy * sz;
+            q3 = cx * sy * cz + sx * cy * sz;
+            q4 = cx * cy * sz - sx * sy * cz;
+        }
+
         public static Quaternion Identity
         {
             get { return new Quaternion(1, 0, 0, 0); }
@@ -219,6 +233,10 @@ namespace DRAVEVIO.Robotics.Math
                     return new Vector3(System.Math.Atan2(Get(2, 1), Get(1, 1)), ry, 0);
                 }
                 return new Vector3(System.Math.Atan2(-Get(1, 2), Get(2, 2)), ry, System.Math.Atan2(-Get(0, 1), Get(0, 0)));
+            }
+            set
+            {
+                SetRotation(RotationX(value.x).Multiply(RotationY(value.y)).Multiply(RotationZ(value.z)));
             }
         }
 

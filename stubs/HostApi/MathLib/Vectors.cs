@@ -26,14 +26,20 @@ namespace DRAVEVIO.Robotics.Math
         public const double PI = System.Math.PI;
 
         /// <summary>
-        /// Multiply degrees by this to get radians.
+        /// An angle in degrees, in radians.
         /// </summary>
-        public const double DegToRad = System.Math.PI / 180.0;
+        public static double DegToRad(double degrees)
+        {
+            return degrees * System.Math.PI / 180.0;
+        }
 
         /// <summary>
-        /// Multiply radians by this to get degrees.
+        /// An angle in radians, in degrees.
         /// </summary>
-        public const double RadToDeg = 180.0 / System.Math.PI;
+        public static double RadToDeg(double radians)
+        {
+            return radians * 180.0 / System.Math.PI;
+        }
 
         /// <summary>
         /// Whether two numbers differ by less than 1e-6.
@@ -278,6 +284,14 @@ namespace DRAVEVIO.Robotics.Math
         public Vector4(Vector3 v, double w)
             : this(v.x, v.y, v.z, w)
         {
+        }
+
+        /// <summary>
+        /// Component 0 to 3 (x, y, z, w).
+        /// </summary>
+        public double this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : w; }
         }
 
         /// <summary>

@@ -82,6 +82,14 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     }
 
     /// <summary>
+    /// Whether a mechanical unit is activated.
+    /// </summary>
+    public enum MechanicalUnitActivationMode
+    {
+        Active
+    }
+
+    /// <summary>
     /// A mechanism as a unit of a controller.
     /// </summary>
     public class RsMechanicalUnit : ProjectObject
@@ -90,6 +98,11 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         /// The mechanism.
         /// </summary>
         public Mechanism Mechanism { get; set; }
+
+        /// <summary>
+        /// Whether the unit is activated.
+        /// </summary>
+        public MechanicalUnitActivationMode ActivationMode { get; set; }
 
         /// <summary>
         /// The unit's frame: the mechanism's base.

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (a task and its RAPID data), written from the add-in's callers.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using DRAVEVIO.Robotics.Math;
 
 namespace DRAVEVIO.Robotics.RobotStudio.Stations
@@ -34,6 +35,77 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
             get { return Parent == null ? _matrix : Parent().Multiply(_matrix); }
             set { _matrix = Parent == null ? value : Parent().Inverse().Multiply(value); }
         }
+
+        /// <summary>
+        /// The origin relative to the parent frame.
+        /// </summary>
+        public Vector3 Translation
+        {
+            get { return _matrix.Translation; }
+            set { _matrix.Translation = value; }
+        }
+
+        /// <summary>
+        /// The origin relative to the parent frame, metres.
+        /// </summary>
+        public double X
+        {
+            get { return _matrix.t.x; }
+        }
+
+        public double Y
+        {
+            get { return _matrix.t.y; }
+        }
+
+        public double Z
+        {
+            get { return _matrix.t.z; }
+        }
+
+        /// <summary>
+        /// The rotation relative to the parent frame as ZYX Euler angles, radians.
+        /// </summary>
+        public double RX
+        {
+            get { return _matrix.EulerZYX.x; }
+        }
+
+        public double RY
+        {
+            get { return _matrix.EulerZYX.y; }
+        }
+
+        public double RZ
+        {
+            get { return _matrix.EulerZYX.z; }
+        }
+    }
+
+    /// <summary>
+    /// The load of a tool (RAPID loaddata).
+    /// </summary>
+    public class LoadData
+    {
+        /// <summary>
+        /// The mass, kg.
+        /// </summary>
+        public double Mass { get; set; }
+
+        /// <summary>
+        /// The centre of gravity in the tool's flange frame.
+        /// </summary>
+        public Vector3 Cog { get; set; }
+
+        /// <summary>
+        /// The axes of moment.
+        /// </summary>
+        public Quaternion Aom { get; set; } = Quaternion.Identity;
+
+        /// <summary>
+        /// The moments of inertia about the axes of moment.
+        /// </summary>
+        public Vector3 Inertia { get; set; }
     }
 
     /// <summary>
@@ -62,6 +134,11 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         /// Whether the robot holds the tool.
         /// </summary>
         public bool RobotHold { get; set; } = true;
+
+        /// <summary>
+        /// The load of the tool.
+        /// </summary>
+        public LoadData LoadData { get; } = new LoadData();
     }
 
     /// <summary>
@@ -100,6 +177,16 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         /// Whether the robot holds the work object.
         /// </summary>
         public bool RobotHold { get; set; }
+
+        /// <summary>
+        /// Whether the user frame is fixed in the program; else a mechanical unit moves it.
+        /// </summary>
+        public bool UserFrameProgrammed { get; set; } = true;
+
+        /// <summary>
+        /// The name of the mechanical unit that moves the user frame, or empty.
+        /// </summary>
+        public string UserFrameMechanicalUnit { get; set; } = string.Empty;
     }
 
     /// <summary>
@@ -147,6 +234,15 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         public RsDataDeclaration[] FindDataDeclarationsByType(Type type)
         {
             return _dataDeclarations.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
+        /// <summary>
+        /// Whether a name is a RAPID identifier: a letter, then letters, digits or underscores,
+        /// 32 characters at most.
+        /// </summary>
+        public static bool IsValidRapidName(string name)
+        {
+            return name != null && Regex.IsMatch(name, "^[A-Za-z][A-Za-z0-9_]{0,31}$");
         }
     }
 }
