@@ -166,6 +166,7 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
 
         void IToolWindowCtrl.AfterHideToolWindow(ToolWindow tw)
         {
+            UIEnvironment.Windows.Remove(tw);
         }
 
         void IToolWindowCtrl.BeforeShowToolWindow(DRAVEVIO.Robotics.RobotStudio.Environment.ToolWindow tw)
@@ -180,7 +181,7 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
             Point pt_pointInMe = e.Location;
             // Converts the click point to screen coordinates so the colour dialog opens near the
             // pointer.
-            Point pt_positionOnScreen = this.PointToScreen(pt_pointInMe);
+            Point pt_positionOnScreen = btn_clr.PointToScreen(pt_pointInMe);
             ColorDialogExt cpColorPicker = new ColorDialogExt(pt_positionOnScreen.X, pt_positionOnScreen.Y, null);
             cpColorPicker.AllowFullOpen = true;
             cpColorPicker.Color = btn_clr.BackColor;

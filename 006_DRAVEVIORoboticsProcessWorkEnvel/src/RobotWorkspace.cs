@@ -213,10 +213,10 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
                 toolframe = _wsTool.RsToolData.Frame.Translation;
             }
             var rangeInfos = new RangeInfoCollection();
+            if (_wsRobot == null) return rangeInfos;
             rangeInfos.Name = _wsRobot.Name;
             var da = new double[6];
             var a = new double[6];
-            if (_wsRobot == null) return rangeInfos;
 
 
             if (_robotType == eRobotType.eStandard || _robotType == eRobotType.eHLW_paint)
@@ -371,9 +371,9 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
             {
                 var x = work_info[j].ParaValues[0] * System.Math.Cos(start_theta);
                 var y = work_info[j].ParaValues[0] * System.Math.Sin(start_theta);
-                // Points within 0.00001 of the axis in x are dropped, so the profile does not
-                // touch the rotation axis.
-                if (System.Math.Abs(x) > 0.00001)
+                // Points within 0.00001 of the axis are dropped, so the profile does not touch the
+                // rotation axis.
+                if (System.Math.Abs(work_info[j].ParaValues[0]) > 0.00001)
                 {
                     vector3List.Add(new Vector3(x, y, work_info[j].ParaValues[1]));
                 }

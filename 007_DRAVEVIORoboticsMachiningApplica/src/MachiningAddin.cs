@@ -1,5 +1,8 @@
 using System.Reflection;
+using System.Windows.Forms;
 using DRAVEVIO.Robotics.Process.App;
+using DRAVEVIO.Robotics.Process.UIControls;
+using DRAVEVIO.Robotics.Process.WorkEnvelope;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 
 namespace DRAVEVIO.Robotics.MachiningApplication
@@ -45,6 +48,16 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         {
             RibbonTab tab = new RibbonTab(RibbonTabId, "Machining PowerPac");
             UIEnvironment.RibbonTabs.Add(tab);
+            AddCommand("GroupWorkEnvelope", "Work Envelope", "BtnSetWorkEnvelope", "Work Envelope", OnWorkEnvelope);
+        }
+
+        /// <summary>
+        /// Opens the robot work-envelope editor in a tool window.
+        /// </summary>
+        private static void OnWorkEnvelope(object sender, ExecuteCommandEventArgs e)
+        {
+            ToolWindowManager.Add("EditorRobotWorkspace", "Robot Workspace", new EditorRobotWorkspace(), DockStyle.Left,
+                RibbonTabId);
         }
 
         /// <summary>

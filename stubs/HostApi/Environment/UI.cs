@@ -262,6 +262,8 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
     /// </summary>
     public class ToolWindow : Window
     {
+        private bool _activeTab;
+
         /// <summary>
         /// Creates a tool window.
         /// </summary>
@@ -285,6 +287,27 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         {
             PreferredSide = style;
         }
+
+        /// <summary>
+        /// Setting it true brings it to the front of the tool windows; reads the last value set.
+        /// </summary>
+        public bool ActiveTab
+        {
+            get { return _activeTab; }
+            set
+            {
+                _activeTab = value;
+                if (value && Activated != null)
+                {
+                    Activated(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Raised when it is brought to the front.
+        /// </summary>
+        public event EventHandler Activated;
 
         /// <summary>
         /// Closes it: hides it and removes it from the host's windows.

@@ -352,11 +352,27 @@ namespace DRAVEVIO.Robotics.Math
         }
 
         /// <summary>
+        /// Moves the frame by a vector of the parent frame.
+        /// </summary>
+        public void Translate(double dx, double dy, double dz)
+        {
+            Translate(new Vector3(dx, dy, dz));
+        }
+
+        /// <summary>
         /// Moves the frame along its own axes.
         /// </summary>
         public void TranslateLocal(double dx, double dy, double dz)
         {
             Translation = MultiplyPoint(new Vector3(dx, dy, dz));
+        }
+
+        /// <summary>
+        /// Moves the frame along its own axes.
+        /// </summary>
+        public void TranslateLocal(Vector3 v)
+        {
+            TranslateLocal(v.x, v.y, v.z);
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// <summary>
     /// A flange of a mechanism, where tools are mounted.
     /// </summary>
-    public class Flange
+    public partial class Flange
     {
         private readonly Mechanism _mechanism;
 

@@ -1,4 +1,5 @@
 // Stand-in for the host's API (the station and its controllers), written from the add-in's callers.
+using System;
 using System.Collections.Generic;
 
 namespace DRAVEVIO.Robotics.RobotStudio.Stations
@@ -20,12 +21,20 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     }
 
     /// <summary>
+    /// The attachments of a station.
+    /// </summary>
+    public class AttachmentCollection : List<Attachment>
+    {
+    }
+
+    /// <summary>
     /// The open station: controllers with their tasks, and what lies in it.
     /// </summary>
     public class Station : Project
     {
         private readonly List<RsIrc5Controller> _controllers = new List<RsIrc5Controller>();
-        private readonly List<Attachment> _attachments = new List<Attachment>();
+        private readonly AttachmentCollection _attachments = new AttachmentCollection();
+        private readonly GraphicComponentCollection _graphicComponents = new GraphicComponentCollection();
 
         /// <summary>
         /// The open station, or null.
@@ -51,9 +60,51 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         /// <summary>
         /// The attachments.
         /// </summary>
-        public List<Attachment> Attachments
+        public AttachmentCollection Attachments
         {
             get { return _attachments; }
+        }
+
+        /// <summary>
+        /// The parts and other objects drawn in the graphics.
+        /// </summary>
+        public GraphicComponentCollection GraphicComponents
+        {
+            get { return _graphicComponents; }
+        }
+
+        /// <summary>
+        /// Raised when the host saves a station, before it is written: add-ins store their data in it.
+        /// </summary>
+        public static event EventHandler Saving;
+
+        /// <summary>
+        /// Raised when the host has opened a station and made it the active one: add-ins read their
+        /// data from it.
+        /// </summary>
+        public static event EventHandler Loaded;
+
+        /// <summary>
+        /// The host's save of this station (kept in memory in the plain model).
+        /// </summary>
+        public void Save()
+        {
+            if (Saving != null)
+            {
+                Saving(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The host's opening of this station: it becomes the active one.
+        /// </summary>
+        public void Load()
+        {
+            ActiveProject = this;
+            if (Loaded != null)
+            {
+                Loaded(this, EventArgs.Empty);
+            }
         }
     }
 

@@ -192,7 +192,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// <summary>
     /// A RAPID task: its robot, data and units.
     /// </summary>
-    public class RsTask : ProjectObject
+    public partial class RsTask : ProjectObject
     {
         private readonly List<RsDataDeclaration> _dataDeclarations = new List<RsDataDeclaration>();
         private readonly List<RsMechanicalUnit> _mechanicalUnits = new List<RsMechanicalUnit>();
@@ -234,6 +234,14 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         public RsDataDeclaration[] FindDataDeclarationsByType(Type type)
         {
             return _dataDeclarations.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
+        /// <summary>
+        /// Whether no data declaration of the task has a name yet (RAPID names ignore case).
+        /// </summary>
+        public bool IsValidRapidNameInTaskScope(string name)
+        {
+            return !_dataDeclarations.Exists(d => string.Equals(d.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

@@ -1,0 +1,10 @@
+// Stand-in for the host's API (a path procedure of a task), written from the add-in's callers.
+namespace DRAVEVIO.Robotics.RobotStudio.Stations
+{
+    /// <summary>
+    /// A RAPID procedure of a task that holds a robot path.
+    /// </summary>
+    public class RsPathProcedure : ProjectObject
+    {
+    }
+}
