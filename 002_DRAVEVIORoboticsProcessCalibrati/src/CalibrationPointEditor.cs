@@ -100,9 +100,8 @@ namespace DRAVEVIO.Robotics.Process.Calibration
 
         private void PositionControl_ValueChanged(object sender, EventArgs e)
         {
-            // Requires the parent calibration to have at least one work object; only the first one
-            // is checked.
-            if (_calibrationNode.Calibration.WorkObjects[0].RobotHold)
+            // Only the first work object is checked; a set without work objects is not robot-held.
+            if (_calibrationNode.Calibration.WorkObjects.Count > 0 && _calibrationNode.Calibration.WorkObjects[0].RobotHold)
             {
                 PositionControl pc = sender as PositionControl;
   
@@ -155,9 +154,9 @@ namespace DRAVEVIO.Robotics.Process.Calibration
         {
             CalibPointNode = calibPointNode;
 
-            // Assigned directly, so any ValueChanged this raises enables Apply; Apply is disabled
-            // again after the name is loaded.
-            _pickPosition.Value = _calibPointNode.CalibPoint.Position;
+            // Loaded without events, as in the constructor, so a stored robot-held position is not
+            // transformed again.
+            SetPositionControlValueWithoutEvent(_pickPosition, _calibPointNode.CalibPoint.Position);
 
             _tbName.Text = _calibPointNode.Text;
 

@@ -27,17 +27,27 @@ namespace DRAVEVIO.Robotics.Process.Calibration
             SelectedImageIndex = ImageIndex;
 
             this.WorkObj = wobj;
-            // The Delete button is wired to DeleteWobj, which has an empty body, so the command
-            // leaves the tree and the work object unchanged.
             AddPopupButton("CalibrationDeleteWobj", "Delete", null, new ExecuteCommandEventHandler(DeleteWobj));
         }
 
+        /// <summary>
+        /// Takes the work object out of its calibration, then the node out of the tree.
+        /// </summary>
         private void DeleteWobj(object sender, ExecuteCommandEventArgs e)
         {
+            TreeNodeCalibration calibrationNode = Parent as TreeNodeCalibration;
+            calibrationNode.Calibration.WorkObjects.Remove(m_wobj);
+
+            Remove();
         }
 
+        /// <summary>
+        /// Shows the work object's current name.
+        /// </summary>
         public void UpdateTreeNode()
         {
+            Name = m_wobj.Name;
+            Text = m_wobj.Name;
         }
     }
 }

@@ -88,10 +88,13 @@ namespace DRAVEVIO.Robotics.Process.Calibration
             // Same parent assumption as delete; a node not yet added to the tree has no parent and
             // fails here.
             TreeNodeCalibrationCollection collection = Parent as TreeNodeCalibrationCollection;
-            // The calibration is removed before the name check, presumably so its own current name
-            // does not count as taken; a false return leaves it removed.
+            // The calibration is taken out for the name check, so its own current name does not
+            // count as taken, and put back in its place either way.
+            int index = collection.CalibrationCollection.Calibrations.IndexOf(this._calibration);
             collection.CalibrationCollection.Remove(this._calibration);
-            if (collection.CalibrationCollection.IsValidRapidName(name))
+            bool valid = collection.CalibrationCollection.IsValidRapidName(name);
+            collection.CalibrationCollection.Calibrations.Insert(index, this._calibration);
+            if (valid)
             {
                 // Node text and calibration name are set together only when the name is valid.
                 Text = name;

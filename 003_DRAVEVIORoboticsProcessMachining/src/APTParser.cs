@@ -39,7 +39,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
         private String _feedUnit = DefaultFeedUnit;
         private bool _isSetSpindle = false;
         private Vector3 _position = Vector3.ZeroVector;
-        private Vector3 _direction = Vector3.ZeroVector;
+        private Vector3 _direction = Vector3.ZVector;
         private bool _circleWaitingForGoto = false;
         private bool _newPath = false;
         private int _newToolNumber = 0;
@@ -403,9 +403,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         // Last() throws, which ParseLine reports as an error for this line.
                         tmpCl.IJKOffset = _position - _listCL.Last().Position;
                         _circleWaitingForGoto = true;
-                        // Arcs are always marked clockwise here; the direction is not read from
-                        // the statement.
-                        tmpCl.IsClockwise = true;
+                        // The arc runs counterclockwise about the circle axis (i,j,k).
+                        tmpCl.IsClockwise = false;
                         tmpCl.RefNormal = refNormal;
 
                         cl = tmpCl;

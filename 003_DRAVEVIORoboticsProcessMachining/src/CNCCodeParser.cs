@@ -235,8 +235,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         List<Matrix4> lst = MathHelper.GetArcInfo(listCutterInfo[i].Position, listCutterInfo[i].Direction, by, dir, calc, circleInfo.IsClockwise, ref circleInfo.RefNormal, ref lastMat, out angle);
 
                         TargetInfo tInfo = new TargetInfo(lst[0], true, CalcMotionType(listCutterInfo[i].Type), listCutterInfo[i].Feed);
-                        tInfo.AddUDEs(circleInfo.UDElist);
-                        tInfo.AddUDEAtts(circleInfo.UDEAttList);
+                        tInfo.AddUDEs(listCutterInfo[i].UDElist);
+                        tInfo.AddUDEAtts(listCutterInfo[i].UDEAttList);
 
                         pathInfo.AddTargetInfo(tInfo);
 
@@ -290,8 +290,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         if (angle < System.Math.PI)
                         {
                             TargetInfo tInfo = new TargetInfo(lst[0], true, CalcMotionType(listCutterInfo[i].Type), listCutterInfo[i].Feed);
-                            tInfo.AddUDEs(circleInfo.UDElist);
-                            tInfo.AddUDEAtts(circleInfo.UDEAttList);
+                            tInfo.AddUDEs(listCutterInfo[i].UDElist);
+                            tInfo.AddUDEAtts(listCutterInfo[i].UDEAttList);
                             pathInfo.AddTargetInfo(tInfo);
 
                             this.HandleCircleBaseInfoAttrs(pathInfo, circleInfo);
@@ -310,8 +310,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                             lst.Clear();
                             lst = MathHelper.GetArcInfo(listCutterInfo[i].Position, listCutterInfo[i].Direction, mat.Translation, mat.GetAxisVector(Axis.Z), calc, circleInfo.IsClockwise, ref circleInfo.RefNormal, ref lastMat, out angle);
                             TargetInfo tInfo = new TargetInfo(lst[0], true, CalcMotionType(listCutterInfo[i].Type), listCutterInfo[i].Feed);
-                            tInfo.AddUDEs(circleInfo.UDElist);
-                            tInfo.AddUDEAtts(circleInfo.UDEAttList);
+                            tInfo.AddUDEs(listCutterInfo[i].UDElist);
+                            tInfo.AddUDEAtts(listCutterInfo[i].UDEAttList);
                             pathInfo.AddTargetInfo(tInfo);
 
                             this.HandleCircleBaseInfoAttrs(pathInfo, circleInfo);

@@ -469,9 +469,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
         public bool UpdateUDEAtt(StructKeyword keyword, string behavior)
         {
             bool ok = false;
-            // The new UDEAtt is never null here, so the method always returns true. The lists are
-            // never cleared in this class, so every later point receives all entries collected so
-            // far.
+            // The new UDEAtt is never null here, so the method always returns true. The parser
+            // clears the lists for each line.
             UDEAtt att = new UDEAtt(behavior, keyword.Decimal.ToString());
             this.UDEAttList.Add(att);
             if (att != null) ok = true;

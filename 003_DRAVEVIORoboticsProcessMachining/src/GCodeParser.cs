@@ -22,7 +22,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
         public Dictionary<int, IndexRangeCollection> LineIndexRange => _LineIndexRange;
 
         private Regex   _commentRegex = new Regex(@"\s*[%;(]", RegexOptions.Compiled);
-        private Regex    _gcodeRegex = new Regex(@"(?<key>[a-zA-Z])(?<value>[\+-]?\d*\.\d*|\d+)(?=[^\.\d]|$)", RegexOptions.Compiled);
+        private Regex    _gcodeRegex = new Regex(@"(?<key>[a-zA-Z])(?<value>[\+-]?(?:\d+\.?\d*|\.\d+))(?=[^\.\d]|$)", RegexOptions.Compiled);
 
         private GcodeRuleLibrary _ruleLibrary = null;
         private GcodeDigest _digest = new GcodeDigest();
@@ -111,19 +111,14 @@ namespace DRAVEVIO.Robotics.Process.Machining
                     Regex ruleTcpModeRegex = null;
                     if (ruleTcpMode != null)
                         ruleTcpModeRegex = new Regex((ruleTcpMode._keyWord + ruleTcpMode._keynumber).Replace(".", @"\."), RegexOptions.Compiled);
-                    Regex axisNamesRegex = new Regex(string.Format(@"\s+([{0}][\+-]?\d*\.?\d+)", kin5AxisNameRule._keyWord), RegexOptions.Compiled);
+                    Regex axisNamesRegex = kin5AxisNameRule == null ? null : new Regex(string.Format(@"\s+([{0}][\+-]?\d*\.?\d+)", kin5AxisNameRule._keyWord), RegexOptions.Compiled);
                     // Uses the key word of the first offset rule for all offsets; the numbers are
                     // alternated, so G54 to G59 rules become one pattern such as G(54|55|...).
                     Regex subCoordRegex = new Regex(string.Format(@"{0}({1})", subCoordList[0]._keyWord, string.Join("|", subCoordValueList)), RegexOptions.Compiled);
                     while (!sr.EndOfStream)
                     {
-                        var line = sr.ReadLine();
-                        // A line that holds a comment marker anywhere is skipped entirely,
-                        // including any code before the marker.
-                        if (_commentRegex.IsMatch(line))
-                        {
-                            continue;
-                        }
+                        // Only the code before a comment marker is read.
+                        var line = _commentRegex.Split(sr.ReadLine(), 2)[0];
                         if (!_digest.TcpMode && ruleTcpModeRegex != null)
                         {
                             if(ruleTcpModeRegex.IsMatch(line))
@@ -131,7 +126,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         }
                         // Collection stops once two distinct axis letters are found; later lines
                         // are not searched for more.
-                        if (_digest.AxisList.Count < 2)
+                        if (_digest.AxisList.Count < 2 && axisNamesRegex != null)
                         {
                             var matchAxisNames = axisNamesRegex.Matches(line);
                             foreach (Match match in matchAxisNames)
@@ -215,6 +210,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
                     // Per-line user-defined entries must not carry over into the next line.
                     gcMach.UDElist.Clear();// 每一行的UDE都需要清空 2018-01-10
+                    gcMach.UDEAttList.Clear();
 
                     ParseLine(lineindex, line, ref gcMach);
                     if (_curIndexRangeCollection.Count > 0)
@@ -240,7 +236,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         {
                             _defaultFeedRate = clInfo.Feed;
                         }
-                        CheckLeadingCircularMove(clInfo, i, lineindex);
+                        CheckLeadingCircularMove(clInfo, resultList.Count, lineindex);
                         resultList.Add(clInfo);
                     }
 
@@ -294,17 +290,15 @@ namespace DRAVEVIO.Robotics.Process.Machining
             bool bParseError = true;
             gcMach.PrepareNext();
 
-            if (_commentRegex.IsMatch(line))
-            {
-                return;
-            }
+            // Only the code before a comment marker is parsed.
+            line = _commentRegex.Split(line, 2)[0];
             CCArrayList<StructKeyword> tempKeywordList = null;
             var intCount = ExtructKeyWordFromLine(line, out tempKeywordList);
             if (intCount <= 0)
             {
                 return;
             }
-            List<int> errorIndexList = new List<int>();
+            List<StructKeyword> errorKeywordList = new List<StructKeyword>();
             for (int i = 0; i < tempKeywordList.Count; i++)
             {
                 // Only the first N word, the block number, is dropped so that it never triggers a
@@ -360,7 +354,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 IndexRangeCollection outIndexRangeCollection = new IndexRangeCollection();
 
                 //Apply Matched Rules To Line
-                if (GcodeRuleLibraryToolkit.ApplyRule(ref tempKeywordList, _ruleLibrary._rules[keywordIndex], ref gcMach, ref outIndexRangeCollection, ref errorIndexList))
+                if (GcodeRuleLibraryToolkit.ApplyRule(ref tempKeywordList, _ruleLibrary._rules[keywordIndex], ref gcMach, ref outIndexRangeCollection, ref errorKeywordList))
                 {
                     var behavior = _ruleLibrary._rules[keywordIndex]._behavior;
                     // Applying a G54 to G59 definition marks that work offset as used.
@@ -415,14 +409,13 @@ namespace DRAVEVIO.Robotics.Process.Machining
             }
             else
             {
-                // Words the rules rejected are errors; the error indices must still point into the
-                // list as ApplyRule left it.
-                if (errorIndexList.Count > 0)
+                // Words the rules rejected are errors.
+                if (errorKeywordList.Count > 0)
                 {
                     List<string> errortext = new List<string>();
-                    foreach (var it in errorIndexList)
+                    foreach (var it in errorKeywordList)
                     {
-                        errortext.Add(tempKeywordList[it].Key + tempKeywordList[it].Decimal.ToString());
+                        errortext.Add(it.Key + it.Decimal.ToString());
                     }
                     AddErrorText(lineNo, errortext);
                 }

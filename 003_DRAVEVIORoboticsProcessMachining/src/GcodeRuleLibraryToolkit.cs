@@ -7,10 +7,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
     {
         /// <summary>
         /// Applies one rule to a parsed line and updates gcMach. Keywords that were applied are
-        /// removed from keyworkList, and their source ranges are recorded in indexRangeCollection.
-        /// Returns true if at least one update succeeded.
+        /// removed from keyworkList, and their source ranges are recorded in indexRangeCollection;
+        /// keywords that failed are added to failedKeywords. Returns true if at least one update
+        /// succeeded.
         /// </summary>
-        public static bool ApplyRule(ref CCArrayList<StructKeyword> keyworkList, GcodeRule rule, ref GCStateData gcMach, ref IndexRangeCollection indexRangeCollection,ref List<int> failedKeywordIndex)
+        public static bool ApplyRule(ref CCArrayList<StructKeyword> keyworkList, GcodeRule rule, ref GCStateData gcMach, ref IndexRangeCollection indexRangeCollection,ref List<StructKeyword> failedKeywords)
         {
             bool bApply = false;
             List<int> arrIndex = new List<int>();
@@ -30,7 +31,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 isOK = gcMach.UpdateGBehavior(keyworkList[keyIndex], rule._behavior);
                 
                 if (!isOK)
-                    failedKeywordIndex.Add(keyIndex);
+                    failedKeywords.Add(keyworkList[keyIndex]);
                 
                 bApply = isOK ? true : bApply;
                 
@@ -50,7 +51,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         isOK = gcMach.UpdataUDE(keyworkList[attIndex], theKew._UDEbehavior);
                         
                         if (!isOK)
-                            failedKeywordIndex.Add(keyIndex);
+                            failedKeywords.Add(keyworkList[attIndex]);
                         
                         bApply = isOK ? true : bApply;
                     }
@@ -60,7 +61,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         isOK = gcMach.UpdateGBehavior(keyworkList[attIndex], theKew._behavior);
                         
                         if (!isOK)
-                            failedKeywordIndex.Add(keyIndex);
+                            failedKeywords.Add(keyworkList[attIndex]);
                         
                         bApply = isOK ? true : bApply;
                     }
@@ -84,7 +85,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                             isOK = gcMach.UpdataUDE(keyworkList[attIndex], theKew._UDEbehavior);
                             
                             if (!isOK)
-                                failedKeywordIndex.Add(keyIndex);
+                                failedKeywords.Add(keyworkList[attIndex]);
                             
                             bApply = isOK ? true : bApply;
                         }

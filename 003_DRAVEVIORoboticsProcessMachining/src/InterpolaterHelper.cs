@@ -58,6 +58,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                     = (settings._targetConfigSettings.ExAxisSetting[0] as PositionerInterpolationSetting);
                 if (posInterpSetting != null)
                 {
+                    // The start angle that Mat2Wobj0Factory reads: the value of the chosen type.
+                    posInterpSetting.formateCurrent();
                     Matrix4 mtx = settings._robotConfigSettings.RotaryTable.BaseFrame.GlobalMatrix;
                     TargetInfoHelper.MatM2MM(ref mtx);
                     RotaryTableInterpolater interpolater = new RotaryTableInterpolater(mtx,
@@ -90,8 +92,10 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         lti.ExternalAxisIndex = trackInterpSetting.ExternalAxisIndex;
 
                         lti.Mode = trackInterpSetting.mode;
-                        // The track's current value becomes the base offset, and StartDis and
-                        // EndDis set the offsets of the first and last target.
+                        // The track's current value, the value of the chosen mode, becomes the
+                        // base offset, and StartDis and EndDis set the offsets of the first and
+                        // last target.
+                        trackInterpSetting.formateCurrent();
                         lti.TrackOffset = trackInterpSetting.CurrentValue;
                         lti.FirstTargetOffset = trackInterpSetting.StartDis;
                         lti.LastTargetOffset = trackInterpSetting.EndDis;

@@ -131,6 +131,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 case "%Target2_name":
                     result = node.Target2.TargetName;
                     break;
+                default:
+                    // The joint keywords of MoveAbsJ, %Target1_j1 to %Target1_exj6.
+                    if (para.StartsWith("%Target1_"))
+                        result = node.Target1.FormateTargetIntoJoints("%Target_" + para.Substring(9), null);
+                    break;
             }
             return result;
         }
@@ -250,28 +255,15 @@ namespace DRAVEVIO.Robotics.Process.Machining
                     result = (node.Joints[5] / System.Math.PI * 180.0).ToString(ci);
                     break;
                 case "%Target_exj1":
-                    // External axes are always scaled by 1000 here and the 9E+09 marker is not
-                    // special-cased, so 9E+09 is written as 9E+12.
-                    result = (node.ExAxisValues[0] * 1000).ToString(ci);
-                    break;
                 case "%Target_exj2":
-                    result = (node.ExAxisValues[1] * 1000).ToString(ci);
-                    break;
                 case "%Target_exj3":
-                    result = (node.ExAxisValues[2] * 1000).ToString(ci);
-                    break;
                 case "%Target_exj4":
-                    result = (node.ExAxisValues[3] * 1000).ToString(ci);
-                    break;
                 case "%Target_exj5":
-                    result = (node.ExAxisValues[4] * 1000).ToString(ci);
-                    break;
                 case "%Target_exj6":
-                    result = (node.ExAxisValues[5] * 1000).ToString(ci);
+                    // External axis values are already mm or degrees; 9E+09 stays "9E9".
+                    result = node.FormateTargetDefcode(para, operationName, 1);
                     break;
                 case "%AxisIndex":
-                    // The grouped %AxisIndex uses factor 1, unlike the single exj keywords above,
-                    // which use 1000.
                     result = ExportHelper.GetExAxisValuesForRapid(node, 1);
                     break;
                 case "%Target_name":

@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.Math;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using DRAVEVIO.Robotics.Controllers.PC;
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.Process.App;
 using DRAVEVIO.Robotics.RobotStudio.Environment;

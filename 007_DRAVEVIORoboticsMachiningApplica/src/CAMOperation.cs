@@ -25,7 +25,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
     [Serializable]
     [XmlInclude(typeof(FixedContactPointOperation)), 
     XmlInclude(typeof(FlexibleContactPointOperation)), 
-    XmlInclude(typeof(FCOperation))]
+    XmlInclude(typeof(FCOperation)),
+    XmlInclude(typeof(SoftOperation))]
     public class CAMOperation : CAMObject
     {
         const int MAX_VALUE = 100;
@@ -814,6 +815,69 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         #endregion
 
+        #region undo
+
+        /// <summary>
+        /// The operation's status and places in its parents, kept from UndoCache to UndoEnd.
+        /// </summary>
+        private CAMOperationUndoInfo _undoInfo;
+
+        /// <summary>
+        /// Keeps the operation's status and places in its parents, before it is taken out.
+        /// </summary>
+        public void UndoCache()
+        {
+            _undoInfo = new CAMOperationUndoInfo(this);
+        }
+
+        [XmlIgnore]
+        public int IndexInGeo
+        {
+            get { return _undoInfo.IndexInGeo; }
+        }
+
+        [XmlIgnore]
+        public int IndexInTool
+        {
+            get { return _undoInfo.IndexInTool; }
+        }
+
+        [XmlIgnore]
+        public int IndexInProgram
+        {
+            get { return _undoInfo.IndexInProgram; }
+        }
+
+        public void UndoStatus()
+        {
+            _undoInfo.ResumeStatus();
+        }
+
+        public void UndoForGeo()
+        {
+            _undoInfo.AddToGeo();
+        }
+
+        public void UndoForTool()
+        {
+            _undoInfo.AddToTool();
+        }
+
+        public void UndoForProgram()
+        {
+            _undoInfo.AddToProgram();
+        }
+
+        /// <summary>
+        /// Drops what UndoCache kept, once the operation is back.
+        /// </summary>
+        public void UndoEnd()
+        {
+            _undoInfo = null;
+        }
+
+        #endregion
+
         #region Check
 
         /// <summary>
@@ -942,7 +1006,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 CAMInstructionNode cin = null;
                 RobotInstructionNode rin = riList[i];
                 PosInfo info = PosInfoList[index];
-                if (rin.MotionType == MoveType.MoveC)
+                if (rin.MotionType == MoveType.Circular)
                 {
                     cin = new CAMInstructionNode(rin, PosInfoList[index], PosInfoList[index + 1]);
                     index += 2;
@@ -998,15 +1062,15 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 cin.ToolContactHeight = (float)info.HValue;
                 if (!IsProcessMotion(cin) && UseMoveJForNonProcess)
                 {
-                    cin.MotionType = MoveType.MoveJ;
+                    cin.MotionType = MoveType.Joint;
                 }
-                if(cin.ProcessType==ProcessType.SafeMove)
+                if(cin.ProcessType==ProcessType.SafePosition)
                 {
-                    cin.MotionType = MoveType.MoveJ;
+                    cin.MotionType = MoveType.Joint;
                 }
-                if(cin.ProcessType==ProcessType.HomeMove)
+                if(cin.ProcessType==ProcessType.HomePosition)
                 {
-                    cin.MotionType = MoveType.MoveABSJ;
+                    cin.MotionType = MoveType.AbsJoint;
                 }
 
 
@@ -1042,7 +1106,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 double _initAngle = configSetting.AxisSettings.AngleZ;
 
                 TargetConfigOptimizer optimize = new TargetConfigOptimizer(progs, pcsList,
-                    PathGroupType.OpPath, 0);
+                    PathGroupType.Operation, 0);
                 optimize.CalculateData(configSetting, out values, out indices);
                 double max0 = 0;
                 int index=0;
@@ -1124,7 +1188,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 ResetCAMPath(nodeList);
                 OptimizeReachability(this);
                 int index = 0;
-                if (CAMPath.Count != 0 && CAMPath[0].ProcessType == ProcessType.HomeMove)
+                if (CAMPath.Count != 0 && CAMPath[0].ProcessType == ProcessType.HomePosition)
                 {
                     index = 1;
                 }
@@ -1271,7 +1335,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// <returns>returns true if it's safe node</returns>
         bool isSafeNode(CAMInstructionNode Node)
         {
-            if (Node.ProcessType == ProcessType.SafeMove)
+            if (Node.ProcessType == ProcessType.SafePosition)
             {
                 return true;
             }
@@ -1285,7 +1349,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// <returns>returns true if it's a home node</returns>
         bool isHomeNode(CAMInstructionNode Node)
         {
-            if (Node.ProcessType == ProcessType.HomeMove)
+            if (Node.ProcessType == ProcessType.HomePosition)
             {
                 return true;
             }
@@ -1431,12 +1495,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 return;
             for (int i = PosInfoList.Count - 2; i > 0; i--)
             {
-                if (PosInfoList[i].Type == ProcessType.CutPointEnd &&
-                    PosInfoList[i + 1].Type == ProcessType.CutPointStart)
+                if (PosInfoList[i].Type == ProcessType.ProcEnd &&
+                    PosInfoList[i + 1].Type == ProcessType.ProcStart)
                 {
                     if (!AddNonProcessAtBreakpoint && _isDuplicatedPoints(PosInfoList[i],PosInfoList[i+1]))
                     {
-                        PosInfoList[i].Type = ProcessType.Cutting;
+                        PosInfoList[i].Type = ProcessType.ProcVia;
                         PosInfoList.RemoveAt(i + 1);
                     }
                 }
@@ -1539,20 +1603,20 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                                 Matrix4 TCSRCSWobjMat = Matrix4.RelativeMatrix(activeWobj, TCSRCSGlobatMat);
                                 TCSRCSWobjMat.Translation *= 1000; // m->mm
 
-                                PosInfo pi = new PosInfo(mType, ProcessType.Cutting, TCSRCSWobjMat, TCSRCSWobjMat.Clone() as Matrix4, TCSRCSWobjMat.Clone() as Matrix4,
+                                PosInfo pi = new PosInfo(mType, ProcessType.ProcVia, TCSRCSWobjMat, TCSRCSWobjMat, TCSRCSWobjMat,
                                                          CCWDirection);
                                 if (i <= 0)
                                 {
-                                    pi.Type = ProcessType.CutPointStart;
+                                    pi.Type = ProcessType.ProcStart;
                                 }
                                 else if (i >= tcsCoords.Count - 1)
                                 {
-                                    pi.Type = ProcessType.CutPointEnd;
+                                    pi.Type = ProcessType.ProcEnd;
 
                                 }
                                 else
                                 {
-                                    pi.Type = ProcessType.Cutting;
+                                    pi.Type = ProcessType.ProcVia;
                                 }
                                 // add to the collection
                                 caf.Add(pi);
@@ -1581,7 +1645,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             return retVal;
         }
 
-        private int InterpolateFeatureCurveToPosInfo()
+        protected virtual int InterpolateFeatureCurveToPosInfo()
         {
             int retVal = 0;
             GeometryGroup geomGroup = GeomParent as GeometryGroup;
@@ -1616,12 +1680,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 Matrix4 mat = point.Mat;
                 Matrix4 mat2 = Matrix4.RelativeMatrix(WorkobjectMtx, mat);
                 mat2.Translation *= 1000;
-                PosInfo pi = new PosInfo(e_MotionType.MoveL, ProcessType.PointGeometry,
+                PosInfo pi = new PosInfo(e_MotionType.Linear, ProcessType.ProcVia,
                                             mat2, mat2, mat2, CCWDirection);
                 pi.Name = point.Name;
                 if (point.Virtual)
                 {
-                    pi.Type = ProcessType.VirtualPointGeometry;
+                    pi.Type = ProcessType.Virtual;
                 }
                 PosInfoList.Add(pi);
             }
@@ -1875,7 +1939,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         public static bool IsProcessMotion(RobotInstructionNode node)
         {
-            if (node.ProcessType == ProcessType.Cutting || node.ProcessType == ProcessType.CutPointEnd)
+            if (node.ProcessType == ProcessType.ProcVia || node.ProcessType == ProcessType.ProcEnd)
                 return true;
             return false;
         }
@@ -1886,7 +1950,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             {
                 RobotInstructionNode lastNode = SafeStartPathList.Last();
                 RobotTarget lastTarget = lastNode.Targets.Last();
-                TargetInfo temp = new TargetInfo(lastTarget.Mat, false, e_MotionType.MoveJ, 0);
+                TargetInfo temp = new TargetInfo(lastTarget.Mat, false, e_MotionType.Joint, 0);
                 for (int i = 0; i < temp.ExAxisValues.Length; i++)
                     temp.ExAxisValues[i] = lastTarget.ExAxisValues[i];
                 if (StartSafePathType == SafePathType.Manual)
@@ -1950,7 +2014,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 CAMInstructionNode firstNodeOfCamPathWithSpeed = null;
                 foreach (CAMInstructionNode node in CAMPath)
                 {
-                    int si = node.Speed;// for ensure having speeddata
+                    double si = node.Speed;// for ensure having speeddata
                     if (node.SpeedName != null)
                     {
                         firstNodeOfCamPathWithSpeed = node;
@@ -1970,7 +2034,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 for (int i = CAMPath.Count - 1; i >= 0; i--)
                 {
                     CAMInstructionNode node = CAMPath[i];
-                    int si = node.Speed;// for ensure having speeddata
+                    double si = node.Speed;// for ensure having speeddata
                     if (node.SpeedName != null)
                     {
                         firstNodeOfCamPathWithSpeed = node;
@@ -2158,12 +2222,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     List<TargetInfo> tiList = new List<TargetInfo>();
                     for (int i = 0; i < safePlaneList.Count; i++)
                     {
-                        TargetInfo info = new TargetInfo(safePlaneList[i], false, e_MotionType.MoveJ, 0);
+                        TargetInfo info = new TargetInfo(safePlaneList[i], false, e_MotionType.Joint, 0);
                         tiList.Add(info);
                     }
                     for (int i = 0; i < oepratingList.Count; i++)
                     {
-                        TargetInfo info = new TargetInfo(oepratingList[i], false, e_MotionType.MoveL, 0);
+                        TargetInfo info = new TargetInfo(oepratingList[i], false, e_MotionType.Linear, 0);
                         tiList.Add(info);
                     }
                     ConfigurationResult result = new ConfigurationResult();
@@ -2175,7 +2239,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         {
                             string targetName = _GetValidStartTargetName();
                             nodeList[i].Target1.TargetName = targetName;
-                            CAMInstructionNode inode = new CAMInstructionNode(nodeList[i].Target1, ProcessType.SafeMove, nodeList[i].MotionType);
+                            CAMInstructionNode inode = new CAMInstructionNode(nodeList[i].Target1, ProcessType.SafePosition, nodeList[i].MotionType);
                             inode.CustomizedName = true;
                             inode.NumberName = targetName;
                             inode.ToolContactAngle = WorkAngle;
@@ -2228,12 +2292,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     List<TargetInfo> tiList = new List<TargetInfo>();
                     for (int i = 0; i < oepratingList.Count; i++)
                     {
-                        TargetInfo info = new TargetInfo(oepratingList[i], false, e_MotionType.MoveL, 0);
+                        TargetInfo info = new TargetInfo(oepratingList[i], false, e_MotionType.Linear, 0);
                         tiList.Add(info);
                     }
                     for (int i = 0; i < safePlaneList.Count; i++)
                     {
-                        TargetInfo info = new TargetInfo(safePlaneList[i], false, e_MotionType.MoveJ, 0);
+                        TargetInfo info = new TargetInfo(safePlaneList[i], false, e_MotionType.Joint, 0);
                         tiList.Add(info);
                     }
                     ConfigurationResult result = new ConfigurationResult();
@@ -2247,7 +2311,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         {
                             string targetName = _GetValidEndTargetName();
                             nodeList[i].Target1.TargetName = targetName;
-                            CAMInstructionNode inode = new CAMInstructionNode(nodeList[i].Target1, ProcessType.SafeMove, nodeList[i].MotionType);
+                            CAMInstructionNode inode = new CAMInstructionNode(nodeList[i].Target1, ProcessType.SafePosition, nodeList[i].MotionType);
                             inode.CustomizedName = true;
                             inode.NumberName = targetName;
                             inode.ToolContactAngle = WorkAngle;
@@ -2383,14 +2447,14 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         odst.Translation = new Vector3(-length * System.Math.Cos(angle), 0, -length * System.Math.Sin(angle));
                         odst.Rotate(Vector3.ZVector, angle2);
                         odst.EulerZYX = Matrix4.Identity.EulerZYX;
-                        offsets.Add(new NonProcessPosOffset(odst, ProcessType.Approach, e_MotionType.MoveL));
+                        offsets.Add(new NonProcessPosOffset(odst, ProcessType.ApproachEnd, e_MotionType.Linear));
                         if (BufferDistance > 0)
                         {
                             odst = Matrix4.Identity;
                             odst.Translation = new Vector3(-BufferDistance * System.Math.Cos(angle), 0, -BufferDistance * System.Math.Sin(angle));
                             odst.Rotate(Vector3.ZVector, angle2);
                             odst.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(odst, ProcessType.CutPointStart, e_MotionType.MoveL));
+                            offsets.Add(new NonProcessPosOffset(odst, ProcessType.ProcStart, e_MotionType.Linear));
                         }
                     }
                     break;
@@ -2404,7 +2468,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         Matrix4 odst = Matrix4.Identity;
                         odst.Rotate(center, axis, -ApproachArcAngle);
                         odst.EulerZYX = Matrix4.Identity.EulerZYX;
-                        offsets.Add(new NonProcessPosOffset(odst, ProcessType.ApproachStart, e_MotionType.MoveL));
+                        offsets.Add(new NonProcessPosOffset(odst, ProcessType.ApproachStart, e_MotionType.Linear));
 
                         if (BufferDistance > 0)
                         {
@@ -2412,24 +2476,24 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             Matrix4 buf = Matrix4.Identity;
                             buf.Rotate(center, axis, -(ApproachArcAngle + angle3) / 2);
                             buf.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(buf, ProcessType.ApproachMiddle, e_MotionType.MoveC));
+                            offsets.Add(new NonProcessPosOffset(buf, ProcessType.ApproachVia, e_MotionType.CircularVia));
 
                             Matrix4 start = Matrix4.Identity;
                             start.Rotate(center, axis, -angle3);
                             start.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(start, ProcessType.Approach, e_MotionType.MoveABSJ));
+                            offsets.Add(new NonProcessPosOffset(start, ProcessType.ApproachEnd, e_MotionType.Circular));
 
                             Matrix4 orinate2 = Matrix4.Identity;
                             orinate2.Rotate(center, axis, -angle3 / 2);
                             orinate2.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(orinate2, ProcessType.CutPointStart, e_MotionType.MoveC));
+                            offsets.Add(new NonProcessPosOffset(orinate2, ProcessType.ProcStart, e_MotionType.CircularVia));
                         }
                         else
                         {
                             Matrix4 odst2 = Matrix4.Identity;
                             odst2.Rotate(center, axis, -ApproachArcAngle / 2);
                             odst2.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(odst2, ProcessType.Approach, e_MotionType.MoveC));
+                            offsets.Add(new NonProcessPosOffset(odst2, ProcessType.ApproachEnd, e_MotionType.CircularVia));
                         }
                     }
                     break;
@@ -2455,20 +2519,20 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                                 {
                                     if (BufferDistance > 0)
                                     {
-                                        val = ProcessType.CutPointStart;
+                                        val = ProcessType.ProcStart;
                                     }
                                     else
                                     {
-                                        val = ProcessType.Approach;
+                                        val = ProcessType.ApproachEnd;
                                     }
                                 }
                                 else if (i == pos.Count - 2 && BufferDistance > 0)
-                                    val = ProcessType.Approach;
+                                    val = ProcessType.ApproachEnd;
                                 else if (i == 0)
                                     val = ProcessType.ApproachStart;
                                 else
-                                    val = ProcessType.ApproachMiddle;
-                                offsets.Insert(0, new NonProcessPosOffset(pos[i], val, e_MotionType.MoveL));
+                                    val = ProcessType.ApproachVia;
+                                offsets.Insert(0, new NonProcessPosOffset(pos[i], val, e_MotionType.Linear));
                             }
                         }
                         break;
@@ -2494,13 +2558,13 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                                                             -BufferDistance * System.Math.Sin(angle));
                             start.Rotate(Vector3.ZVector, angle2);
                             start.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(start, ProcessType.CutPointEnd, e_MotionType.MoveL));
+                            offsets.Add(new NonProcessPosOffset(start, ProcessType.ProcEnd, e_MotionType.Linear));
                         }
                         Matrix4 dst = Matrix4.Identity;
                         dst.Translation = new Vector3(length * System.Math.Cos(angle), 0, -length * System.Math.Sin(angle));
                         dst.Rotate(Vector3.ZVector, angle2);
                         dst.EulerZYX = Matrix4.Identity.EulerZYX;
-                        offsets.Add(new NonProcessPosOffset(dst, ProcessType.Departing, e_MotionType.MoveL));
+                        offsets.Add(new NonProcessPosOffset(dst, ProcessType.DepartStart, e_MotionType.Linear));
                     }
                     break;
                 case DepartingType.None:
@@ -2516,30 +2580,30 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             Matrix4 orinte = Matrix4.Identity;
                             orinte.Rotate(center, axis, angle3/2);
                             orinte.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(orinte, ProcessType.Cutting, e_MotionType.MoveC));
+                            offsets.Add(new NonProcessPosOffset(orinte, ProcessType.ProcVia, e_MotionType.CircularVia));
 
                             Matrix4 star = Matrix4.Identity;
                             star.Rotate(center, axis, angle3);
                             star.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(star, ProcessType.CutPointEnd, e_MotionType.MoveABSJ));
+                            offsets.Add(new NonProcessPosOffset(star, ProcessType.ProcEnd, e_MotionType.Circular));
 
                             Matrix4 buf =  Matrix4.Identity;
                             buf.Rotate(center, axis, (DepartingArcAngle + angle3)/2);
                             buf.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(buf, ProcessType.Departing, e_MotionType.MoveC));
+                            offsets.Add(new NonProcessPosOffset(buf, ProcessType.DepartStart, e_MotionType.CircularVia));
                         }
                         else
                         {
                             Matrix4 odst = Matrix4.Identity;
                             odst.Rotate(center, axis, DepartingArcAngle/2);
                             odst.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(odst, ProcessType.Departing, e_MotionType.MoveC));
+                            offsets.Add(new NonProcessPosOffset(odst, ProcessType.DepartStart, e_MotionType.CircularVia));
                         }
 
                         Matrix4 odst2 = Matrix4.Identity;
                         odst2.Rotate(center, axis, DepartingArcAngle);
                         odst2.EulerZYX = Matrix4.Identity.EulerZYX;
-                        offsets.Add(new NonProcessPosOffset(odst2, ProcessType.DepartingEnd, e_MotionType.MoveABSJ));
+                        offsets.Add(new NonProcessPosOffset(odst2, ProcessType.DepartEnd, e_MotionType.Circular));
                     }
                     break;
                 case DepartingType.Select_Template:
@@ -2559,7 +2623,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             pos.AddRange(deptmp.posList);
                             for (int i = 0; i < pos.Count; i++)
                             {
-                                offsets.Add(new NonProcessPosOffset(pos[i], default(ProcessType), e_MotionType.MoveL));
+                                offsets.Add(new NonProcessPosOffset(pos[i], default(ProcessType), e_MotionType.Linear));
                             }
                         }
                     }
@@ -2574,9 +2638,9 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             matApp.Translation = new Vector3(-matApp.Translation.x, matApp.Translation.y, 
                                                                 matApp.Translation.z);
                             offsets.Add(new NonProcessPosOffset(matApp, default(ProcessType), aproach[i].MotionType));
-                            if (i >= 1 && aproach[i].MotionType==e_MotionType.MoveC )
+                            if (i >= 1 && aproach[i].MotionType==e_MotionType.CircularVia )
                             {
-                                aproach[i-1].MotionType = e_MotionType.MoveABSJ;
+                                aproach[i-1].MotionType = e_MotionType.Circular;
                             }
                         }
                         break;
@@ -2591,12 +2655,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     {
                         if (offsets.Count > 2)
                         {
-                            offsets[i].ProcessType = ProcessType.DepartingEnd;
+                            offsets[i].ProcessType = ProcessType.DepartEnd;
                             continue;
                         }
                         if (offsets.Count == 2)
                         {
-                            offsets[i].ProcessType = ProcessType.Departing;
+                            offsets[i].ProcessType = ProcessType.DepartStart;
                             continue;
                         }
                     }
@@ -2604,12 +2668,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     {
                         if (offsets.Count > 1)
                         {
-                            offsets[i].ProcessType = ProcessType.DepartingEnd;
+                            offsets[i].ProcessType = ProcessType.DepartEnd;
                             continue;
                         }
                         if (offsets.Count == 1)
                         {
-                            offsets[i].ProcessType = ProcessType.Departing;
+                            offsets[i].ProcessType = ProcessType.DepartStart;
                             continue;
                         }
                     }
@@ -2618,30 +2682,30 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 {
                     if (BufferDistance > 0)
                     {
-                        if (offsets[i].MotionType == e_MotionType.MoveC)
-                            offsets[i].ProcessType = ProcessType.Cutting;
+                        if (offsets[i].MotionType == e_MotionType.CircularVia)
+                            offsets[i].ProcessType = ProcessType.ProcVia;
                         else
-                            offsets[i].ProcessType = ProcessType.CutPointEnd;
+                            offsets[i].ProcessType = ProcessType.ProcEnd;
                     }
                     else
-                        offsets[i].ProcessType = ProcessType.Departing;
+                        offsets[i].ProcessType = ProcessType.DepartStart;
                 }
                 else
                 {
                     if (i == 1 && BufferDistance > 0)
                     {
-                        if (offsets[i].MotionType == e_MotionType.MoveABSJ)
-                            offsets[i].ProcessType = ProcessType.CutPointEnd;
+                        if (offsets[i].MotionType == e_MotionType.Circular)
+                            offsets[i].ProcessType = ProcessType.ProcEnd;
                         else
-                            offsets[i].ProcessType = ProcessType.Departing;
+                            offsets[i].ProcessType = ProcessType.DepartStart;
                         continue;
                     }
-                    if (i == 2 && BufferDistance > 0 && offsets[1].MotionType == e_MotionType.MoveABSJ)
+                    if (i == 2 && BufferDistance > 0 && offsets[1].MotionType == e_MotionType.Circular)
                     {
-                        offsets[i].ProcessType = ProcessType.Departing;
+                        offsets[i].ProcessType = ProcessType.DepartStart;
                         continue;
                     }
-                    offsets[i].ProcessType = ProcessType.DepartingMiddle;
+                    offsets[i].ProcessType = ProcessType.DepartVia;
                     continue;
                 }
             }
@@ -2651,16 +2715,16 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         void _applyApproach()
         {
             if (PosInfoList == null || PosInfoList.Count <= 0 ||
-                PosInfoList[0].Type != ProcessType.CutPointStart)
+                PosInfoList[0].Type != ProcessType.ProcStart)
                 return;
 
             PosInfo pi1 = PosInfoList[0];
             NonProcessPosOffset[] npos = _getApproach(PosInfoList[0], PosInfoList[1], Approach, ApproachLength,
                                                             ApproachAngle, ApproachAngle2);
             if (Approach == ApproachType.Arc)
-                pi1.MotionType = e_MotionType.MoveABSJ;
+                pi1.MotionType = e_MotionType.Circular;
             if (BufferDistance > 0)
-                pi1.Type = ProcessType.Cutting;
+                pi1.Type = ProcessType.ProcVia;
             for (int i = npos.Length - 1; i >= 0; i--)
             {
                 NonProcessPosOffset pos1 = npos[i];
@@ -2675,7 +2739,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         void _applyDeparting()
         {
             if (PosInfoList == null || PosInfoList.Count <= 0 ||
-                PosInfoList[PosInfoList.Count - 1].Type != ProcessType.CutPointEnd)
+                PosInfoList[PosInfoList.Count - 1].Type != ProcessType.ProcEnd)
                 return;
             int count = PosInfoList.Count;
             PosInfo pi1 = PosInfoList[PosInfoList.Count - 1];
@@ -2684,7 +2748,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
             if(BufferDistance > 0)
             {
-                pi1.Type = ProcessType.Cutting;
+                pi1.Type = ProcessType.ProcVia;
             }
             for (int i = npos.Length - 1; i >= 0; i--)
             {
@@ -2705,14 +2769,14 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             for (int i = PosInfoList.Count - 2; i > 0; i--)
             {
                 PosInfo curr = PosInfoList[i];
-                if (curr.Type == ProcessType.CutPointEnd
+                if (curr.Type == ProcessType.ProcEnd
                     && !PosInfoList[i + 1].IsDeparting())
                 {
                     if (Transfer == TransferType.Use_Approach_Departing)
                     {
                         if (BufferDistance > 0)
                         {
-                            PosInfoList[i].Type = ProcessType.Cutting;
+                            PosInfoList[i].Type = ProcessType.ProcVia;
                         }
                         NonProcessPosOffset[] departing = _getDeparting(PosInfoList[i-1], PosInfoList[i], Departing,
                             DepartingLength, DepartingAngle, DepartingAngle2);
@@ -2730,19 +2794,19 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         offsetPoint.Translate(0, 0, -SafeZ);
                         Matrix4 dst = curr.RCSMat.Multiply(offsetPoint);
                         PosInfoList.Insert(i + 1,
-                            new PosInfo(e_MotionType.MoveL, ProcessType.Departing, dst, dst, dst, PosInfoList[i].IsCCW));
+                            new PosInfo(e_MotionType.Linear, ProcessType.DepartStart, dst, dst, dst, PosInfoList[i].IsCCW));
                         if (BufferDistance > 0)
                         {
                             Matrix4 offsetPoint2 = Matrix4.Identity;
                             offsetPoint2.Translate(0, 0, -BufferDistance);
                             Matrix4 dst2 = curr.RCSMat.Multiply(offsetPoint2);
                             PosInfoList.Insert(i+1,
-                                new PosInfo(e_MotionType.MoveL, ProcessType.CutPointEnd, dst2, dst2, dst2, PosInfoList[i].IsCCW));
-                            PosInfoList[i].Type = ProcessType.Cutting;
+                                new PosInfo(e_MotionType.Linear, ProcessType.ProcEnd, dst2, dst2, dst2, PosInfoList[i].IsCCW));
+                            PosInfoList[i].Type = ProcessType.ProcVia;
                         }
                     }
                 }
-                else if (curr.Type == ProcessType.CutPointStart
+                else if (curr.Type == ProcessType.ProcStart
                     && !PosInfoList[i - 1].IsApproach())
                 {
                     double distance = curr.RCSMat.Translation.Distance(PosInfoList[i - 1].RCSMat.Translation);
@@ -2752,11 +2816,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             ApproachLength, ApproachAngle, ApproachAngle2);
                         if (Approach == ApproachType.Arc)
                         {
-                            curr.MotionType = e_MotionType.MoveABSJ;
+                            curr.MotionType = e_MotionType.Circular;
                         }
                         if (BufferDistance > 0)
                         {
-                            PosInfoList[i].Type = ProcessType.Cutting;
+                            PosInfoList[i].Type = ProcessType.ProcVia;
                         }
                         for (int j = approach.Length - 1; j >= 0; j--)
                         {
@@ -2773,16 +2837,16 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             Matrix4 start = Matrix4.Identity;
                             start.Translate(0, 0, -BufferDistance);
                             Matrix4 dst0 = curr.RCSMat.Multiply(start);
-                            PosInfoList[i].Type = ProcessType.Cutting;
+                            PosInfoList[i].Type = ProcessType.ProcVia;
                             PosInfoList.Insert(i, 
-                                new PosInfo(e_MotionType.MoveL, ProcessType.CutPointStart, dst0, dst0, dst0, PosInfoList[i + 1].IsCCW));
+                                new PosInfo(e_MotionType.Linear, ProcessType.ProcStart, dst0, dst0, dst0, PosInfoList[i + 1].IsCCW));
                         }
                        
                         Matrix4 offsetPoint = Matrix4.Identity;
                         offsetPoint.Translate(0, 0, -SafeZ);
                         Matrix4 dst = curr.RCSMat.Multiply(offsetPoint);
                         PosInfoList.Insert(i,
-                            new PosInfo(e_MotionType.MoveL, ProcessType.Approach, dst, dst, dst, PosInfoList[i + 1].IsCCW));
+                            new PosInfo(e_MotionType.Linear, ProcessType.ApproachEnd, dst, dst, dst, PosInfoList[i + 1].IsCCW));
                     }
                 }
             }

@@ -17,7 +17,6 @@ using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.Process.App;
 using DRAVEVIO.Robotics.Process.Calibration;
 
-using Matrix4x4 = DRAVEVIO.Robotics.Math.Matrix4x4;
 using Station = DRAVEVIO.Robotics.RobotStudio.Stations.Station;
 
 namespace DRAVEVIO.Robotics.MachiningApplication

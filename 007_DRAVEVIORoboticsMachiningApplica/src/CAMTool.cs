@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using DRAVEVIO.Robotics.Math;
+using DRAVEVIO.Robotics.Process.App;
 using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
@@ -312,21 +313,21 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 double radius = tool.GetContactCircleRadius(contactH);
                 double includeA = tool.GetIncludeAngle(contactH);
                 if (fixedAxis)
-                    includeA = Math.PI/2;
+                    includeA = System.Math.PI/2;
                 Matrix4 matrix = Matrix4.Identity;
                 Matrix4 tempMatrix = Matrix4.Identity;
 
                 if (CCW)
                 {
                     tempMatrix.Rotate(Vector3.XVector, -includeA);
-                    matrix.TranslateLocal(0, radius * Math.Cos(includeA),
-                                          -radius * Math.Sin(includeA));
+                    matrix.TranslateLocal(0, radius * System.Math.Cos(includeA),
+                                          -radius * System.Math.Sin(includeA));
                 }
                 else
                 {
                     tempMatrix.Rotate(Vector3.XVector, includeA);
-                    matrix.TranslateLocal(0, -radius * Math.Cos(includeA),
-                                          -radius * Math.Sin(includeA));
+                    matrix.TranslateLocal(0, -radius * System.Math.Cos(includeA),
+                                          -radius * System.Math.Sin(includeA));
                 }
                 matrix = matrix.Multiply(tempMatrix);
                 matrix.TranslateLocal(0, 0, contactH);
@@ -420,6 +421,14 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             else if (template.Type == CAMToolTypes.None)
             {
                 _cutter = new None();
+            }
+            else if (template.Type == CAMToolTypes.Swallow_Cutter)
+            {
+                _cutter = new SwallowCutter();
+            }
+            else if (template.Type == CAMToolTypes.Ball_Cutter)
+            {
+                _cutter = new BallCutter();
             }
             _cutter.SideMachining = template.SideMachining;
             string toolDataName = null;

@@ -81,7 +81,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         }
         public override double GetIncludeAngle(double contactH)
         {
-            return Math.Atan(2 * Tiplength/(HolderDiameter - TipDiameter));
+            return System.Math.Atan(2 * Tiplength/(HolderDiameter - TipDiameter));
         }
 
         public override Part CreatePart()

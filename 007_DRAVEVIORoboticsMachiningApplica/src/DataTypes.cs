@@ -1,7 +1,6 @@
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-using DRAVEVIO.Robotics.Controllers.PC;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.Math;

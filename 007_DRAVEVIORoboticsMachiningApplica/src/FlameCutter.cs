@@ -71,11 +71,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 contactH = Tiplength/2;
             Wire tipWire = _getTipDraftWire();
             Edge e = tipWire.GetEdges()[0];
-            ParameterRange range;
-            e.GetParameterRange(out range);
+            ParameterRange range = new ParameterRange();
+            e.GetParameterRange(ref range);
             double p1 = range.Start, p2 = range.End;
             double p = (p1 + p2) / 2;
-            while (Math.Abs(e.GetPointAtParameter(p).z + contactH) > 0.00001)
+            while (System.Math.Abs(e.GetPointAtParameter(p).z + contactH) > 0.00001)
             {
                 if (contactH + e.GetPointAtParameter(p).z < 0)
                     p2 = p;
@@ -95,11 +95,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 contactH = Tiplength / 2;
             Wire tipWire = _getTipDraftWire();
             Edge e = tipWire.GetEdges()[0];
-            ParameterRange range;
-            e.GetParameterRange(out range);
+            ParameterRange range = new ParameterRange();
+            e.GetParameterRange(ref range);
             double p1 = range.Start, p2 = range.End;
             double p = (p1 + p2) / 2;
-            while (Math.Abs(e.GetPointAtParameter(p).z + contactH) > 0.00001)
+            while (System.Math.Abs(e.GetPointAtParameter(p).z + contactH) > 0.00001)
             {
                 if (contactH + e.GetPointAtParameter(p).z < 0)
                     p2 = p;
@@ -108,7 +108,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 p = (p1 + p2) / 2;
             }
             Vector3 tangent = -e.GetTangent(p);
-            return Math.PI / 2 - tangent.Angle(Vector3.ZVector);
+            return System.Math.PI / 2 - tangent.Angle(Vector3.ZVector);
         }
 
         private Wire _getTipDraftWire()

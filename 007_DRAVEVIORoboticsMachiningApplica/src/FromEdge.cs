@@ -178,7 +178,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             if (faceArray != null && faceArray.Length > 0)
                                 geometry.WireFaces.Add(new WireFace(wire, faceArray[0], faceArray.Length > 1 ? faceArray[1] : null));
                             else
-                                geometry.WireFaces.Add(new WireFace(wire));
+                                geometry.WireFaces.Add(new WireFace(wire, null, null));
                         }
                     }
                 }

@@ -14,7 +14,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
       geom.IsUCurve = false;
     }
 
-    public override DRAVEVIO.Robotics.RobotStudio.Stations.FeatureCurve[] GenerateGeometries(GeometryGroup geomGrp)
+    public override FeatureCurve[] GenerateGeometries(GeometryGroup geomGrp)
     {
       UVCurveGeometry par = geomGrp as UVCurveGeometry;
       if (par == null)

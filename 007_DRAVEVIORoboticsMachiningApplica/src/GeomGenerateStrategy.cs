@@ -141,12 +141,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             // projection fails or lands away from its vertex, the coedge counts as off the face.
             Vector3 outCustomPosition = new Vector3();            
             Vector3 outNormal = new Vector3();            
-            if (!selectedFace.GetNormalToSurface(myCoedge.StartVertex.Position, out outCustomPosition, out outNormal) || !myCoedge.StartVertex.Position.AlmostEquals(outCustomPosition))
+            if (!selectedFace.GetNormalToSurface(myCoedge.StartVertex.Position, ref outCustomPosition, ref outNormal) || !myCoedge.StartVertex.Position.AlmostEquals(outCustomPosition))
                 return false; // There is a close point on surface, but the projection is too far to be on the surface;
 
             Vector3 outCustomPosition2 = new Vector3();            
             Vector3 outNormal2 = new Vector3();            
-            if (!selectedFace.GetNormalToSurface(myCoedge.EndVertex.Position, out outCustomPosition2, out outNormal2) || !myCoedge.EndVertex.Position.AlmostEquals(outCustomPosition2))
+            if (!selectedFace.GetNormalToSurface(myCoedge.EndVertex.Position, ref outCustomPosition2, ref outNormal2) || !myCoedge.EndVertex.Position.AlmostEquals(outCustomPosition2))
                 return false; // There is a close point on surface, but the projection is too far to be on the surface;
 
             return true;

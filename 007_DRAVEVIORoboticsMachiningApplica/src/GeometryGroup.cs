@@ -8,9 +8,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using DRAVEVIO.Robotics.Process.App;
-using Content_Machining = DRAVEVIO.Robotics.MachiningApplication.Language.Language;
-using DRAVEVIO.Robotics.Controllers.MotionDomain;
-using DRAVEVIO.Robotics.Process.Machining.MotionPlanner;
 
 namespace DRAVEVIO.Robotics.MachiningApplication
 {

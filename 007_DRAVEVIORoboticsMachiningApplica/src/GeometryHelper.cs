@@ -5,11 +5,11 @@ using System.Linq;
 
 using DRAVEVIO.Robotics.Math;
 
+using DRAVEVIO.Robotics.Process.App;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 
-using DRAVEVIO.Robotics.Controllers.RapidDomain;
 #endregion
 
 namespace DRAVEVIO.Robotics.MachiningApplication

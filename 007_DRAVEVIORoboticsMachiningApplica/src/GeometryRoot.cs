@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using DRAVEVIO.Robotics.Controllers.RapidDomain;
-using DRAVEVIO.Robotics.MachiningApplication.Controller;
-using DRAVEVIO.Robotics.MachiningApplication.Forms;
 using DRAVEVIO.Robotics.Process.Machining;
 
 namespace DRAVEVIO.Robotics.MachiningApplication

@@ -12,14 +12,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.Math;
-using DRAVEVIO.Robotics.Controllers.ConfigurationDomain;
-using DRAVEVIO.Robotics.Controllers.MotionDomain;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
-using DRAVEVIO.Robotics.Controllers;
-using Motions = DRAVEVIO.Robotics.Controllers.MotionDomain;
-using DRAVEVIO.Robotics.Controllers.Discovery;
-using DRAVEVIO.Robotics.RobotStudio.Controllers.MotionSupport;
-using DRAVEVIO.Robotics.RWStationManager;
 using DRAVEVIO.Robotics.RobotStudio;
 
 namespace DRAVEVIO.Robotics.MachiningApplication

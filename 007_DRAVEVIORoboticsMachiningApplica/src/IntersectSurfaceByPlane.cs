@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DRAVEVIO.Robotics.Controllers.DiscUnitDomain;
-using DRAVEVIO.Robotics.Controllers.EventLogDomain;
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
-using DRAVEVIO.Robotics.RobotStudio.UserInteraction;
 
 namespace DRAVEVIO.Robotics.MachiningApplication
 {

@@ -76,8 +76,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             if (PlaneRepeat <= 0)
                 return 1013;
 
-            if (Type == PlaneCreationType.ThroughPoints)
-                if (AngleFromX >= Math.PI || AngleFromX < 0)
+            if (Type == PlaneCreationType.ThroughCenterline)
+                if (AngleFromX >= System.Math.PI || AngleFromX < 0)
                     return 1015;
 
             // The interval is only checked for this layout, so a zero or negative interval passes

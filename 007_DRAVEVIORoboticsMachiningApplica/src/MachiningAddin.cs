@@ -1,9 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.Process.App;
+using DRAVEVIO.Robotics.Process.Calibration;
 using DRAVEVIO.Robotics.Process.UIControls;
 using DRAVEVIO.Robotics.Process.WorkEnvelope;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
+using DRAVEVIO.Robotics.RobotStudio.Stations;
 
 namespace DRAVEVIO.Robotics.MachiningApplication
 {
@@ -21,6 +26,15 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// The add-in's name, version and recorded version.
         /// </summary>
         public static RAApp App { get; private set; }
+
+        /// <summary>
+        /// The calibration sets that the explorer shows and the export writes: the machining
+        /// setup's, saved with the station.
+        /// </summary>
+        public static CCCalibrationCollection CalibrationCollection
+        {
+            get { return CAMSetup.Instance.CalibrationCollection; }
+        }
 
         /// <summary>
         /// Called by the host when it loads the add-in: records the version, starts the version
@@ -42,13 +56,74 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         }
 
         /// <summary>
-        /// What the add-in does once its licence is valid: adds its ribbon tab and commands.
+        /// What the add-in does once its licence is valid: points the machining setup at the
+        /// add-in's folder (its libraries lie there), hooks the setup to the station's save and
+        /// load, and adds its ribbon tab and commands.
         /// </summary>
         public static void Initialize()
         {
+            CAMSetup.AppDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+            Station.Saving -= OnStationSaving;
+            Station.Saving += OnStationSaving;
+            Station.Loaded -= OnStationLoaded;
+            Station.Loaded += OnStationLoaded;
             RibbonTab tab = new RibbonTab(RibbonTabId, "Machining PowerPac");
             UIEnvironment.RibbonTabs.Add(tab);
             AddCommand("GroupWorkEnvelope", "Work Envelope", "BtnSetWorkEnvelope", "Work Envelope", OnWorkEnvelope);
+            CCCalibrationCollection.AddInId = RibbonTabId;
+            AddCommand("GroupCalibration", "Calibration", CCCalibrationCollection.BTN_CALIBRATION_EXPLORER,
+                "Calibration Explorer", OnCalibrationExplorer);
+            AddCommand("GroupCalibration", "Calibration", CCCalibrationCollection.BTN_CALIBRATION_EXPORT,
+                "Export Calibrations", OnCalibrationExport);
+        }
+
+        /// <summary>
+        /// Stores the machining setup in the station the host saves.
+        /// </summary>
+        private static void OnStationSaving(object sender, EventArgs e)
+        {
+            new StationSerializer().OnSave();
+        }
+
+        /// <summary>
+        /// Reads the machining setup from the station the host has opened.
+        /// </summary>
+        private static void OnStationLoaded(object sender, EventArgs e)
+        {
+            new StationSerializer().OnLoad();
+        }
+
+        /// <summary>
+        /// Opens the calibration explorer on the add-in's calibration sets.
+        /// </summary>
+        private static void OnCalibrationExplorer(object sender, ExecuteCommandEventArgs e)
+        {
+            CalibrationExplorer explorer = CalibrationExplorer.Instance;
+            explorer.CalibrationCollection = CalibrationCollection;
+            explorer.UpdateTreeView();
+            ToolWindowManager.Add(CalibrationExplorer.kCalibrationExplorer, "Calibration Explorer", explorer,
+                DockStyle.Left, RibbonTabId);
+        }
+
+        /// <summary>
+        /// Writes each calibration set as a RAPID module into a folder the user picks, then shows
+        /// the files written or the error.
+        /// </summary>
+        private static void OnCalibrationExport(object sender, ExecuteCommandEventArgs e)
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog(UIEnvironment.MainWindow) != DialogResult.OK)
+                {
+                    return;
+                }
+                List<string> files;
+                string error;
+                bool written = new CCCalibrationFormatter(CalibrationCollection).ToFiles(dialog.SelectedPath, out files,
+                    out error);
+                string message = written ? string.Join("\n", files) : error;
+                new CalibrationExportResult(message, dialog.SelectedPath).ShowDialog(UIEnvironment.MainWindow);
+            }
         }
 
         /// <summary>

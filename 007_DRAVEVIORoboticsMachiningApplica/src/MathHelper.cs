@@ -1,7 +1,6 @@
 using System;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
-using DRAVEVIO.Robotics.RobotStudio.PowerPacs;
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 
@@ -69,7 +68,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             bool bIsCircle = false;
             double distance = 0.0;
             ParameterRange range = new ParameterRange();
-            if (edge.EdgeType == EdgeType.Arc)
+            if (edge.EdgeType == EdgeType.Circular)
             {
                 bIsCircle = true;
                 Matrix4 matrix = edge.Body.Transform.Matrix;

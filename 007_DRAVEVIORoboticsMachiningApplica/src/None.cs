@@ -1,4 +1,5 @@
 using System;
+using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using System.Xml.Serialization;
 using DRAVEVIO.Robotics.Math;

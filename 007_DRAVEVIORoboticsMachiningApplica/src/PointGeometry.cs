@@ -4,12 +4,8 @@ using System.Xml.Serialization;
 
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.RobotStudio;
-using DRAVEVIO.Robotics.MachiningApplication.Forms;
-using DRAVEVIO.Robotics.Controllers.RapidDomain;
-using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.Process;
-using DRAVEVIO.Robotics.MachiningApplication.Controller;
 using DRAVEVIO.Robotics.Process.Motion;
 using DRAVEVIO.Robotics.Process.App;
 

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DRAVEVIO.Robotics.Controllers.DiscUnitDomain;
-using DRAVEVIO.Robotics.Controllers.EventLogDomain;
 using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
-using DRAVEVIO.Robotics.RobotStudio.UserInteraction;
 using DRAVEVIO.Robotics.Process.App;
 
 namespace DRAVEVIO.Robotics.MachiningApplication
@@ -46,7 +43,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         Vector3 tangent = -eg.GetTangent(vtxStart.Position).TransformVector(wir.Body.Transform.GlobalMatrix, Matrix4.Identity);
                         tangent.Normalize();
                         Vector3 originStart = vtxStart.Position.TransformPoint(wir.Body.Transform.GlobalMatrix, Matrix4.Identity);
-                        Body bodyBid = Body.CreateLine(originStart, tangent * 100);
+                        Body bodyBid = Body.CreateLine(originStart, originStart + tangent * 100);
                         foreach (Wire wir_a in bodyBid.Wires)
                         {
                             wiresNew.Add(wir_a);
@@ -61,7 +58,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         Vector3 tangent = eg.GetTangent(vtxEnd.Position).TransformVector(wir.Body.Transform.GlobalMatrix, Matrix4.Identity);
                         tangent.Normalize();
                         Vector3 originEnd = vtxEnd.Position.TransformPoint(wir.Body.Transform.GlobalMatrix, Matrix4.Identity);
-                        Body bodyBid = Body.CreateLine(originEnd, tangent * 100);
+                        Body bodyBid = Body.CreateLine(originEnd, originEnd + tangent * 100);
                         foreach (Wire wir_a in bodyBid.Wires)
                         {
                             wiresNew.Add(wir_a);

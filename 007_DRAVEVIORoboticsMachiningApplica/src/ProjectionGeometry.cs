@@ -19,12 +19,8 @@ using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 
 using DRAVEVIO.Robotics;
-using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
-using Utility = DRAVEVIO.Robotics.Process.Utility;
 
-using CreProject;
-using DRAVEVIO.Robotics.Process.Machining.Jobs;
 
 namespace DRAVEVIO.Robotics.MachiningApplication 
 {

@@ -59,18 +59,18 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         {
             string joint = string.Format(
                 " Joint: [{0:N2}, {1:N2}, {2:N2}, {3:N2}, {4:N2}, {5:N2}]",
-                Joints[0] / Math.PI * 180.0,
-                Joints[1] / Math.PI * 180.0,
-                Joints[2] / Math.PI * 180.0,
-                Joints[3] / Math.PI * 180.0,
-                Joints[4] / Math.PI * 180.0,
-                Joints[5] / Math.PI * 180.0);
-            double exj0 = ExternalJoints[0] == 9000000000.0 ? 9000000000.0 : ExternalJoints[0] / Math.PI * 180.0;
-            double exj1 = ExternalJoints[1] == 9000000000.0 ? 9000000000.0 : ExternalJoints[1] / Math.PI * 180.0;
-            double exj2 = ExternalJoints[2] == 9000000000.0 ? 9000000000.0 : ExternalJoints[2] / Math.PI * 180.0;
-            double exj3 = ExternalJoints[3] == 9000000000.0 ? 9000000000.0 : ExternalJoints[3] / Math.PI * 180.0;
-            double exj4 = ExternalJoints[4] == 9000000000.0 ? 9000000000.0 : ExternalJoints[4] / Math.PI * 180.0;
-            double exj5 = ExternalJoints[5] == 9000000000.0 ? 9000000000.0 : ExternalJoints[5] / Math.PI * 180.0;
+                Joints[0] / System.Math.PI * 180.0,
+                Joints[1] / System.Math.PI * 180.0,
+                Joints[2] / System.Math.PI * 180.0,
+                Joints[3] / System.Math.PI * 180.0,
+                Joints[4] / System.Math.PI * 180.0,
+                Joints[5] / System.Math.PI * 180.0);
+            double exj0 = ExternalJoints[0] == 9000000000.0 ? 9000000000.0 : ExternalJoints[0] / System.Math.PI * 180.0;
+            double exj1 = ExternalJoints[1] == 9000000000.0 ? 9000000000.0 : ExternalJoints[1] / System.Math.PI * 180.0;
+            double exj2 = ExternalJoints[2] == 9000000000.0 ? 9000000000.0 : ExternalJoints[2] / System.Math.PI * 180.0;
+            double exj3 = ExternalJoints[3] == 9000000000.0 ? 9000000000.0 : ExternalJoints[3] / System.Math.PI * 180.0;
+            double exj4 = ExternalJoints[4] == 9000000000.0 ? 9000000000.0 : ExternalJoints[4] / System.Math.PI * 180.0;
+            double exj5 = ExternalJoints[5] == 9000000000.0 ? 9000000000.0 : ExternalJoints[5] / System.Math.PI * 180.0;
             string ex = string.Format(
                 " ExAxis: [{0:N2}, {1:N2}, {2:N2}, {3:N2}, {4:N2}, {5:N2}]", exj0, exj1, exj2, exj3, exj4, exj5);
             string cfg = string.Format("ConfData: [{0}, {1}, {2}, {3}]", Confdata[0], Confdata[1], Confdata[2], Confdata[3]);

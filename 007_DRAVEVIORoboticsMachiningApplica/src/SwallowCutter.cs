@@ -75,7 +75,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         public override double GetIncludeAngle(double contactH)
         {
-            return Math.PI + Math.Atan(2 * this.Tiplength / (this.HolderDiameter - this.TipDiameter));
+            return System.Math.PI + System.Math.Atan(2 * this.Tiplength / (this.HolderDiameter - this.TipDiameter));
         }
         #endregion
 
@@ -100,7 +100,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     holder = Body.CreateSolidCylinder(baseMatrix, HolderDiameter / 2, Tl);
                 baseMatrix.TranslateLocal(0, 0, HolderLength + Tiplength);
                 Matrix4 rotateMatrix = Matrix4.Identity;
-                rotateMatrix.Rotate(Vector3.XVector, Math.PI);
+                rotateMatrix.Rotate(Vector3.XVector, System.Math.PI);
                 Body cone = Body.CreateSolidCone(rotateMatrix, TipDiameter / 2, Tl);
                 cone = cone.Cut2(holder)[0];
                 Body contactBody = null;

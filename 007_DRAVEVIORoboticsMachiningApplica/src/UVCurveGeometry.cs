@@ -114,7 +114,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 			{
 				return 1003;
 			}
-		    Face[] faces = GetCutArea();
+		    Face[] faces = GetCutArea().ToArray();
 		    ParameterRange range = new ParameterRange();
 		    foreach (Face face in faces)
 		    {

@@ -16,12 +16,9 @@ using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 using System.Windows.Forms;
-using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Process;
 using DRAVEVIO.Robotics.Process.Motion;
 using DRAVEVIO.Robotics.Process.App;
-using DRAVEVIO.Robotics.Controllers.RapidDomain;
-using DRAVEVIO.Robotics.Process.Calibration;
 namespace DRAVEVIO.Robotics.MachiningApplication
 {
     /// <summary>

@@ -440,7 +440,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     // all four lists index-aligned.
                     for (int j = 0; j < tmpPointList.Count; j++)
                     {
-                        motionTypeList.Add(e_MotionType.FineMove);
+                        motionTypeList.Add(e_MotionType.Linear);
                         coedgeList.Add(coedge);
                     }
                 }

@@ -96,6 +96,12 @@ namespace ExampleHost
         {
             window.VisibleChanged -= WindowVisibleChanged;
             window.VisibleChanged += WindowVisibleChanged;
+            ToolWindow toolWindow = window as ToolWindow;
+            if (toolWindow != null)
+            {
+                toolWindow.Activated -= WindowActivated;
+                toolWindow.Activated += WindowActivated;
+            }
             TabPage page = new TabPage(window.Caption) { Tag = window };
             window.Control.Dock = DockStyle.Fill;
             page.Controls.Add(window.Control);
@@ -110,6 +116,17 @@ namespace ExampleHost
             if (window.Visible)
             {
                 ShowWindow(window);
+            }
+        }
+
+        private void WindowActivated(object sender, EventArgs e)
+        {
+            foreach (TabPage page in _toolWindows.TabPages)
+            {
+                if (page.Tag == sender)
+                {
+                    _toolWindows.SelectedTab = page;
+                }
             }
         }
 
