@@ -1,5 +1,6 @@
 // Stand-in for the host's API (geometry: bodies, faces, wires and edges), written from the add-in's
-// callers. A plain model: edges are line segments or circular arcs, wires are chains of edges,
+// callers. A plain model: edges are line segments, circular arcs or splines held as polylines
+// (Topology.cs), wires are chains of edges,
 // faces are planar polygons, and solids are the faces of a profile swept along a wire. Booleans,
 // which a plain model cannot do, keep the pieces as they are (see Cut2 and Join).
 using System.Collections.Generic;

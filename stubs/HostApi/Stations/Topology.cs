@@ -242,8 +242,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
                 Vector3 d = points[i] - points[i - 1];
                 double segment = d.Length();
                 double s = segment == 0 ? 0 : (point - points[i - 1]).Dot(d) / segment;
-                if (Points != null)
-                    s = System.Math.Max(0, System.Math.Min(segment, s));
+                s = System.Math.Max(0, System.Math.Min(segment, s));
                 double distance = (points[i - 1] + d * (segment == 0 ? 0 : s / segment)).Distance(point);
                 if (distance < best)
                 {
