@@ -180,37 +180,38 @@ namespace DRAVEVIO.Robotics.Tests
         [Fact]
         public void TrackAndPositionerConvertersPlaceTargetsWithTheirInterpolaters()
         {
-            Matrix4 table = Matrix4.Identity;
-            table.Translation = new Vector3(1.0, 0.5, 0.2);
-            Matrix4 tableMM = table;
-            tableMM.Translation = table.Translation * 1000;
-            RotaryTableInterpolater interpolater = new RotaryTableInterpolater(tableMM, 0, -180, 180, EnumStrategyType.Position);
-            TargetInfo target = new TargetInfo(Matrix4.Identity, true, e_MotionType.Linear, 10);
-            target.Mat.Translation = new Vector3(100, 0, 0);
-            TranslateOriginMat2Wobj0PositionerNonProgramed positioner = new TranslateOriginMat2Wobj0PositionerNonProgramed(Matrix4.Identity, table, 0, interpolater);
-            positioner.SetRobotBaseFrame(Matrix4.Identity);
-            positioner.Translate(target, 0);
-
-            Assert.Equal(System.Math.Atan2(-0.5, -1) * 180 / System.Math.PI, target.ExAxisValues[0], 6);
-            AssertNear(tableMM.Translation - 100 * new Vector3(2, 1, 0) / System.Math.Sqrt(5), target.MatInWobj0.Translation, 1e-6);
-            Matrix4 back = Matrix4.Identity;
-            new TranslateWobj02ActWobjPositionerNonProgramed(Matrix4.Identity, table, interpolater).Translate(target.MatInWobj0, ref back, target.ExAxisValues[0]);
-            Assert.True(back.AlmostEquals(target.Mat));
-
-            Mechanism rail = new Mechanism("Track", MechanismType.ExternalAxis, new[] { new DenavitHartenbergParameters() },
-                new[] { JointType.ExternalLinearJoint }, new[] { 0.0 }, new[] { 4.0 }, Matrix4.Identity);
             PathConvertSettings settings = Settings(_task.ActiveTool);
-            settings._robotConfigSettings.ExAxisList = new[] { null, new RsMechanicalUnit { Name = "TRACK", Mechanism = rail } };
-            settings._targetConfigSettings.ExAxisSetting[1] = new TrackInterpolationSetting("Track: J1", 0, 1) { mode = LinearTrackInterpolationMode.POSE, DistanceValue = 100 };
-            target = new TargetInfo(new Matrix4(new Vector3(600, 300, 0)), true, e_MotionType.Linear, 10);
+            settings._robotConfigSettings.WorkObject = new RsWorkObject { Name = "OnTable", UserFrameProgrammed = false, UserFrameMechanicalUnit = "TABLE" };
+            settings._robotConfigSettings.ExAxisList = new[]
+            {
+                Unit("TABLE", JointType.ExternalRotationalJoint, -3.2, 3.2, new Vector3(1.0, 0.5, 0.2)),
+                Unit("TRACK", JointType.ExternalLinearJoint, 0, 4, Vector3.ZeroVector),
+            };
+            settings._targetConfigSettings.ExAxisSetting[0] = new PositionerInterpolationSetting("TABLE") { FixedValue = 30 };
+            settings._targetConfigSettings.ExAxisSetting[1] = new TrackInterpolationSetting("TRACK: J1", 0, 1) { mode = LinearTrackInterpolationMode.POSE, DistanceValue = 100 };
+            TargetInfo target = new TargetInfo(new Matrix4(new Vector3(100, 0, 0)), true, e_MotionType.Linear, 10);
+
             foreach (ITranslateOriginMat2Wobj0 converter in Mat2Wobj0Factory.Create(settings))
             {
-                converter.SetRobotBaseFrame(Matrix4.Identity);
+                converter.SetRobotBaseFrame(settings._robotConfigSettings.Wobj0.UserFrame.GlobalMatrix);
                 converter.Prepare(new List<TargetInfo> { target });
                 converter.Translate(target, 0);
             }
-            AssertNear(new Vector3(1500, 0, 400), target.MatInWobj0.Translation, 1e-6);
-            Assert.Equal(1600, target.ExAxisValues[1], 6);
+
+            Vector3 carried = new Vector3(1000 + 100 * System.Math.Sqrt(3) / 2, 550, 200);
+            Assert.Equal(30, target.ExAxisValues[0], 6);
+            AssertNear(carried, target.MatInWobj0.Translation, 1e-6);
+            Assert.Equal(carried.x + 100, target.ExAxisValues[1], 6);
+            TargetInfo onTable = TargetConfigCalculater.GetAdjustedTargetInfo(new List<TargetInfo> { target }, settings).Single();
+            AssertNear(target.Mat.Translation, onTable.MatInActiveWobj.Translation, 1e-6);
+        }
+
+        private static RsMechanicalUnit Unit(string name, JointType type, double min, double max, Vector3 position)
+        {
+            Mechanism mechanism = new Mechanism(name, MechanismType.ExternalAxis, new[] { new DenavitHartenbergParameters() },
+                new[] { type }, new[] { min }, new[] { max }, Matrix4.Identity);
+            mechanism.Transform.Matrix = new Matrix4(position);
+            return new RsMechanicalUnit { Name = name, Mechanism = mechanism };
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// <summary>
     /// The open station: controllers with their tasks, and what lies in it.
     /// </summary>
-    public class Station : Project
+    public partial class Station : Project
     {
         private readonly List<RsIrc5Controller> _controllers = new List<RsIrc5Controller>();
         private readonly AttachmentCollection _attachments = new AttachmentCollection();
@@ -164,14 +164,14 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         }
 
         /// <summary>
-        /// The logical axis number of each joint.
+        /// The logical axis number of each joint: from 1 for a robot, from 7 for external axes.
         /// </summary>
         public int[] GetLogicalAxis()
         {
             int[] axes = new int[Mechanism.GetJointValues().Length];
             for (int i = 0; i < axes.Length; i++)
             {
-                axes[i] = i + 1;
+                axes[i] = i + (Mechanism.MechanismType == MechanismType.ExternalAxis ? 7 : 1);
             }
             return axes;
         }
