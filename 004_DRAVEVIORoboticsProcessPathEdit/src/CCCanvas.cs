@@ -136,11 +136,11 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 // Orders start and mid angle. If the end angle lies outside that range the arc
                 // crosses zero, so it is drawn as two pieces: endTmp to 2π and 0 to startTmp.
                 // Example: start 5.5, mid 1.0, end 0.3 gives pieces 5.5..2π and 0..1.0.
-                double startTmp = Math.Min(startAngle, midAngle);
-                double endTmp = Math.Max(startAngle, midAngle);
+                double startTmp = System.Math.Min(startAngle, midAngle);
+                double endTmp = System.Math.Max(startAngle, midAngle);
                 if (endAngle > endTmp || endAngle < startTmp)
                 {
-                    _tgList.Add(_station.TemporaryGraphics.DrawArc(mat, radius, endTmp, Math.PI * 2, width, color));
+                    _tgList.Add(_station.TemporaryGraphics.DrawArc(mat, radius, endTmp, System.Math.PI * 2, width, color));
                     _tgList.Add(_station.TemporaryGraphics.DrawArc(mat, radius, 0, startTmp, width, color));
                 }
                 else
@@ -188,7 +188,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
             if (transformedHvec.y < 0)
             {
-                resultAngle = Math.PI * 2 - resultAngle;
+                resultAngle = System.Math.PI * 2 - resultAngle;
             }
             return resultAngle;
         }

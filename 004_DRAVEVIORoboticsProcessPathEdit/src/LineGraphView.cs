@@ -370,7 +370,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             {
                 // Rounding picks the nearest step. Example: x 41 with _axisX 29 and 5 points per
                 // span gives 2.4, which becomes index 2.
-                int i = (int)Math.Round((x - _axisX) / _xPointsPerSpan);
+                int i = (int)System.Math.Round((x - _axisX) / _xPointsPerSpan);
                 // The index must lie within the axis range and must not pass the largest x value
                 // of any curve, so positions beyond the data cannot be selected.
                 if (i >= 0 && i < _xMax - _xBase + 1 && i <= _xPointMax)
@@ -546,7 +546,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 if (xvals != null || yvals != null)
                 {
                     // adapt line
-                    int count = Math.Min(xvals.Length, yvals.Length);
+                    int count = System.Math.Min(xvals.Length, yvals.Length);
                     // The curve keeps all of xvals and yvals, but Points only holds the shorter
                     // length, and segment search uses Points.Length.
                     graphicLine = new GraphicLine(xnames, xvals, yvals);

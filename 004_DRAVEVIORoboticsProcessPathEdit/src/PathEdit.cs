@@ -415,7 +415,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             ProjectObject.ProjectObjectChanged += new ProjectObjectChangedEventHandler(RsTargetPositionChanged);
 
             if (_selectedTargets.Count > 1)
-                _setPositionTool.Caption = Resources.SetPosition + ": Multiple";
+                _setPositionTool.Caption = App.Resources.SetPosition + ": Multiple";
 
             // The set-position tool docks above the add-in tree window.
             ToolWindow treeWnd = UIControls.ToolWindowManager.SearchToolWindow(POST_TREE_STRING_ID);
@@ -563,12 +563,12 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     Selection.SelectedObjects.Add(_rsTarget);
 
                     if (IsSetPositionToolActive && _rsTarget != null)
-                        _setPositionTool.Caption = Resources.SetPosition + ": " + _rsTarget.Name;
+                        _setPositionTool.Caption = App.Resources.SetPosition + ": " + _rsTarget.Name;
                 }
                 else if (num == 1)
                 {
                     if (IsSetPositionToolActive)
-                        _setPositionTool.Caption = Resources.SetPosition + ": Multiple";
+                        _setPositionTool.Caption = App.Resources.SetPosition + ": Multiple";
                 }
 
                 _selectedTargets.Add(target);
@@ -686,6 +686,10 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         public void ViewDidOpen()
         {
             CCSelection.ActiveSelection.OnActivate();
+            CCSelection.ActiveSelection.OnClear -= OnMouseClear;
+            CCSelection.ActiveSelection.OnClear += OnMouseClear;
+            CCSelection.ActiveSelection.OnSelect -= OnMouseSelect;
+            CCSelection.ActiveSelection.OnSelect += OnMouseSelect;
             _freehandWrapper.Load();
             // Undo recording runs only while the editor view is open. ViewDidClose suspends it.
             UndoContext.Resume();
@@ -717,6 +721,8 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         public void ViewDidClose()
         {            
             CCSelection.ActiveSelection.OnDeactivate();  
+            CCSelection.ActiveSelection.OnClear -= OnMouseClear;
+            CCSelection.ActiveSelection.OnSelect -= OnMouseSelect;
             _freehandWrapper.Unload();         
             UndoContext.Suspend();         
             ClearDisplayedTargets();            
@@ -972,7 +978,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 // index into ExAxisValues. Example: logical axis 8 reads joints[1].
                 int joint = rsRail.GetLogicalAxis()[0] - 7;
                 double[] jointValues = rsRail.Mechanism.GetJointValues();
-                jointValues[0] = joints[joint] * Math.PI / 180.0;
+                jointValues[0] = joints[joint] * System.Math.PI / 180.0;
                 rsRail.Mechanism.SetJointValues(jointValues, false);
             }
             RsMechanicalUnit rsPositioner = this.ExAxisList[1];
@@ -1113,6 +1119,15 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             }
 
             return isValid;
+        }
+
+        /// <summary>
+        /// The index of a node's first target among the targets of the nodes, in the order
+        /// GetRobotTargets gives them.
+        /// </summary>
+        public static int FirstTargetIndex(List<RobotInstructionNode> nodes, int nodeIndex)
+        {
+            return GetRobotTargets(nodes.GetRange(0, nodeIndex)).Count;
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         public static string GetRsTargetName(RobotTarget target)
         {
             string name = string.Empty;
-            if (target.Instruction.MotionType == MoveType.spot)
+            if (target.Instruction.MotionType == MoveType.Circular)
             {
                 if (target == target.Instruction.Target2)
                     name = target.Instruction.Name + "_t2";

@@ -30,7 +30,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             _curMatrices = new List<Matrix4>();
             foreach (var item in targets)
             {
-                _curMatrices.Add(item.Mat);
+                _curMatrices.Add(item.MatInActiveWobj);
             }
         }
 

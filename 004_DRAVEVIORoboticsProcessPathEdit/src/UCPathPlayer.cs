@@ -274,7 +274,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             // 
             // _playAndPauseImageList
             // 
-            this._playAndPauseImageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("_playAndPauseImageList.ImageStream")));
+            this._playAndPauseImageList.Images.AddRange(new System.Drawing.Image[] { Resources.player_start, Resources.player_pause });
             this._playAndPauseImageList.TransparentColor = System.Drawing.Color.Transparent;
             this._playAndPauseImageList.Images.SetKeyName(0, "player_start.png");
             this._playAndPauseImageList.Images.SetKeyName(1, "player_pause.png");

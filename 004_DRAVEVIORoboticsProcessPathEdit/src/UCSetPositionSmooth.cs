@@ -46,12 +46,12 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             _graphicView.SelectedIndexChanged = GraphicViewSelectedIndexChanged;
             _graphicView.ReloadData();
 
-            label3.Text = Resources.MenuSmoothPosition;
-            label4.Text = Resources.SelectedTargets;
-            label1.Text = Resources.SmoothElement;
-            _dynamicPreviewButton.Text = Resources.DynamicPreview;
-            _applyButton.Text = Resources.Apply;
-            _closeButton.Text = Resources.Close;
+            label3.Text = App.Resources.MenuSmoothPosition;
+            label4.Text = App.Resources.SelectedTargets;
+            label1.Text = App.Resources.SmoothElement;
+            _dynamicPreviewButton.Text = App.Resources.DynamicPreview;
+            _applyButton.Text = App.Resources.Apply;
+            _closeButton.Text = App.Resources.Close;
         }
 
         private void DisableEdit(string msg)
@@ -276,14 +276,14 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 case PositionElement.Rx:
                 case PositionElement.Ry:
                 case PositionElement.Rz:
-                    _yUnit = Resources.Degree;
+                    _yUnit = App.Resources.Degree;
                     // The rotation axis labels keep the ±200 range, while the slider itself is
                     // limited to ±180 degrees.
                     _yAxis = "-200, -100, 0, 100, 200";
                     SetSliderRange(-180, 180);
                     break;
                 default:
-                    _yUnit = Resources.mm;
+                    _yUnit = App.Resources.mm;
                     _yAxis = "-200, -100, 0, 100, 200";
                     SetSliderRange(-200, 200);
                     break;
@@ -331,7 +331,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             }
 
             PathEdit.PreviewMatrices = CalcPreviewMatrix();
-            PathEdit.Preview(PathEdit.PreviewMatrices, selectedIndex);
+            PathEdit.Preview(PathEdit.PreviewMatrices, PathEdit.FirstTargetIndex(Nodes, selectedIndex));
         }
 
         /// <summary>
@@ -495,10 +495,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 _slider.Value = _yValues[index];
             _modifiedByGraphicView = false;
 
-            // The preview list holds one matrix per target, so this index matches a node only when
-            // every node has exactly one target.
+            // The preview list holds one matrix per target: the node's first target is shown.
             if (PathEdit.PreviewMatrices != null)
-                PathEdit.MoveToolPart(PathEdit.PreviewMatrices[index]);
+                PathEdit.MoveToolPart(PathEdit.PreviewMatrices[PathEdit.FirstTargetIndex(Nodes, index)]);
         }
 
         protected override void Dispose(bool disposing)

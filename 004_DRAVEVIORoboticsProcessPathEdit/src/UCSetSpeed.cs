@@ -18,9 +18,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         public UCSetSpeed()
         {
             InitializeComponent();
-            label1.Text = Resources.SpeedInfo;
-            _applyButton.Text = Resources.Apply;
-            _closeButton.Text = Resources.Close;
+            label1.Text = App.Resources.SpeedInfo;
+            _applyButton.Text = App.Resources.Apply;
+            _closeButton.Text = App.Resources.Close;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             _comboBox.Items.AddRange(speedList.Select(item => item.Name).ToArray());
         }
 
-        public static string CAPTION=Resources.MenuSetSpeed;
+        public static string CAPTION=App.Resources.MenuSetSpeed;
         public const string ID = "SetSpeed";
 
         private ToolWindow _toolWindow;

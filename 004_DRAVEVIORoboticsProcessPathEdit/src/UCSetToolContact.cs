@@ -46,13 +46,13 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
             _fixedAxisCombo.SelectedIndex = 0;
 
-            _dynamicPreviewButton.Text = Resources.DynamicPreview;
-            label3.Text = Resources.MenuSmoothToolContactHeight;
-            label4.Text = Resources.SelectedTargets;
-            label1.Text = Resources.FixedAxis;
+            _dynamicPreviewButton.Text = App.Resources.DynamicPreview;
+            label3.Text = App.Resources.MenuSmoothToolContactHeight;
+            label4.Text = App.Resources.SelectedTargets;
+            label1.Text = App.Resources.FixedAxis;
 
-            _applyButton.Text = Resources.Apply;
-            _closeButton.Text = Resources.Close;
+            _applyButton.Text = App.Resources.Apply;
+            _closeButton.Text = App.Resources.Close;
         }
 
         private void DisableEdit(string msg)
@@ -91,10 +91,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     List<Matrix4> mats = new List<Matrix4>();
                     foreach (var node in _nodes)
                     {
-                        foreach (var target in node.Targets)
-                        {
-                            mats.Add(target.MatInActiveWobj);
-                        }
+                        mats.Add(node.Target1.MatInActiveWobj);
                     }
                     PathEdit.PreviewMatrices = mats;
                 }
@@ -188,7 +185,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         private void _applyButton_Click(object sender, EventArgs e)
         {
             if (OnApply != null)
-                OnApply(Nodes, _values, _fixedAxisCombo.SelectedIndex == 1);
+                OnApply(Nodes, _values, _fixedAxisCombo.SelectedIndex == 0);
             
             for (int i = 0; i < _keyNodeFlags.Length; i++)
                 Nodes[i].KeyNode = _keyNodeFlags[i];
@@ -311,7 +308,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         public void AxisUnits(LineGraphView graphView, out string xUnit, out string yUnit)
         {
             xUnit = "point";
-            yUnit = Resources.mm;
+            yUnit = App.Resources.mm;
         }
 
         public void AxisInfo(LineGraphView graphView, out string xAxis, out string yAxis)
@@ -381,7 +378,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                         {
                             yValues[i] = node.ToolContactHeight;
                         }
-                        desc = Resources.CurrentContactHeight;
+                        desc = App.Resources.CurrentContactHeight;
                     }
                     else if (line == 1)
                     {
@@ -391,7 +388,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                         {
                             yValues[i] = _values[0];
                         }
-                        desc = Resources.AdjustedContactHeight;
+                        desc = App.Resources.AdjustedContactHeight;
                     }
                 }
                 else
@@ -414,7 +411,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                             RobotInstructionNode node = Nodes[i];
                             yValues[i] = node.ToolContactHeight;
                         }
-                        desc = Resources.CurrentContactHeight;
+                        desc = App.Resources.CurrentContactHeight;
                     }
                     else if (line == 1)
                     {
@@ -424,7 +421,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                         {
                             yValues[i] = _values[i];
                         }
-                        desc = Resources.AdjustedContactHeight;
+                        desc = App.Resources.AdjustedContactHeight;
                     }
                 }
             }

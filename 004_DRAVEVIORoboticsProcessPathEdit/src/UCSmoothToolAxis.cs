@@ -44,10 +44,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 if (_nodes != null && _nodes.Count > 0)
                 {
                     List<Matrix4> mats = new List<Matrix4>();
-                    foreach(RobotInstructionNode node in _nodes)
+                    foreach(RobotTarget target in PathEdit.GetRobotTargets(_nodes))
                     {
-                        if (node.Target1 != null)
-                            mats.Add(node.Target1.MatInActiveWobj);
+                        mats.Add(target.MatInActiveWobj);
                     }
                     PathEdit.PreviewMatrices = mats;
                 }
@@ -99,7 +98,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
         public void ReloadData()
         {
-            // The Nodes setter also pushes the Target1 matrices into the preview, so the preview
+            // The Nodes setter also pushes the target matrices into the preview, so the preview
             // is reset on every reload, even when editing is then disabled.
             Nodes = TargetListView.GetSelectedInstructionsContinuous();
             int targetNumber = Nodes.Count;
@@ -277,10 +276,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             if (_listView.SelectedIndices.Count == 1)
             {
                 int index = _listView.SelectedIndices[0];
-                // Indexes PreviewMatrices by list row. This lines up with rows while each node has
-                // one entry, i.e. the matrices the Nodes setter builds from Target1.
+                // PreviewMatrices holds one matrix per target: the row's node shows its first target.
                 if (PathEdit.PreviewMatrices != null)
-                    PathEdit.MoveToolPart(PathEdit.PreviewMatrices[index]);
+                    PathEdit.MoveToolPart(PathEdit.PreviewMatrices[PathEdit.FirstTargetIndex(Nodes, index)]);
             }
         }
 

@@ -69,6 +69,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Station.Loaded += OnStationLoaded;
             RibbonTab tab = new RibbonTab(RibbonTabId, "Machining PowerPac");
             UIEnvironment.RibbonTabs.Add(tab);
+            AddCommand("GroupPathEdit", "Path", "BtnEditRobotPath", "Edit Robot Path", (sender, e) => CAMPathEdit.ShowLastOperation());
             AddCommand("GroupWorkEnvelope", "Work Envelope", "BtnSetWorkEnvelope", "Work Envelope", OnWorkEnvelope);
             CCCalibrationCollection.AddInId = RibbonTabId;
             AddCommand("GroupCalibration", "Calibration", CCCalibrationCollection.BTN_CALIBRATION_EXPLORER,

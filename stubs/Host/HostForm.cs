@@ -28,6 +28,7 @@ namespace ExampleHost
             SplitContainer right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             GraphicControl graphics = new GraphicControl { Dock = DockStyle.Fill, BackColor = Color.LightSteelBlue };
             GraphicControl.ActiveGraphicControl = graphics;
+            HostTools.Add(graphics);
             right.Panel1.Controls.Add(graphics);
             right.Panel2.Controls.Add(_log);
             split.Panel1.Controls.Add(_toolWindows);
@@ -37,6 +38,8 @@ namespace ExampleHost
             UIEnvironment.MainWindow = this;
             UIEnvironment.Windows.Added += ShowWindow;
             UIEnvironment.Windows.Removed += HideWindow;
+            _ribbon.SelectedIndexChanged += (sender, e) =>
+                UIEnvironment.ActiveRibbonTab = _ribbon.SelectedTab == null ? null : UIEnvironment.RibbonTabs[_ribbon.SelectedTab.Name];
             Logger.MessageAdded += message => BeginInvokeIfReady(() => _log.Items.Add(message.ToString()));
             Load += (sender, e) =>
             {
@@ -94,6 +97,10 @@ namespace ExampleHost
 
         private void ShowWindow(Window window)
         {
+            if (window is DocumentWindow)
+            {
+                return;
+            }
             window.VisibleChanged -= WindowVisibleChanged;
             window.VisibleChanged += WindowVisibleChanged;
             ToolWindow toolWindow = window as ToolWindow;

@@ -50,7 +50,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
     /// <summary>
     /// A button that runs a command.
     /// </summary>
-    public class CommandBarButton : CommandBarControl
+    public partial class CommandBarButton : CommandBarControl
     {
         private static readonly Dictionary<string, CommandBarButton> _byId = new Dictionary<string, CommandBarButton>();
 
@@ -213,7 +213,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
     /// <summary>
     /// A window of the host.
     /// </summary>
-    public class Window
+    public partial class Window
     {
         private bool _visible = true;
 
@@ -386,10 +386,31 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             get { return _ribbonTabs; }
         }
 
+        private static RibbonTab _activeRibbonTab;
+
         /// <summary>
-        /// The tab shown.
+        /// The tab shown; showing another one raises ActiveRibbonTabChanged.
         /// </summary>
-        public static RibbonTab ActiveRibbonTab { get; set; }
+        public static RibbonTab ActiveRibbonTab
+        {
+            get { return _activeRibbonTab; }
+            set
+            {
+                if (_activeRibbonTab != value)
+                {
+                    _activeRibbonTab = value;
+                    if (ActiveRibbonTabChanged != null)
+                    {
+                        ActiveRibbonTabChanged(null, EventArgs.Empty);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Raised when another ribbon tab is shown.
+        /// </summary>
+        public static event EventHandler ActiveRibbonTabChanged;
 
         /// <summary>
         /// The windows.

@@ -162,6 +162,14 @@ namespace DRAVEVIO.Robotics.Math
         }
 
         /// <summary>
+        /// This vector minus another.
+        /// </summary>
+        public Vector3 Subtract(Vector3 v)
+        {
+            return this - v;
+        }
+
+        /// <summary>
         /// The angle to another vector, 0 to pi.
         /// </summary>
         public double Angle(Vector3 v)

@@ -7,6 +7,7 @@ namespace DRAVEVIO.Robotics.RobotStudio
     /// </summary>
     public enum BuiltinQuantity
     {
-        Length
+        Length,
+        Angle
     }
 }

@@ -17,7 +17,7 @@ namespace DRAVEVIO.Robotics.RobotStudio
     /// <summary>
     /// Named values stored on a project object.
     /// </summary>
-    public class Attributes
+    public partial class Attributes
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
@@ -58,7 +58,7 @@ namespace DRAVEVIO.Robotics.RobotStudio
     /// <summary>
     /// An object of the host's project tree.
     /// </summary>
-    public class ProjectObject
+    public partial class ProjectObject
     {
         private readonly Attributes _attributes = new Attributes();
 

@@ -4,6 +4,7 @@
 // faces are planar polygons, and solids are the faces of a profile swept along a wire. Booleans,
 // which a plain model cannot do, keep the pieces as they are (see Cut2 and Join).
 using System.Collections.Generic;
+using System.Linq;
 using DRAVEVIO.Robotics.Math;
 
 namespace DRAVEVIO.Robotics.RobotStudio.Stations
@@ -271,7 +272,11 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
                 }
             }
             Body body = new Body();
-            List<Vector3> profile = face.Vertices;
+            // The profile is turned to face the way it is swept, so that the faces point out.
+            List<Vector3> profile = new List<Vector3>(face.Vertices);
+            Vector3 normal = face.LocalNormal;
+            if (profile.ConvertAll(p => normal.Dot(steps[1].MultiplyPoint(p) - p)).Sum() < 0)
+                profile.Reverse();
             for (int s = 1; s < steps.Count; s++)
             {
                 for (int i = 0; i < profile.Count; i++)
@@ -288,7 +293,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
             if (options != null && options.MakeSolid)
             {
                 Matrix4 last = steps[steps.Count - 1];
-                body.Faces.Add(new Face(profile));
+                body.Faces.Add(new Face(profile.AsEnumerable().Reverse()));
                 body.Faces.Add(new Face(profile.ConvertAll(last.MultiplyPoint)));
             }
             return new[] { body };

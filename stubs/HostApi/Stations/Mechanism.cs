@@ -92,7 +92,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// <summary>
     /// A robot or external axis: its joints, limits and flange.
     /// </summary>
-    public class Mechanism : ProjectObject
+    public partial class Mechanism : GraphicComponent
     {
         private readonly Transform _transform = new Transform();
         private readonly List<DenavitHartenbergParameters> _dh = new List<DenavitHartenbergParameters>();
@@ -193,6 +193,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
             {
                 _values[i] = values[i];
             }
+            AddTrace();
             return true;
         }
 

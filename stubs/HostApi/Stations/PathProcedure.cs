@@ -6,5 +6,15 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// </summary>
     public class RsPathProcedure : ProjectObject
     {
+        private readonly System.Collections.Generic.List<RsMoveInstruction> _instructions =
+            new System.Collections.Generic.List<RsMoveInstruction>();
+
+        /// <summary>
+        /// The move instructions, in order.
+        /// </summary>
+        public System.Collections.Generic.List<RsMoveInstruction> Instructions
+        {
+            get { return _instructions; }
+        }
     }
 }

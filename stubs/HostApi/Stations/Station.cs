@@ -111,7 +111,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// <summary>
     /// A robot controller with its tasks and mechanical units.
     /// </summary>
-    public class RsIrc5Controller : ProjectObject
+    public partial class RsIrc5Controller : ProjectObject
     {
         private readonly List<RsTask> _tasks = new List<RsTask>();
 

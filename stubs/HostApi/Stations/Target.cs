@@ -7,17 +7,17 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// <summary>
     /// A target: a frame in the station with the robtarget it stands for.
     /// </summary>
-    public class RsTarget : ProjectObject
+    public partial class RsTarget : ProjectObject
     {
         private readonly Transform _transform = new Transform();
-        private readonly RobTarget _robTarget = new RobTarget();
+        private readonly RsRobTarget _robTarget = new RsRobTarget();
 
         public Transform Transform
         {
             get { return _transform; }
         }
 
-        public RobTarget RobTarget
+        public RsRobTarget RobTarget
         {
             get { return _robTarget; }
         }

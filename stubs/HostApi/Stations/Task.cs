@@ -194,7 +194,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
     /// </summary>
     public partial class RsTask : ProjectObject
     {
-        private readonly List<RsDataDeclaration> _dataDeclarations = new List<RsDataDeclaration>();
+        private readonly RsDataDeclarationCollection _dataDeclarations = new RsDataDeclarationCollection();
         private readonly List<RsMechanicalUnit> _mechanicalUnits = new List<RsMechanicalUnit>();
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         /// <summary>
         /// The data declarations.
         /// </summary>
-        public List<RsDataDeclaration> DataDeclarations
+        public RsDataDeclarationCollection DataDeclarations
         {
             get { return _dataDeclarations; }
         }

@@ -8,7 +8,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations.Forms
     /// <summary>
     /// The host's 3D view of the station.
     /// </summary>
-    public class GraphicControl : UserControl
+    public partial class GraphicControl : UserControl
     {
         private readonly GfxView _view = new GfxView();
 

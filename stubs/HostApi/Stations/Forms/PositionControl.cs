@@ -77,7 +77,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations.Forms
         }
 
         /// <summary>
-        /// The quantity shown: a length is shown in millimetres.
+        /// The quantity shown: a length is shown in millimetres, an angle in degrees.
         /// </summary>
         public BuiltinQuantity LabelQuantity { get; set; }
 
@@ -162,7 +162,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations.Forms
 
         private double UnitScale
         {
-            get { return LabelQuantity == BuiltinQuantity.Length ? 1000 : 1; }
+            get { return LabelQuantity == BuiltinQuantity.Length ? 1000 : LabelQuantity == BuiltinQuantity.Angle ? 180 / System.Math.PI : 1; }
         }
 
         private void ShowValue()

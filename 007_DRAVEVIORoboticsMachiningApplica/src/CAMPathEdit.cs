@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DRAVEVIO.Robotics.Math;
+using DRAVEVIO.Robotics.Process.App;
+using DRAVEVIO.Robotics.Process.Machining;
+using DRAVEVIO.Robotics.Process.PathEdit;
+using DRAVEVIO.Robotics.Process.UIControls;
+using DRAVEVIO.Robotics.RobotStudio.Environment;
+using DRAVEVIO.Robotics.RobotStudio.Stations;
+
+namespace DRAVEVIO.Robotics.MachiningApplication
+{
+    /// <summary>
+    /// Edits the robot path of a CAM operation through the path editor's instruction list. An
+    /// operation is found by its program group's name and its index among the group's operations.
+    /// Poses are target matrices in millimetres; an edited target is solved again, then the whole
+    /// robot path, with the conversion GenerateOperation uses.
+    /// </summary>
+    public class CAMPathEdit : IPathEdit
+    {
+        private const string kTargetsViewId = "OperationInstructions";
+        private static PathEdit _pathEdit;
+        private static readonly CAMPathEdit _instance = new CAMPathEdit();
+        private string _group;
+
+        /// <summary>
+        /// The path editor showing the instruction list, or null while none is open.
+        /// </summary>
+        public static PathEdit PathEdit
+        {
+            get { return _pathEdit; }
+        }
+
+        /// <summary>
+        /// The targets last selected in the instruction list or the graphics.
+        /// </summary>
+        public List<RobotTarget> SelectedTargets { get; private set; }
+
+        /// <summary>
+        /// Opens the instruction list of an operation with its speeds, external axes, the contact
+        /// height limit of its tool and a model of that tool to preview edits with.
+        /// </summary>
+        public static void ShowOperation(CAMOperation operation)
+        {
+            if (_pathEdit == null || ToolWindowManager.SearchToolWindow(kTargetsViewId) == null)
+            {
+                _pathEdit = new PathEdit();
+                _pathEdit.Delegate = _instance;
+                RsMechanicalUnit[] exAxes = CAMSetup.Instance.StationSettings.ExAxisList;
+                _pathEdit.ExAxisList = exAxes != null && exAxes.Length >= StationSetting.kExAxisCount
+                    ? exAxes : new RsMechanicalUnit[StationSetting.kExAxisCount];
+                _pathEdit.SpeedList = CAMSetup.Instance.Preferences.SpeedList;
+                _pathEdit.IsPositionRelative = true;
+                _pathEdit.OnClose += (sender, e) => _pathEdit = null;
+                UIEnvironment.ActiveRibbonTabChanged -= OnActiveRibbonTabChanged;
+                UIEnvironment.ActiveRibbonTabChanged += OnActiveRibbonTabChanged;
+            }
+            CAMTool tool = operation.ToolParent as CAMTool;
+            _pathEdit.ToolHLimit = tool != null ? tool.MaxContactHValue : 0;
+            _pathEdit.ToolPart = tool != null ? tool.CreatePart() : null;
+            CAMGroup program = operation.ProgramParent;
+            _pathEdit.ShowTargetsView(program.Name, program.Children.OfType<CAMOperation>().ToList().IndexOf(operation), true);
+        }
+
+        /// <summary>
+        /// Opens the instruction list of the last operation that has a robot path.
+        /// </summary>
+        public static void ShowLastOperation()
+        {
+            CAMOperation operation = CAMSetup.Instance.ProgramRoot.GetAllOperations().LastOrDefault(op => op.CAMPath.Count > 0);
+            if (operation == null)
+            {
+                RALogger.Warning("No operation has a robot path to edit.");
+                return;
+            }
+            ShowOperation(operation);
+        }
+
+        private static void OnActiveRibbonTabChanged(object sender, EventArgs e)
+        {
+            if (_pathEdit != null && UIEnvironment.ActiveRibbonTab != null)
+                _pathEdit.UIEnvironment_ActiveRibbonTabChanged();
+        }
+
+        private CAMOperation Find(int operationIndex)
+        {
+            CAMProgramGroup program = CAMSetup.Instance.FindProgramByName(_group);
+            List<CAMOperation> operations = program != null ? program.Children.OfType<CAMOperation>().ToList() : new List<CAMOperation>();
+            return operationIndex >= 0 && operationIndex < operations.Count ? operations[operationIndex] : null;
+        }
+
+        public OperationData GetOperationData(string operationGroup, int operationIndex)
+        {
+            _group = operationGroup;
+            CAMOperation operation = Find(operationIndex);
+            if (operation == null)
+                return null;
+            GeometryGroup geometry = operation.GeomParent as GeometryGroup;
+            OperationData data = new OperationData();
+            data.ExportName = operation.ExportName;
+            data.RobotPath = operation.CAMPath.Cast<RobotInstructionNode>().ToList();
+            data.WorkObject = geometry != null ? geometry.WorkObj : null;
+            data.ToolData = operation.ToolData;
+            return data;
+        }
+
+        /// <summary>
+        /// Solves the whole robot path again and sets the operation's status from it.
+        /// </summary>
+        private static void Recalculate(CAMOperation operation)
+        {
+            ConfigurationResult result = new ConfigurationResult();
+            ConvertCalculator.RecalculateRobotPath(operation.CAMPath.Cast<RobotInstructionNode>().ToList(),
+                operation.GetPathConvertSetting(), ref result);
+            operation.Status = result.HasConfig == result.Count ? CAMStatus.Right : CAMStatus.Wrong;
+        }
+
+        /// <summary>
+        /// The matrices are the targets' poses in the active work object, which equal their
+        /// tool-path poses while no positioner turns the work object.
+        /// </summary>
+        public void TargetsUpdated(int operationIndex, List<RobotTarget> targets, List<Matrix4> matrices)
+        {
+            CAMOperation operation = Find(operationIndex);
+            ConvertCalculator.UpdateRobotPath(null, targets, matrices, operation.GetPathConvertSetting());
+            Recalculate(operation);
+        }
+
+        /// <summary>
+        /// The tool pose of a contact point at a contact height (mm), as the operation's tool-axis
+        /// setting computes it.
+        /// </summary>
+        private static Matrix4 ContactPose(CAMOperation operation, PosInfo contact, double hValue, bool toolAxisFixed)
+        {
+            CAMTool tool = (CAMTool)operation.ToolParent;
+            bool ccw = operation.SideMachining ? contact.IsCCW : operation.CCWDirection;
+            return contact.CCSMat.Multiply(CAMTool.GetContactConvertMarix(tool, hValue / 1000, ccw, toolAxisFixed));
+        }
+
+        /// <summary>
+        /// The contact points of a node's targets: PositionInfo for Target1, PositionInfo2 for Target2.
+        /// </summary>
+        private static List<PosInfo> Contacts(RobotInstructionNode node)
+        {
+            CAMInstructionNode camNode = (CAMInstructionNode)node;
+            return node.Target2 != null ? new List<PosInfo> { camNode.PositionInfo, camNode.PositionInfo2 }
+                : new List<PosInfo> { camNode.PositionInfo };
+        }
+
+        public void TargetsConvertHValue(int operationIndex, List<RobotInstructionNode> nodes, double[] hValues,
+            bool toolAxisFixed, out List<Matrix4> matrices)
+        {
+            CAMOperation operation = Find(operationIndex);
+            matrices = nodes.Select((node, i) => ContactPose(operation, Contacts(node)[0], hValues[i], toolAxisFixed)).ToList();
+        }
+
+        public void TargetsHValuesUpdated(int operationIndex, List<RobotInstructionNode> nodes, double[] hValues,
+            bool toolAxisFixed)
+        {
+            CAMOperation operation = Find(operationIndex);
+            List<RobotTarget> targets = new List<RobotTarget>();
+            List<Matrix4> matrices = new List<Matrix4>();
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                nodes[i].ToolContactHeight = hValues[i];
+                List<PosInfo> contacts = Contacts(nodes[i]);
+                for (int j = 0; j < contacts.Count; j++)
+                {
+                    contacts[j].HValue = hValues[i];
+                    contacts[j].TCSMat = ContactPose(operation, contacts[j], hValues[i], toolAxisFixed);
+                    targets.Add(nodes[i].Targets[j]);
+                    matrices.Add(contacts[j].TCSMat);
+                }
+            }
+            TargetsUpdated(operationIndex, targets, matrices);
+        }
+
+        /// <summary>
+        /// The contact frame turned about its x axis (the work angle's axis) from the node's
+        /// contact angle to a new one (radians).
+        /// </summary>
+        private static Matrix4 TurnedContact(RobotInstructionNode node, PosInfo contact, double angle)
+        {
+            Matrix4 turn = Matrix4.Identity;
+            turn.Rotate(Vector3.XVector, angle - node.ToolContactAngle);
+            return contact.CCSMat.Multiply(turn);
+        }
+
+        public void TargetsConvertContactAngle(int operationIndex, List<RobotInstructionNode> nodes, double[] angles,
+            out List<Matrix4> matrices)
+        {
+            CAMOperation operation = Find(operationIndex);
+            matrices = new List<Matrix4>();
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                PosInfo contact = Contacts(nodes[i])[0];
+                PosInfo turned = new PosInfo();
+                turned.CCSMat = TurnedContact(nodes[i], contact, angles[i]);
+                turned.IsCCW = contact.IsCCW;
+                matrices.Add(ContactPose(operation, turned, nodes[i].ToolContactHeight, operation.ToolAxis == ToolAxisType.Fixed_Axis));
+            }
+        }
+
+        public void TargetsRotationUpdated(int operationIndex, List<RobotInstructionNode> nodes, double[] angles)
+        {
+            CAMOperation operation = Find(operationIndex);
+            List<RobotTarget> targets = new List<RobotTarget>();
+            List<Matrix4> matrices = new List<Matrix4>();
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                List<PosInfo> contacts = Contacts(nodes[i]);
+                for (int j = 0; j < contacts.Count; j++)
+                {
+                    contacts[j].CCSMat = TurnedContact(nodes[i], contacts[j], angles[i]);
+                    contacts[j].TCSMat = ContactPose(operation, contacts[j], nodes[i].ToolContactHeight,
+                        operation.ToolAxis == ToolAxisType.Fixed_Axis);
+                    targets.Add(nodes[i].Targets[j]);
+                    matrices.Add(contacts[j].TCSMat);
+                }
+                nodes[i].ToolContactAngle = angles[i];
+            }
+            TargetsUpdated(operationIndex, targets, matrices);
+        }
+
+        public void TargetsAdded(int operationIndex, int index, RobotInstructionNode node)
+        {
+            CAMOperation operation = Find(operationIndex);
+            operation.CAMPath.Insert(index, (CAMInstructionNode)node);
+            Recalculate(operation);
+        }
+
+        public void TargetsDeleted(int operationIndex, List<RobotInstructionNode> nodes)
+        {
+            CAMOperation operation = Find(operationIndex);
+            operation.CAMPath.RemoveAll(nodes.Contains);
+            Recalculate(operation);
+        }
+
+        public void TargetSelectionChanged(List<RobotTarget> targets)
+        {
+            SelectedTargets = targets;
+        }
+
+        /// <summary>
+        /// Shows the tool model with its tool centre point at a pose in the world.
+        /// </summary>
+        public void MoveToolPart(Part toolPart, Matrix4 globalMatrix)
+        {
+            if (toolPart != null)
+            {
+                toolPart.Transform.GlobalMatrix = globalMatrix;
+                toolPart.Visible = true;
+            }
+        }
+    }
+}
