@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics;
 using DRAVEVIO.Robotics.Math;
@@ -73,6 +74,21 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             CAMSetup.Instance.ProgramNum++;
         }
 
+        /// <summary>
+        /// Writes the program's operations, in order, as RAPID modules with the setup's generator;
+        /// gives the report of the files written, or null when the export fails.
+        /// </summary>
+        public string ExportToRapid()
+        {
+            ProgramGroupData data = new ProgramGroupData();
+            foreach (CAMOperation operation in this.Children.OfType<CAMOperation>())
+            {
+                data.Add(operation.GetOperationData());
+            }
+            RapidGenerator generator = CAMSetup.Instance.RapidGenerator;
+            return generator.Export(new List<ProgramGroupData> { data }) ? generator.ExportResult() : null;
+        }
+
         public override void CopyParam(CAMObject obj)
         {
             CAMProgramGroup source = obj as CAMProgramGroup;
@@ -81,8 +97,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 return;
             if (source.hp == null)
             {
-                source.hp = new HomePosition();
-                source.enableHome = false;
+                this.hp = new HomePosition();
+                this.enableHome = false;
             }
             else
             {

@@ -106,21 +106,13 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         }
 
         /// <summary>
-        /// Copy specified parameters from CAMGroup object to the current object.
+        /// Copy specified parameters from CAMGroup object to the current object. The children and
+        /// the parent stay the copy's own: copyObject copies the children under the copy.
         /// </summary>
         /// <param name="obj"> CAMGroup for reference.</param>
         public override void CopyParam(CAMObject obj)
         {
             base.CopyParam(obj);
-
-            CAMGroup group = obj as CAMGroup;
-            if (group == null)
-                return;
-
-            // copy group part
-            Children.Clear();
-            Children.AddRange(group.Children);
-            Parent = group.Parent;
         }
 
         /// <summary>

@@ -162,13 +162,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     var bodies = Body.JoinEdges(twoEdges, 0.001);
                     foreach (Body body in bodies)
                     {
-                        // The transform always comes from the first edge's part or body, even for
-                        // later edges, so all selected edges should belong to the same part.
-                        Part part = edges[0].Body.Parent as Part;
+                        // The transform comes from this edge's own part or body.
+                        Part part = edge.Body.Parent as Part;
                         if (part != null)
                             body.Transform.GlobalMatrix = part.Transform.GlobalMatrix;
                         else
-                            body.Transform.GlobalMatrix = edges[0].Body.Transform.GlobalMatrix;
+                            body.Transform.GlobalMatrix = edge.Body.Transform.GlobalMatrix;
                         Face[] faceArray = FindEdgeOwners(edge, faces);
                         foreach (var wire in body.Wires)
                         {

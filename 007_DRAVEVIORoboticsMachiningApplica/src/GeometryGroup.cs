@@ -176,7 +176,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             FeatureCurve[] curves = _getStrategy().GenerateGeometries(this);
 
             List<FeatureCurve> list = new List<FeatureCurve>();
-            list.AddRange(curves);
+            if (curves != null)
+                list.AddRange(curves);
             curves = list.ToArray();
 
             //Update Entity
@@ -405,7 +406,6 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Area.FaceWrappers.Clear();
             Area.FaceWrappers.AddRange(newone.Area.FaceWrappers);
             Entity.GeomCurves = newone.Entity.GeomCurves;
-            WirePartName = newone.WirePartName;
             Customized = newone.Customized;
             FrameInWobj = newone.FrameInWobj;
             TargetConfig = newone.TargetConfig.Clone();

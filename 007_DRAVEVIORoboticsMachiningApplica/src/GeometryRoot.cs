@@ -39,7 +39,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         public CAMObject[] GetAllCAMWorkobject()
         {
             List<CAMObject> geometryList = new List<CAMObject>();
-            foreach (CAMObject childObj in CAMSetup.Instance.GeomRoot.Children)
+            foreach (CAMObject childObj in Children)
             {
                 if (childObj != null && (childObj is CAMWorkobject || childObj is CAMUncategorized))
                 {

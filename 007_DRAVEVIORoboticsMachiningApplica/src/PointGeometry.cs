@@ -70,7 +70,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             if (retCode != AppException.RETURN_OK)
                 return retCode;
             if (!(this.PointList.Count > 0))
-                return 1016;
+                return 1017;
             return AppException.RETURN_OK;
         }
         #endregion

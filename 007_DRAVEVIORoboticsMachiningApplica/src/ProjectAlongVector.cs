@@ -97,7 +97,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
                 Body body = Body.CreateLine(p0, p1);
                 Matrix4 rotmtx = Matrix4.Identity;
-                rotmtx.Rotate(Vector3.ZeroVector, Vector3.ZVector, angle);
+                rotmtx.Rotate(Vector3.ZeroVector, Vector3.ZVector, Globals.DegToRad(angle));
 
                 //Before Create Dirver Curve must set final location.
                 body.Transform.GlobalMatrix = mtx.Multiply(rotmtx);
@@ -112,7 +112,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// </summary>
         /// <param name="mtx">curve at which reference matrix. like face or something. by default, it locate the Global.</param>
         /// <param name="intv">The interval between two points</param>
-        /// <param name="angle">Angle around it z axis by default.</param>
+        /// <param name="angle">Angle around it z axis by default, in degrees.</param>
         /// <param name="width">Width</param>
         /// <param name="isSpline">Is spline.</param>
         public static Body CreateProjectCurveForPattern(Matrix4 mtx, double intv, double angle, double width, bool isSpline)
@@ -129,7 +129,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
             Body bodyVector = CreateNewProjectCurve(lstPtSet.ToArray(), isSpline, false);
             Matrix4 mtTmp = Matrix4.Identity;
-            mtTmp.Rotate(Vector3.ZeroVector, Vector3.ZVector, angle);
+            mtTmp.Rotate(Vector3.ZeroVector, Vector3.ZVector, Globals.DegToRad(angle));
             bodyVector.Transform.GlobalMatrix = mtx.Multiply(mtTmp);
 
             return bodyVector;

@@ -7,7 +7,8 @@ using DRAVEVIO.Robotics.RobotStudio.Stations;
 namespace ExampleHost
 {
     /// <summary>
-    /// A small station: one controller with a six-axis robot, its task, tools and work objects.
+    /// A small station: one controller with a six-axis robot, its task, tools and work objects,
+    /// and a box to machine.
     /// </summary>
     public static class ExampleStation
     {
@@ -45,8 +46,17 @@ namespace ExampleHost
         public static Station Open()
         {
             Station station = new Station { Name = "Example station" };
-            RsIrc5Controller controller = new RsIrc5Controller { Name = "Controller1" };
-            RsTask task = new RsTask { Name = "T_ROB1", Mechanism = CreateRobot() };
+            // The controller's virtual controller runs, with its system in the temporary folder.
+            RsIrc5Controller controller = new RsIrc5Controller
+            {
+                Name = "Controller1",
+                SystemPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Controller1"),
+                ControllerConnection = new global::RobotStudio.API.Internal.ApiControllerConnection
+                {
+                    State = global::RobotStudio.API.Internal.ApiControllerConnectionState.Connected
+                }
+            };
+            RsTask task = new RsTask { Name = "T_ROB1", Mechanism = CreateRobot(), Parent = controller };
             task.MechanicalUnits.Add(new RsMechanicalUnit { Name = "ROB_1", Mechanism = task.Mechanism });
             Flange flange = task.Mechanism.GetFlanges()[0];
 
@@ -69,6 +79,13 @@ namespace ExampleHost
             controller.Tasks.Add(task);
             station.Irc5Controllers.Add(controller);
             station.ActiveTask = task;
+
+            // The part to machine: a box of 0.3 m by 0.2 m by 0.1 m standing at the work object.
+            Part box = new Part { Name = "Box" };
+            box.Bodies.Add(Body.Extrude(Body.CreateSurfaceRectangle(Matrix4.Identity, 0.3, 0.2).Faces[0],
+                new Vector3(0, 0, 0.1), null, new SweepOptions { MakeSolid = true })[0]);
+            box.Transform.GlobalMatrix = table.ObjectFrame.GlobalMatrix;
+            station.GraphicComponents.Add(box);
             Project.ActiveProject = station;
             return station;
         }
