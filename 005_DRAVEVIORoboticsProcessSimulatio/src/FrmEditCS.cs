@@ -17,7 +17,6 @@ using DRAVEVIO.Robotics.RobotStudio.Stations.Forms;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using DRAVEVIO.Robotics.Process.UIControls;
 using DRAVEVIO.Robotics.RobotStudio;
-using Resources = DRAVEVIO.Robotics.Process.App.Resources;
 
 namespace DRAVEVIO.Robotics.Process.Simulation
 {
@@ -59,14 +58,14 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         public FrmEditCS()
         {
             InitializeComponent();
-            Text = Resources.SimulationSetting;
-            m_grpCollisionSet.Text = Resources.CollisionSet;
-            m_lblGroup1.Text = Resources.CollisionGroup1;
-            m_lblGroup2.Text = Resources.CollisionGroup2;
-            m_grpTolerance.Text = Resources.CollisionCheckTolerance;
-            m_lblTolerance.Text = Resources.Tolerancemm;
-            m_btnOK.Text = Resources.OK;
-            m_btnCancel.Text = Resources.Cancel;
+            Text = Process.App.Resources.SimulationSetting;
+            m_grpCollisionSet.Text = Process.App.Resources.CollisionSet;
+            m_lblGroup1.Text = Process.App.Resources.CollisionGroup1;
+            m_lblGroup2.Text = Process.App.Resources.CollisionGroup2;
+            m_grpTolerance.Text = Process.App.Resources.CollisionCheckTolerance;
+            m_lblTolerance.Text = Process.App.Resources.Tolerancemm;
+            m_btnOK.Text = Process.App.Resources.OK;
+            m_btnCancel.Text = Process.App.Resources.Cancel;
             // Both views are activated before the lists are filled. Updata3DView later writes to
             // their GraphicCtrl whenever a selection changes.
             m_3dCollisionAView.ActivateControl();
@@ -411,7 +410,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // 
             // m_btnCollisionBRemove
             // 
-            this.m_btnCollisionBRemove.Image = global::DRAVEVIO.Robotics.Process.Simulation.Properties.Resources.Remove;
+            this.m_btnCollisionBRemove.Image = global::DRAVEVIO.Robotics.Process.Simulation.Resources.Remove;
             this.m_btnCollisionBRemove.Location = new System.Drawing.Point(378, 19);
             this.m_btnCollisionBRemove.Margin = new System.Windows.Forms.Padding(2);
             this.m_btnCollisionBRemove.Name = "m_btnCollisionBRemove";
@@ -422,7 +421,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // 
             // m_btnCollisionBAdd
             // 
-            this.m_btnCollisionBAdd.Image = global::DRAVEVIO.Robotics.Process.Simulation.Properties.Resources.Add;
+            this.m_btnCollisionBAdd.Image = global::DRAVEVIO.Robotics.Process.Simulation.Resources.Add;
             this.m_btnCollisionBAdd.Location = new System.Drawing.Point(322, 19);
             this.m_btnCollisionBAdd.Margin = new System.Windows.Forms.Padding(2);
             this.m_btnCollisionBAdd.Name = "m_btnCollisionBAdd";
@@ -433,7 +432,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // 
             // m_btnCollisionARemove
             // 
-            this.m_btnCollisionARemove.Image = global::DRAVEVIO.Robotics.Process.Simulation.Properties.Resources.Remove;
+            this.m_btnCollisionARemove.Image = global::DRAVEVIO.Robotics.Process.Simulation.Resources.Remove;
             this.m_btnCollisionARemove.Location = new System.Drawing.Point(158, 19);
             this.m_btnCollisionARemove.Margin = new System.Windows.Forms.Padding(2);
             this.m_btnCollisionARemove.Name = "m_btnCollisionARemove";
@@ -444,7 +443,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // 
             // m_btnCollisionAAdd
             // 
-            this.m_btnCollisionAAdd.Image = global::DRAVEVIO.Robotics.Process.Simulation.Properties.Resources.Add;
+            this.m_btnCollisionAAdd.Image = global::DRAVEVIO.Robotics.Process.Simulation.Resources.Add;
             this.m_btnCollisionAAdd.Location = new System.Drawing.Point(102, 19);
             this.m_btnCollisionAAdd.Margin = new System.Windows.Forms.Padding(2);
             this.m_btnCollisionAAdd.Name = "m_btnCollisionAAdd";

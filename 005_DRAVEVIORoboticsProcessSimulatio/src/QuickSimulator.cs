@@ -361,13 +361,13 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         private void UpdateSolution( Kin kin, SimTarget point )
         {
             MotionErrorType error;
-            double[] tmpjoints, closedjoints;
+            double[] tmpjoints, closedjoints = null;
             string info;
             error = kin.GetIKSolutionInConfig( point.CurrMatrix, _config, out tmpjoints, out info );
             if (error == MotionErrorType.Success)
             {
                 point.Joints = new double[6];
-                error = kin.GetJointsClose2Prev( tmpjoints, _prevJoints, out closedjoints, out info );
+                error = kin.GetJointsClose2Prev( tmpjoints, _prevJoints, ref closedjoints, ref info );
                 point.ErrorType = error;
                 for (int i = 0; i < 6; i++)
                 {
@@ -383,6 +383,8 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             }
             else
             {
+                // The joints keep the solver's answer: the no-solution marker when out of reach.
+                point.Joints = tmpjoints;
                 point.ErrorType = error;
             }
         }
@@ -390,13 +392,13 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         private void UpdateSolution( Kin kin, EditPoint point )
         {
             MotionErrorType error;
-            double[] tmpjoints, closedjoints;
+            double[] tmpjoints, closedjoints = null;
             string info;
             error = kin.GetIKSolutionInConfig( point.MatInWobj0, _config, out tmpjoints, out info );
             if (error == MotionErrorType.Success)
             {
                 point.Joints = new double[6];
-                error = kin.GetJointsClose2Prev( tmpjoints, _prevJoints, out closedjoints, out info );
+                error = kin.GetJointsClose2Prev( tmpjoints, _prevJoints, ref closedjoints, ref info );
                 point.mError = SimulationGlobal.ErrorTrans( error, false );
                 for (int i = 0; i < 6; i++)
                 {
@@ -441,6 +443,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 if (_cancellationPending) { break; }
                 if (!CheckTarget( Data.CurrentIndex ))
                 {
+                    State = SimulationState.Stopped;
                     break;
                 }
                 _points++;

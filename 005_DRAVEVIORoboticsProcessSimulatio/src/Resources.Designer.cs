@@ -78,6 +78,13 @@ namespace DRAVEVIO.Robotics.Process.Simulation {
             }
         }
         
+        internal static System.Drawing.Bitmap exclamation_alert {
+            get {
+                object obj = ResourceManager.GetObject("exclamation_alert", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap general_help_16 {
             get {
                 object obj = ResourceManager.GetObject("general_help_16", resourceCulture);

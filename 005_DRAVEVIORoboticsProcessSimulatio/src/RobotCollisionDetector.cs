@@ -179,7 +179,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 {
                     foreach (GraphicComponent j in _cs.SecondGroup)
                     {
-                        if (CollisionDetector.CheckCollision( i, j, 0.001 ) == CollisionType.Collision)
+                        if (CollisionDetector.CheckCollision( i, j, SimulationGlobal.CollisionTolerance ) == CollisionType.Collision)
                         {
                             return true;
                         }

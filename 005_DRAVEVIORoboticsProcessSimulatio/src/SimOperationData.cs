@@ -132,7 +132,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         /// directly precedes its CircularTo point in InPoints. The index is shared across the whole
         /// path and counts both targets.
         /// </summary>
-        private void AddInPoints(SimMoveInstruction ins, PathNode node, ref int index)
+        private void AddInPoints(SimMoveInstruction ins, int insIndex, PathNode node, ref int index)
         {
             EditPoint point;
             if (ins.Target1 != null)
@@ -141,6 +141,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 point.pathindex = _pathcount;
                 point.totalIndex = _pointCount++;
                 point.pointindex = index++;
+                point.instructionindex = insIndex;
                 point.mError = SimOperationData.initErrorType(point.Intype);
                 point.motionType = TransType(ins.MotionType, false);
                 AddTarget(point);
@@ -153,6 +154,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 point.pathindex = _pathcount;
                 point.totalIndex = _pointCount++;
                 point.pointindex = index++;
+                point.instructionindex = insIndex;
                 point.mError = SimOperationData.initErrorType(point.Intype);
                 point.motionType = TransType(ins.MotionType, true);
                 AddTarget(point);
@@ -171,9 +173,9 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             mainNode.Title = path.Name;
 
             int index = 0;
-            foreach (SimMoveInstruction ins in path.Instructions)
+            for (int i = 0; i < path.Instructions.Count; i++)
             {
-                AddInPoints(ins, mainNode, ref index);
+                AddInPoints(path.Instructions[i], i, mainNode, ref index);
             }
             
             _pathcount++;

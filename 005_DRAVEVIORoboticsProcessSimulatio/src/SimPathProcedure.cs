@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 
 namespace DRAVEVIO.Robotics.Process.Simulation
@@ -51,6 +52,37 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 
                 Instructions.Add(moveIns);
             }
+        }
+
+        /// <summary>
+        /// A simulation copy of an operation's robot path, one move instruction a node: a circular
+        /// move holds its circular and end points, any other move its point as the end point. Poses
+        /// are taken in wobj0 and turned from millimetres to metres.
+        /// </summary>
+        public SimPathProcedure(OperationData operation) : this(operation.ExportName)
+        {
+            foreach (RobotInstructionNode node in operation.RobotPath)
+            {
+                bool circular = node.MotionType == MoveType.Circular;
+                SimMoveInstruction moveIns = new SimMoveInstruction(circular ? MotionType.Circular
+                    : node.MotionType == MoveType.Linear ? MotionType.Linear : MotionType.Joint);
+                if (circular)
+                {
+                    moveIns.Target1 = ToEditPoint(node.Target1);
+                }
+                moveIns.Target2 = ToEditPoint(circular ? node.Target2 : node.Target1);
+                Instructions.Add(moveIns);
+            }
+        }
+
+        private static EditPoint ToEditPoint(RobotTarget target)
+        {
+            EditPoint point = new EditPoint();
+            point.Name = target.TargetName;
+            point.MatInWobj0 = target.MatInWobj0;
+            point.MatInWobj0.Translation = target.MatInWobj0.Translation / 1000.0;
+            point.ExAngles = target.ExAxisValues;
+            return point;
         }
     }
 }

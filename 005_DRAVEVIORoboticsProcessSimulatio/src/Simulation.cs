@@ -35,6 +35,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             _exAxisList = exAxisList;
 
             QuickSimulator = new QuickSimulator();
+            QuickSimulator.SetMechanism(_mech, _exAxisList);
             QuickSimulator.OnUpdate = this.OnUpdate;
             QuickSimulator.OnStop = this.OnStop;
 	        _simulator = QuickSimulator;
@@ -93,8 +94,8 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         }
 
         /// <summary>
-        /// Switching off the quick simulator creates the virtual-controller simulator on first use.
-        /// That path does not set its OnUpdate or OnStop.
+        /// Switching off the quick simulator creates the virtual-controller simulator on first use,
+        /// through Prepare, which hands it OnStop.
         /// </summary>
         public bool IsQuickSimulatorOn
         {
@@ -112,7 +113,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 else
                 {
                     if (VCSimulator == null)
-                        VCSimulator = new VCSimulator(_mech,_exAxisList);
+                        Prepare();
 
                     _simulator = VCSimulator;
                 }
@@ -161,8 +162,8 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             GC.Collect();
             if(_simulator.State == SimulationState.Paused)
                 _simulator.Resume();
-            else
-                _simulator.Start();
+            else if (!_simulator.Start() && _onStop != null)
+                _onStop();
         }
 
         public void Pause()

@@ -8,6 +8,7 @@ using Controller = DRAVEVIO.Robotics.Controllers.Controller;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
 using System.IO;
 using System.Reflection;
+using DRAVEVIO.Robotics.Process.Motion;
 
 namespace DRAVEVIO.Robotics.Process.Simulation
 {
@@ -26,6 +27,12 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         }
 
         public static string VCEntryPoint = "mppSim";
+
+        /// <summary>
+        /// How near (metres) two objects of the collision set may come before they count as
+        /// colliding; the collision-set editor's tolerance is applied here.
+        /// </summary>
+        public static double CollisionTolerance = 0.001;
         public static string VCModulename = "mPpTempSim";
 
        
@@ -339,7 +346,8 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         #region Error Handler
         /// <summary>
         /// Reduces an error to the error band it falls in, according to the declared order of
-        /// ErrorType. Values not below OutsideReach fall through and become NotReady.
+        /// ErrorType: each band ends at the flag it maps to. Values above OutsideReach fall through
+        /// and become NotReady.
         /// </summary>
         public static ErrorType GetPriorityType(ErrorType type)
         {
@@ -348,19 +356,19 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 errType = ErrorType.NotReady;
             else if (type == ErrorType.None)
                 errType = ErrorType.None;
-            else if (type < ErrorType.InterCollision)
+            else if (type <= ErrorType.InterCollision)
                 errType = ErrorType.InterCollision;
-            else if (type < ErrorType.Collision)
+            else if (type <= ErrorType.Collision)
                 errType = ErrorType.Collision;
-            else if (type < ErrorType.InterSingularity)
+            else if (type <= ErrorType.InterSingularity)
                 errType = ErrorType.InterSingularity;
-            else if (type < ErrorType.WristFlip)
+            else if (type <= ErrorType.WristFlip)
                 errType = ErrorType.WristFlip;
-            else if (type < ErrorType.Singularity)
+            else if (type <= ErrorType.Singularity)
                 errType = ErrorType.Singularity;
-            else if (type < ErrorType.InterOutsideReach)
+            else if (type <= ErrorType.InterOutsideReach)
                 errType = ErrorType.InterOutsideReach;
-            else if (type < ErrorType.OutsideReach)
+            else if (type <= ErrorType.OutsideReach)
                 errType = ErrorType.OutsideReach;
 
             return errType;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.Process.UIControls;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
-using Resources = DRAVEVIO.Robotics.Process.Simulation.Properties.Resources;
 
 namespace DRAVEVIO.Robotics.Process.Simulation
 {
@@ -521,7 +520,9 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 			else
 			{
 				// The collision setting and callbacks are pushed to both simulators on every
-				// start, so a mode change between runs still uses the current button state.
+				// start, so a mode change between runs still uses the current button state. Prepare
+				// makes the virtual-controller simulator, or points it at the controller again.
+				Simulate.Prepare();
 				Simulate.QuickSimulator.CollisionStop = this._collisionStopButton.IsChecked;
 				Simulate.VCSimulator.SetStopWhenHaveCollision = this._collisionStopButton.IsChecked;
 				Simulate.VCSimulator.ShowCollisionIcon = this.ShowCollisionIcon;

@@ -64,7 +64,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 
         private string GetAbsolutePathOfMainRapidModule()
         {
-            return System.IO.Path.Combine(SimulationGlobal.VCFileFolder, SimulationGlobal.VCModulename + ".mod");
+            return System.IO.Path.Combine(SimulationGlobal.VCFileFolder, SimulationGlobal.VCModulename, SimulationGlobal.VCModulename + ".mod");
         }
 
         private bool LoadRapid(string filePath)

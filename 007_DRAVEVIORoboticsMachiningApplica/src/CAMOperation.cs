@@ -914,9 +914,9 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             if (InterDistance < 0)
                 return (int)UIWarningCode.InterpolateDistanceLessThanZero;
             //process setting
-            if (WorkAngle >= 180 || WorkAngle < -180)
+            if (WorkAngle >= System.Math.PI || WorkAngle < -System.Math.PI)
                 return (int)UIWarningCode.WorkAngleOutOfRange;
-            if (TravelAngle >= 180 || TravelAngle < -180)
+            if (TravelAngle >= System.Math.PI || TravelAngle < -System.Math.PI)
                 return (int)UIWarningCode.TravelAngleOutOfRange;
             if (ToolAxis == ToolAxisType.Fixed_Axis && ToolAxisVector.AlmostEquals(DRAVEVIO.Robotics.Math.Vector3.ZeroVector))
             {
@@ -945,16 +945,16 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     return (int)UIWarningCode.ApeedLengthLessThanZero;
                 if (ApproachLength < BufferDistance)
                     return (int)UIWarningCode.ApeedLengthLessThanBuffer;
-                if(ApproachAngle >= 180 || ApproachAngle < -180)
+                if(ApproachAngle >= System.Math.PI || ApproachAngle < -System.Math.PI)
                     return (int)UIWarningCode.ApproachAngleOutOfRange;
-                if (ApproachAngle2 >= 180 || ApproachAngle2 < -180)
+                if (ApproachAngle2 >= System.Math.PI || ApproachAngle2 < -System.Math.PI)
                     return (int)UIWarningCode.ApproachAngle2OutOfRange;
             }
             else if (Approach == ApproachType.Arc)
             {
                 if (ApproachArcAngle*ApproachRadius < BufferDistance)
                     return (int)UIWarningCode.ApeedLengthLessThanBuffer;
-                if(ApproachArcAngle >=180 || ApproachArcAngle < -180)
+                if(ApproachArcAngle >= System.Math.PI || ApproachArcAngle < -System.Math.PI)
                     return (int)UIWarningCode.ApproachArcOutOfRange;
             }
             if (Departing == DepartingType.Linear)
@@ -963,16 +963,16 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     return (int)UIWarningCode.DepartSpeedLengthLessThanZero;
                 if (DepartingLength < BufferDistance)
                     return (int)UIWarningCode.ApeedLengthLessThanBuffer;
-                if (DepartingAngle >= 180 || DepartingAngle < -180)
+                if (DepartingAngle >= System.Math.PI || DepartingAngle < -System.Math.PI)
                     return (int)UIWarningCode.DepartingAngleOutOfRange;
-                if (DepartingAngle2 >= 180 || DepartingAngle2 < -180)
+                if (DepartingAngle2 >= System.Math.PI || DepartingAngle2 < -System.Math.PI)
                     return (int)UIWarningCode.DepartingAngle2OutOfRange;
             }
             else if (Departing == DepartingType.Arc)
             {
                 if(DepartingArcAngle*DepartingRadius < BufferDistance)
                     return (int)UIWarningCode.ApeedLengthLessThanBuffer;
-                if (DepartingArcAngle >= 180 || DepartingArcAngle < -180)
+                if (DepartingArcAngle >= System.Math.PI || DepartingArcAngle < -System.Math.PI)
                     return (int)UIWarningCode.DepartingArcOutOfRange;
             }
 
@@ -1082,12 +1082,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             }
         }
 
-        private void OptimizeReachability(CAMOperation operation)
+        private void OptimizeReachability(CAMOperation operation, ConfigurationResult current)
         {
             OperationData opData = new OperationData();
             opData.ToolPath.AddRange(operation.GetOperationData().ToolPath);
             AddLastPointOfStartSafePath(opData.ToolPath);
-            double max = opData.Reachablity;
+            double max = current.Reachability(false);
             if (max < 1)
             {
                 TargetConfigSetting configSetting = operation.TargetConfig.Clone();
@@ -1103,7 +1103,6 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 PathConvertSettings pcs = new PathConvertSettings();
                 pcs._childs.Add(operation.GetPathConvertSetting());
                 pcsList.Add(pcs);
-                double _initAngle = configSetting.AxisSettings.AngleZ;
 
                 TargetConfigOptimizer optimize = new TargetConfigOptimizer(progs, pcsList,
                     PathGroupType.Operation, 0);
@@ -1131,14 +1130,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     {
                         best = (index - cycleCount * 2) * 5;
                     }
-                    if (best.Equals(_initAngle) | _initAngle.Equals(0))
-                    {                        
-                        configSetting.AxisSettings.AngleZ = best;
-                    }
-                    else
-                    {
-                        configSetting.AxisSettings.AngleZ = _initAngle;
-                    }
+                    configSetting.AxisSettings.AngleZ = best;
                     operation.TargetConfig = configSetting;
                     ConfigurationResult result = new ConfigurationResult();
                     List<RobotInstructionNode> nodeList = operation.Convert(ref result);
@@ -1171,6 +1163,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     retVal = InterpolatePointCloudToPosInfo();
                 else
                     retVal = InterpolateFeatureCurveToPosInfo();
+                if (retVal != 0)
+                {
+                    Status = CAMStatus.Wrong;
+                    return retVal;
+                }
 
                 // 3. adjust algorithm
                 _checkInterpolationResult();
@@ -1186,7 +1183,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 else
                     Status = CAMStatus.Wrong;
                 ResetCAMPath(nodeList);
-                OptimizeReachability(this);
+                OptimizeReachability(this, result);
                 int index = 0;
                 if (CAMPath.Count != 0 && CAMPath[0].ProcessType == ProcessType.HomePosition)
                 {
@@ -1446,6 +1443,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 kin.SetTool(tool, mechanism);
                 kin.SetWorkObject(wobj,mechanism);
                 kin.PrepareIKCalculation();
+                mat.Translation *= 0.001; // the target is in mm, Kin takes metres
                 kin.GetAllIKSolutions(mat, ref jointValues, ref status, false);
                 return jointValues.ToArray()[0];
             }
@@ -1640,6 +1638,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             catch (Exception e)
             {
                 RALogger.Error("Machining PowerPac : Interpolation error! {0}", e.ToString());
+                retVal = (int)UIWarningCode.NotSelectGeometry;
             }
 
             return retVal;
@@ -1906,7 +1905,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             _operationData.RobotPath = CAMPath.ToList<RobotInstructionNode>();
             _operationData.StartEventName = StartEventName;
             _operationData.EndEventName = EndEventName;
-            if(GeomParent is CAMWorkobject)
+            if(GeomParent is GeometryGroup)
                 _operationData.WorkObject = (GeomParent as GeometryGroup).WorkObj;
             else
                 _operationData.WorkObject = null;
@@ -2243,7 +2242,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             inode.CustomizedName = true;
                             inode.NumberName = targetName;
                             inode.ToolContactAngle = WorkAngle;
-                            inode.ToolContactHeight = (float)PosInfoList[i].HValue;
+                            inode.ToolContactHeight = (float)PosInfoList[0].HValue;
                             inode.SpeedInfo = CAMSetup.Instance.Preferences.NonProcessMotionSpeed;
                             SafeStartPathList.Add(inode);
                         }
@@ -2315,7 +2314,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             inode.CustomizedName = true;
                             inode.NumberName = targetName;
                             inode.ToolContactAngle = WorkAngle;
-                            inode.ToolContactHeight = (float)PosInfoList[i].HValue;
+                            inode.ToolContactHeight = (float)PosInfoList[PosInfoList.Count - 1].HValue;
                             inode.SpeedInfo = CAMSetup.Instance.Preferences.NonProcessMotionSpeed;
                             SafeEndPathList.Add(inode);
                         }

@@ -112,12 +112,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// <param name="hp"></param>
         public void CloneFrom(HomePosition hp)
         {
-            // Config is assigned as the same array object, so a later CopyData on either instance
-            // shows up in both, whereas Joints and ExternalJoints are copied element by element
-            // into new arrays. The loops need at least six entries in hp's arrays; Name, Type and
-            // SubscriberList are left unchanged.
+            // Config, Joints and ExternalJoints are copied into new arrays, so a later CopyData on
+            // either instance leaves the other as it is. The loops need at least six entries in
+            // hp's arrays; Name, Type and SubscriberList are left unchanged.
             Pos = hp.Pos;
-            Config = hp.Config;
+            Config = (short[])hp.Config.Clone();
 
             Joints = new double[6];
             for (int i = 0; i < 6; i++)
@@ -223,8 +222,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         }
 
         /// <summary>
-        /// New arrays and a new list are created, so an instance that shared Config with this one
-        /// through CloneFrom keeps its values; Name and hpCount are not touched.
+        /// New arrays and a new list are created; Name and hpCount are not touched.
         /// </summary>
         public void ResetToZero()
         {

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.Process.App;
 using DRAVEVIO.Robotics.Process.Calibration;
+using DRAVEVIO.Robotics.Process.Machining;
+using DRAVEVIO.Robotics.Process.Motion;
+using DRAVEVIO.Robotics.Process.Simulation;
 using DRAVEVIO.Robotics.Process.UIControls;
 using DRAVEVIO.Robotics.Process.WorkEnvelope;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
@@ -69,13 +73,16 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Station.Loaded += OnStationLoaded;
             RibbonTab tab = new RibbonTab(RibbonTabId, "Machining PowerPac");
             UIEnvironment.RibbonTabs.Add(tab);
-            AddCommand("GroupPathEdit", "Path", "BtnEditRobotPath", "Edit Robot Path", (sender, e) => CAMPathEdit.ShowLastOperation());
             AddCommand("GroupWorkEnvelope", "Work Envelope", "BtnSetWorkEnvelope", "Work Envelope", OnWorkEnvelope);
             CCCalibrationCollection.AddInId = RibbonTabId;
             AddCommand("GroupCalibration", "Calibration", CCCalibrationCollection.BTN_CALIBRATION_EXPLORER,
                 "Calibration Explorer", OnCalibrationExplorer);
             AddCommand("GroupCalibration", "Calibration", CCCalibrationCollection.BTN_CALIBRATION_EXPORT,
                 "Export Calibrations", OnCalibrationExport);
+            AddCommand("GroupPathEdit", "Path", "BtnEditRobotPath", "Edit Robot Path", (sender, e) => CAMPathEdit.ShowLastOperation());
+            AddCommand("GroupPathEdit", "Path", "BtnExportRapid", "Export to RAPID", OnExportRapid);
+            AddCommand("GroupSimulation", "Simulation", "BtnSimulation", "Simulation", OnSimulation);
+            AddCommand("GroupSimulation", "Simulation", "BtnEditCollisionSet", "Collision Set", OnEditCollisionSet);
         }
 
         /// <summary>
@@ -134,6 +141,100 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         {
             ToolWindowManager.Add("EditorRobotWorkspace", "Robot Workspace", new EditorRobotWorkspace(), DockStyle.Left,
                 RibbonTabId);
+        }
+
+        /// <summary>
+        /// Opens the simulation bar on the operations of the last program. The quick simulator
+        /// solves the targets (in wobj0) with the task's robot and the program's tool; the path
+        /// editor follows its slider; recalculating generates the operations again; a
+        /// virtual-controller run first writes the program as the module it loads.
+        /// </summary>
+        private static void OnSimulation(object sender, ExecuteCommandEventArgs e)
+        {
+            RsTask task = Station.ActiveStation.ActiveTask;
+            ProgramGroupData program = SimulationProgram(false);
+            Kin kin = new Kin();
+            kin.DefineRobotDH(task.Mechanism);
+            kin.SetTool(program.Select(op => op.ToolData).FirstOrDefault(tool => tool != null) ?? task.ActiveTool, task.Mechanism);
+            kin.SetWorkObject(null, task.Mechanism);
+            kin.PrepareIKCalculation();
+            Simulation simulation = new Simulation(task.Mechanism, CAMSetup.Instance.StationSettings.ExAxisList);
+            simulation.QuickSimulator.kin = kin;
+            UCProcessBar bar = new UCProcessBar(0);
+            bar.SetSimulate(simulation);
+            Action load = () =>
+            {
+                simulation.QuickSimulator.Setpath(program.ConvertAll(op => new SimPathProcedure(op)));
+                bar.SetControl(simulation.Data.ShowPoints.Count, simulation.Data.PathNodes.Count);
+            };
+            load();
+            bar.Recalculate += (s, args) =>
+            {
+                program = SimulationProgram(true);
+                load();
+            };
+            bar.TrackBarUpdated += (operation, instruction) =>
+            {
+                if (CAMPathEdit.PathEdit != null)
+                {
+                    CAMPathEdit.PathEdit.UpdateSelectedNode(operation, instruction);
+                }
+            };
+            bar.SimRunOrPause += running =>
+            {
+                if (running && !simulation.IsQuickSimulatorOn)
+                {
+                    RapidGenerator generator = new RapidGenerator { BaseDir = SimulationGlobal.VCFileFolder, TemplateDir = CAMSetup.Instance.RapidGenerator.TemplateDir };
+                    generator._ExportSettings.exportUserDefinedAtts.updateValuesforVCSimulation(SimulationGlobal.VCModulename, SimulationGlobal.VCEntryPoint);
+                    generator.Export(new List<ProgramGroupData> { program });
+                }
+            };
+            simulation.Show("Simulation", bar, RibbonTabId);
+        }
+
+        /// <summary>
+        /// The operation data of the last program's operations, generated again first if asked.
+        /// </summary>
+        private static ProgramGroupData SimulationProgram(bool generate)
+        {
+            ProgramGroupData program = new ProgramGroupData();
+            foreach (CAMOperation operation in CAMSetup.Instance.GetLastProgram().GetAllOperations())
+            {
+                if (generate)
+                {
+                    operation.GenerateOperation();
+                }
+                program.Add(operation.GetOperationData());
+            }
+            return program;
+        }
+
+        /// <summary>
+        /// Edits the station's collision set; OK applies the tolerance (mm) to the collision check.
+        /// </summary>
+        private static void OnEditCollisionSet(object sender, ExecuteCommandEventArgs e)
+        {
+            using (FrmEditCS editor = new FrmEditCS())
+            {
+                editor.Tolerance = SimulationGlobal.CollisionTolerance * 1000;
+                if (editor.ShowDialog(UIEnvironment.MainWindow) == DialogResult.OK)
+                {
+                    SimulationGlobal.CollisionTolerance = editor.Tolerance / 1000;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the last program's operations as RAPID modules and logs the files written.
+        /// </summary>
+        private static void OnExportRapid(object sender, ExecuteCommandEventArgs e)
+        {
+            CAMProgramGroup program = CAMSetup.Instance.GetLastProgram() as CAMProgramGroup;
+            string report = program != null ? program.ExportToRapid() : null;
+            if (report != null)
+                RALogger.Info("{0}", report);
+            else
+                RALogger.Warning("No program was exported to RAPID.");
         }
 
         /// <summary>

@@ -311,6 +311,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             catch (Exception ex)
             {
                 Log("SaveStreamToStation ex:{0}", ex.Message);
+                throw;
             }
         }
         /// <summary>
@@ -467,6 +468,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         {
             try
             {
+                RALogger.Debug(format, args);
             }
             catch { }
         }
