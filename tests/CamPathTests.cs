@@ -164,6 +164,8 @@ namespace DRAVEVIO.Robotics.Tests
             CAMOperation back = CAMSetup.Instance.GeomRoot.GetAllGeometry().Single().Children.OfType<CAMOperation>().Single();
             Assert.NotSame(operation, back);
             Assert.Same(back, CAMSetup.Instance.ProgramRoot.GetAllOperations().Single());
+            Assert.Same(back, CAMSetup.Instance.ToolRoot.Children.OfType<TCutter>().Single().Children.Single());
+            Assert.Same(_top, ((GeometryGroup)back.GeomParent).GetCutArea().Single());
             Assert.Equal(40, back.ApproachLength);
             Assert.Equal("On", back.UserFields.Single().value);
             Assert.Equal(operation.PosInfoList.Count, back.PosInfoList.Count);
