@@ -130,6 +130,27 @@ namespace DRAVEVIO.Robotics.Tests
         }
 
         [Fact]
+        public void ChangesMadeWhileSuspendedReachTheHostStackOnceOnResume()
+        {
+            Project.UndoContext.Clear();
+            RAUndoContext context = new RAUndoContext();
+            context.Suspend();
+            context.AddChange(new CountChange { Value = 1 });
+            Assert.Equal(0, Project.UndoContext.UndoCount);
+            context.Resume();
+            Assert.Equal(1, Project.UndoContext.UndoCount);
+        }
+
+        [Fact]
+        public void TextWithBracesIsLoggedAsItIs()
+        {
+            RALogger.Error("Unexpected token {x}");
+            RALogger.Info("{0} of {1}", 1, 2);
+            Assert.Equal("Unexpected token {x}", Logger.Messages[Logger.Messages.Count - 2].Text);
+            Assert.Equal("1 of 2", Logger.Messages[Logger.Messages.Count - 1].Text);
+        }
+
+        [Fact]
         public void AttributesAreWrittenAndReadBack()
         {
             RsTask task = _station.ActiveTask;

@@ -9,9 +9,9 @@ namespace DRAVEVIO.Robotics.Process.App
     {
         private static void Log(LogMessageSeverity severity, string format, params object[] args)
         {
-            // The message is always formatted, so a text holding braces and no arguments throws a
-            // FormatException.
-            string message = string.Format(format, args);
+            // A text with no arguments is logged as it is, so braces in it (an exception's text)
+            // are no format items.
+            string message = args.Length == 0 ? format : string.Format(format, args);
             Logger.AddMessage(new LogMessage(message, severity));
         }
         /// <summary>

@@ -50,7 +50,11 @@ namespace DRAVEVIO.Robotics.Process.App
             // 将它放到最后一个位置
             Changes.Add(change);
 
-            AddUndoStepInRS(change);
+            // While suspended the change waits in the list; Resume puts it into the host's stack.
+            if (!IsSuspend)
+            {
+                AddUndoStepInRS(change);
+            }
         }
 
         /// <summary>
