@@ -353,9 +353,8 @@ namespace DRAVEVIO.Robotics.Process.App
                 for (int i = numbers.Count; i < 4; i++)
                     numbers.Add(0);
                 string versionNumberString = string.Format("{0}.{1:0000}{2:0000}{3:0000}", numbers[0], numbers[1], numbers[2], numbers[3]);
-                // Parsing uses the current culture, so a decimal comma setting can make this fail
-                // and fall back to 0.
-                version = double.Parse(versionNumberString);
+                // The string is built with a decimal point, so it is read in the invariant culture.
+                version = double.Parse(versionNumberString, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
