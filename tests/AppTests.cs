@@ -55,6 +55,16 @@ namespace DRAVEVIO.Robotics.Tests
             Assert.True(app.NewVersionReady("6.3.0.1"));
             Assert.False(app.NewVersionReady("6.2.9"));
             Assert.False(app.NewVersionReady("6.3"));
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+            try
+            {
+                Assert.True(app.NewVersionReady("6.3.0.1"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Theory]
