@@ -89,10 +89,15 @@ namespace DRAVEVIO.Robotics.Tests
                 new FixedContactPointOperation(geometry, tool, program), new FlexibleContactPointOperation(geometry, tool, program),
                 new SoftOperation(geometry, tool, program) };
 
+            operation.ApproachArcAngle = 0.5;
+            operation.UserFields.Add(new UserField { key = "Coolant", value = "On" });
             CAMOperation copy = (CAMOperation)CAMObject.copyObject(operation, program);
+            copy.UserFields[0].value = "Off";
 
             Assert.Same(_station.ActiveTask.ActiveWorkObject, wobj.WorkObj);
             Assert.Equal(operation.Name + "_Copy1", copy.Name);
+            Assert.Equal(0.5, copy.ApproachArcAngle);
+            Assert.Equal("On", operation.UserFields[0].value);
             Assert.NotEqual(operation.OperationID, copy.OperationID);
             operations.Add(copy);
             foreach (CAMGroup parent in new CAMGroup[] { geometry, tool, program })

@@ -763,6 +763,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             DepartingAngle = copy.DepartingAngle;
             DepartingAngle2 = copy.DepartingAngle2;
             DepartingRadius = copy.DepartingRadius;
+            ApproachArcAngle = copy.ApproachArcAngle;
+            DepartingArcAngle = copy.DepartingArcAngle;
 
             //Tool Axis and Machining angle setting
             ToolAxis = copy.ToolAxis;
@@ -780,7 +782,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             StartEventName = copy.StartEventName;
             EndEventName = copy.EndEventName;
             UserFields.Clear();
-            UserFields.AddRange(copy.UserFields);
+            UserFields.AddRange(copy.UserFields.ConvertAll(field => field.Clone()));
 
             UseContactArea = copy.UseContactArea;
             UseMoveJForNonProcess = copy.UseMoveJForNonProcess;
