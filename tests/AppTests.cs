@@ -41,6 +41,8 @@ namespace DRAVEVIO.Robotics.Tests
             MachiningAddin.AddinMain();
             Assert.Empty(UIEnvironment.RibbonTabs);
             Assert.Contains(Logger.Messages, m => m.Text.Contains("no valid licence"));
+            Assert.True(SpinWait.SpinUntil(
+                () => Logger.Messages.ToArray().Any(m => m.Text.Contains("no version could be read")), 20000));
 
             MachiningAddin.Initialize();
             Assert.NotNull(UIEnvironment.RibbonTabs["Addin_CamConvert_ID"]);

@@ -262,6 +262,10 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             {
                 RALogger.Info("A new version of {0} is available: {1}", App.DisplayName, checker.Version);
             }
+            else if (string.IsNullOrEmpty(checker.Version))
+            {
+                RALogger.Info("{0}: no version could be read (check result: {1}).", App.DisplayName, checker.Result);
+            }
             else
             {
                 RALogger.Info("{0} is up to date (check result: {1}).", App.DisplayName, checker.Result);
