@@ -60,7 +60,7 @@ namespace DRAVEVIO.Robotics.Tests
         public void CommandOpensEditorAndCreatePlacesTheFullEnvelopeAtTheRobotBase()
         {
             Matrix4 robotBase = Matrix4.Identity;
-            robotBase.Translation = new Vector3(1, 0.5, 0);
+            robotBase.Translation = new Vector3(1, 0.5, 0.25);
             _station.ActiveTask.Mechanism.Transform.Matrix = robotBase;
             EditorRobotWorkspace editor = OpenEditor();
             ToolWindow tw = ToolWindowManager.SearchToolWindow("EditorRobotWorkspace");
@@ -79,7 +79,7 @@ namespace DRAVEVIO.Robotics.Tests
             Assert.Equal(1 + reach, box.max.x, 3);
             Assert.Equal(0.5 - reach, box.min.y, 3);
             Assert.Equal(0.5 + reach, box.max.y, 3);
-            Assert.Equal(_dh[0].D + _dh[2].A + Forearm(0.085), box.max.z, 3);
+            Assert.Equal(0.25 + _dh[0].D + _dh[2].A + Forearm(0.085), box.max.z, 3);
 
             ToolWindowManager.Hide(tw);
             Assert.Null(ToolWindowManager.SearchToolWindow("EditorRobotWorkspace"));

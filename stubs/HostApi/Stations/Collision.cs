@@ -201,7 +201,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
             List<Vector3> points = new List<Vector3> { mechanism.Transform.GlobalMatrix.Translation };
             for (int i = 0; i < mechanism.GetJointValues().Length; i++)
             {
-                points.Add(mechanism.GetJointTransform(i).Translation);
+                points.Add(mechanism.Transform.GlobalMatrix.Multiply(mechanism.GetJointTransform(i)).Translation);
             }
             points.Add(mechanism.GetFlanges()[0].GlobalMatrix.Translation);
             return points;

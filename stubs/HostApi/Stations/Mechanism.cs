@@ -214,11 +214,11 @@ namespace DRAVEVIO.Robotics.RobotStudio.Stations
         }
 
         /// <summary>
-        /// Joint i's frame in the world at the present joint values.
+        /// Joint i's frame relative to the base at the present joint values.
         /// </summary>
         public Matrix4 GetJointTransform(int index)
         {
-            return _transform.GlobalMatrix.Multiply(JointFrameAt(_values, index));
+            return JointFrameAt(_values, index);
         }
 
         /// <summary>
