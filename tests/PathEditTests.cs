@@ -127,6 +127,20 @@ namespace DRAVEVIO.Robotics.Tests
         }
 
         [Fact]
+        public void TheShownListRefillsOnTheCommandAndOnDelete()
+        {
+            Form form = new Form();
+            form.Controls.Add(_view);
+            form.Show();
+            CommandBarButton.FromID("BtnEditRobotPath").Execute();
+            Assert.Equal(_operation.CAMPath.Count, _view.DataGrid.Rows.Count);
+            SelectRows(3, 4);
+            Menu(Process.App.Resources.MenuDelete);
+            Assert.Equal(_operation.CAMPath.Select(n => n.Name), _view.DataGrid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+            form.Close();
+        }
+
+        [Fact]
         public void SetSpeedChangesOnlyTheSelectedInstructions()
         {
             List<Speedinfo> before = _operation.CAMPath.Select(n => n.SpeedInfo).ToList();
@@ -175,7 +189,30 @@ namespace DRAVEVIO.Robotics.Tests
         }
 
         [Fact]
-        public void SettingTheContactHeightMovesTheTargetsAlongTheToolAxis()
+        public void SmoothingTheToolAxisGoesTheShortWayAcross180Degrees()
+        {
+            // The keys turned about x to rx = 180 +- 2.9 degrees: 0.1 rad apart across +-180.
+            int first = StraightRun(5);
+            foreach (int k in new[] { 0, 4 })
+            {
+                Matrix4 turned = _operation.CAMPath[first + k].Target1.MatInActiveWobj;
+                turned.Rotate(turned.Translation, turned.GetAxisVector(Axis.X), System.Math.PI + (k == 0 ? 0.05 : -0.05));
+                _operation.CAMPath[first + k].Target1.MatInActiveWobj = turned;
+            }
+            Vector3 start = _operation.CAMPath[first].Target1.MatInActiveWobj.GetAxisVector(Axis.Z);
+
+            SelectRows(first, first + 1, first + 2, first + 3, first + 4);
+            Menu(Process.App.Resources.MenuSmoothToolAxis);
+            Click(Panel<UCSmoothToolAxis>(UCSmoothToolAxis.ID), Process.App.Resources.Apply);
+
+            for (int k = 1; k < 4; k++)
+            {
+                Assert.Equal(0.025 * k, _operation.CAMPath[first + k].Target1.MatInActiveWobj.GetAxisVector(Axis.Z).Angle(start), 6);
+            }
+        }
+
+        [Fact]
+        public void SettingTheContactHeightMovesTheTargetsAlongTheToolAxisAndKeepsTheirRoll()
         {
             int first = StraightRun(4);
             List<Matrix4> before = Targets.Select(t => t.MatInActiveWobj).ToList();
@@ -189,20 +226,24 @@ namespace DRAVEVIO.Robotics.Tests
             {
                 bool moved = i >= first && i < first + 3;
                 AssertClose(before[i].Translation + before[i].GetAxisVector(Axis.Z) * (moved ? -8 : 0), Targets[i].MatInActiveWobj.Translation);
+                AssertClose(before[i].GetAxisVector(Axis.X), Targets[i].MatInActiveWobj.GetAxisVector(Axis.X));
                 Assert.Equal(moved ? 12 : 20, _operation.CAMPath[i].ToolContactHeight, 6);
             }
 
-            // One node: the slider gives it alone the new height.
+            // One node, its pose from the contact frame ("Normal Axis"): the slider gives it alone
+            // the new height.
             before = Targets.Select(t => t.MatInActiveWobj).ToList();
             SelectRows(first + 3);
             Menu(Process.App.Resources.MenuSetToolContact);
             panel = Panel<UCSetToolContact>(UCTargetListView.SET_TOOL_CONTACT_ID);
+            All(panel).OfType<ComboBox>().Single().SelectedIndex = 1;
             All(panel).OfType<SliderEx>().Single().Value = 15;
             Click(panel, Process.App.Resources.Apply);
 
             for (int i = 0; i < before.Count; i++)
             {
                 AssertClose(before[i].Translation + before[i].GetAxisVector(Axis.Z) * (i == first + 3 ? -5 : 0), Targets[i].MatInActiveWobj.Translation);
+                AssertClose(before[i].GetAxisVector(Axis.X), Targets[i].MatInActiveWobj.GetAxisVector(Axis.X));
             }
         }
 

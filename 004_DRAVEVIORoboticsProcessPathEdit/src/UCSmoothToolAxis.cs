@@ -183,9 +183,11 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             Matrix4 start_mat = nodes[startIndex].Target1.MatInActiveWobj;
             Matrix4 end_mat = nodes[endIndex].Target1.MatInActiveWobj;
             // This is the angle step per node. Example: Z goes from 0 to 30 over endIndex -
-            // startIndex = 3, so diff.Z = 10 and the inner nodes get 10 and 20. The Euler angles
-            // are blended as plain numbers, so the blend does not wrap across ±180 degrees.
-            Vector3 diff = (end_mat.EulerZYX - start_mat.EulerZYX) / (endIndex - startIndex);
+            // startIndex = 3, so diff.Z = 10 and the inner nodes get 10 and 20. Each angle goes
+            // the short way round: from -175 to 175 degrees the step is -10/3, across ±180.
+            Vector3 diff = end_mat.EulerZYX - start_mat.EulerZYX;
+            Func<double, double> shortWay = angle => System.Math.IEEERemainder(angle, 2 * System.Math.PI);
+            diff = new Vector3(shortWay(diff.x), shortWay(diff.y), shortWay(diff.z)) / (endIndex - startIndex);
             for (int i = startIndex + 1; i < endIndex; i++)
             {
                 RobotInstructionNode node = nodes[i];

@@ -142,9 +142,12 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 _dataGrid.Rows.Clear();
                 for (int i = 0; i < _robotPath.Count; i++)
                 {
-                    DataGridViewRow row = _dataGrid.Rows[_dataGrid.Rows.Add()];
-                    row.Tag = i;
+                    // The row is whole before it joins the grid: a shown grid selects a new row,
+                    // and the selection handler reads its Tag.
+                    DataGridViewRow row = new DataGridViewRow { Tag = i };
+                    row.CreateCells(_dataGrid);
                     FillRow(row);
+                    _dataGrid.Rows.Add(row);
                 }
                 _dataGrid.ClearSelection();
                 return;

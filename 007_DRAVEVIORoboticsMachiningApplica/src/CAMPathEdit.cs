@@ -139,6 +139,30 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         }
 
         /// <summary>
+        /// A target's pose once its contact point's tool pose becomes toolPose: the target keeps the
+        /// turn it has over the contact point's present tool pose, the roll about the tool axis that
+        /// the operation's tool-roll setting gave it at generation.
+        /// </summary>
+        private static Matrix4 KeepRoll(RobotTarget target, PosInfo contact, Matrix4 toolPose)
+        {
+            return toolPose.Multiply(Matrix4.RelativeMatrix(contact.TCSMat, target.MatInActiveWobj));
+        }
+
+        /// <summary>
+        /// The pose of a node's target j at a new contact height (mm). In the panel's Tool Axis mode
+        /// (toolAxisFixed) the target moves along its tool axis by the change of height, its
+        /// orientation kept; otherwise the contact frame gives the tool pose, the roll kept.
+        /// </summary>
+        private static Matrix4 HeightPose(CAMOperation operation, RobotInstructionNode node, int j, double hValue,
+            bool toolAxisFixed)
+        {
+            Matrix4 pose = node.Targets[j].MatInActiveWobj;
+            pose.TranslateLocal(0, 0, hValue - node.ToolContactHeight);
+            PosInfo contact = Contacts(node)[j];
+            return toolAxisFixed ? pose : KeepRoll(node.Targets[j], contact, ContactPose(operation, contact, hValue, false));
+        }
+
+        /// <summary>
         /// The contact points of a node's targets: PositionInfo for Target1, PositionInfo2 for Target2.
         /// </summary>
         private static List<PosInfo> Contacts(RobotInstructionNode node)
@@ -152,7 +176,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             bool toolAxisFixed, out List<Matrix4> matrices)
         {
             CAMOperation operation = Find(operationIndex);
-            matrices = nodes.Select((node, i) => ContactPose(operation, Contacts(node)[0], hValues[i], toolAxisFixed)).ToList();
+            matrices = nodes.Select((node, i) => HeightPose(operation, node, 0, hValues[i], toolAxisFixed)).ToList();
         }
 
         public void TargetsHValuesUpdated(int operationIndex, List<RobotInstructionNode> nodes, double[] hValues,
@@ -163,15 +187,18 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             List<Matrix4> matrices = new List<Matrix4>();
             for (int i = 0; i < nodes.Count; i++)
             {
-                nodes[i].ToolContactHeight = hValues[i];
                 List<PosInfo> contacts = Contacts(nodes[i]);
                 for (int j = 0; j < contacts.Count; j++)
                 {
+                    Matrix4 pose = HeightPose(operation, nodes[i], j, hValues[i], toolAxisFixed);
+                    // The contact point's tool pose moves with the target, so the roll stays.
+                    contacts[j].TCSMat = pose.Multiply(Matrix4.RelativeMatrix(nodes[i].Targets[j].MatInActiveWobj,
+                        contacts[j].TCSMat));
                     contacts[j].HValue = hValues[i];
-                    contacts[j].TCSMat = ContactPose(operation, contacts[j], hValues[i], toolAxisFixed);
                     targets.Add(nodes[i].Targets[j]);
-                    matrices.Add(contacts[j].TCSMat);
+                    matrices.Add(pose);
                 }
+                nodes[i].ToolContactHeight = hValues[i];
             }
             TargetsUpdated(operationIndex, targets, matrices);
         }
@@ -198,7 +225,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 PosInfo turned = new PosInfo();
                 turned.CCSMat = TurnedContact(nodes[i], contact, angles[i]);
                 turned.IsCCW = contact.IsCCW;
-                matrices.Add(ContactPose(operation, turned, nodes[i].ToolContactHeight, operation.ToolAxis == ToolAxisType.Fixed_Axis));
+                matrices.Add(KeepRoll(nodes[i].Target1, contact,
+                    ContactPose(operation, turned, nodes[i].ToolContactHeight, operation.ToolAxis == ToolAxisType.Fixed_Axis)));
             }
         }
 
@@ -213,10 +241,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 for (int j = 0; j < contacts.Count; j++)
                 {
                     contacts[j].CCSMat = TurnedContact(nodes[i], contacts[j], angles[i]);
-                    contacts[j].TCSMat = ContactPose(operation, contacts[j], nodes[i].ToolContactHeight,
+                    Matrix4 toolPose = ContactPose(operation, contacts[j], nodes[i].ToolContactHeight,
                         operation.ToolAxis == ToolAxisType.Fixed_Axis);
+                    matrices.Add(KeepRoll(nodes[i].Targets[j], contacts[j], toolPose));
+                    contacts[j].TCSMat = toolPose;
                     targets.Add(nodes[i].Targets[j]);
-                    matrices.Add(contacts[j].TCSMat);
                 }
                 nodes[i].ToolContactAngle = angles[i];
             }
