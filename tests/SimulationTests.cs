@@ -8,6 +8,7 @@ using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.Process.Machining;
 using DRAVEVIO.Robotics.Process.Simulation;
 using DRAVEVIO.Robotics.Process.UIControls;
+using DRAVEVIO.Robotics.RobotStudio;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
 using ExampleHost;
@@ -127,7 +128,7 @@ namespace DRAVEVIO.Robotics.Tests
 
             StartAndWait(bar);
 
-            int next = bar.Simulate.Data.CurrentIndex;
+            int next = bar.Simulate.Data.InPoints[bar.Simulate.Data.CurrentIndex - 1].EditPoint.totalIndex + 1;
             Assert.Equal(SimulationState.Paused, bar.Simulate.State);
             Assert.InRange(next, 5, points.Count - 2);
             Assert.All(points.Take(next), p => Assert.True(p.IsReady));
@@ -173,13 +174,49 @@ namespace DRAVEVIO.Robotics.Tests
 
             StartAndWait(bar);
 
-            int stop = bar.Simulate.Data.CurrentIndex;
+            int stop = bar.Simulate.Data.InPoints[bar.Simulate.Data.CurrentIndex].EditPoint.totalIndex;
             Assert.Equal(SimulationState.Stopped, bar.Simulate.State);
             Assert.InRange(stop, 1, middle);
             Assert.Equal(ErrorType.Collision, points[stop].mError & ErrorType.Collision);
             Assert.All(points.Take(stop), p => Assert.Equal(ErrorType.None, p.mError));
             Assert.All(points.Skip(stop + 1), p => Assert.False(p.IsReady));
             Assert.Equal(Color.Blue, Find<UCTargetBar>(bar, "_targetBar").GetPenForLine(true, points[stop].mError, 3).Color);
+        }
+
+        [Fact]
+        public void ACollisionBetweenTwoProgrammedPointsIsFoundOnTheInterpolatedMove()
+        {
+            // One target at each corner of the plate: its first edge, 0.1 m long, is one move.
+            CAMOperation operation = GeneratedOperation(0, 0.1, 0.06);
+            operation.InterDistance = 0.2;
+            Assert.Equal(0, operation.GenerateOperation());
+            UCProcessBar bar = OpenSimulation();
+            List<EditPoint> points = bar.Simulate.Data.ShowPoints;
+            Part sheet = new Part { Name = "Sheet" };
+            sheet.Bodies.Add(Body.CreateSurfaceRectangle(Matrix4.Identity, 0.03, 0.03));
+            sheet.Transform.GlobalMatrix = new Matrix4((points[2].MatInWobj0.Translation + points[3].MatInWobj0.Translation) * 0.5 + new Vector3(-0.015, -0.015, 0.24));
+            _station.GraphicComponents.Add(sheet);
+            CollisionSet set = SimulationGlobal.GetStationCollisionSet();
+            set.FirstGroup.Add(_station.ActiveTask.Mechanism);
+            set.SecondGroup.Add(sheet);
+            CommandBarButton.FromID("Stop when collision").Execute();
+
+            StartAndWait(bar);
+
+            SimTarget stop = bar.Simulate.Data.InPoints[bar.Simulate.Data.CurrentIndex];
+            Assert.Equal(SimulationState.Stopped, bar.Simulate.State);
+            Assert.True(stop.IsInterpolated);
+            Assert.Same(points[3], stop.EditPoint);
+            Assert.Equal(ErrorType.InterCollision, points[3].mError);
+        }
+
+        [Fact]
+        public void SimulationOfAProgramWithoutRobotPathOpensNothingAndSaysSo()
+        {
+            CommandBarButton.FromID("BtnSimulation").Execute();
+
+            Assert.Null(ToolWindowManager.SearchToolWindow(Simulation.kSimulationWindowStringId));
+            Assert.Contains("no robot path to simulate", Logger.Messages.Last().Text);
         }
 
         [Fact]

@@ -441,6 +441,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             {
                 if (Data.CurrentIndex % _pointsPerDoEvents == 0) System.Windows.Forms.Application.DoEvents();
                 if (_cancellationPending) { break; }
+                Data.Interpolate( Data.CurrentIndex );
                 if (!CheckTarget( Data.CurrentIndex ))
                 {
                     State = SimulationState.Stopped;

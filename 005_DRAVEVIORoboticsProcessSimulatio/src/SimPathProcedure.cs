@@ -82,6 +82,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             point.MatInWobj0 = target.MatInWobj0;
             point.MatInWobj0.Translation = target.MatInWobj0.Translation / 1000.0;
             point.ExAngles = target.ExAxisValues;
+            point.Intype = target.ErrorType;
             return point;
         }
     }

@@ -155,15 +155,19 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 
         /// <summary>
         /// A paused simulator is resumed from where it stopped; in any other state the run starts
-        /// over.
+        /// over from fresh point states.
         /// </summary>
         public void Start()
         {
             GC.Collect();
             if(_simulator.State == SimulationState.Paused)
                 _simulator.Resume();
-            else if (!_simulator.Start() && _onStop != null)
-                _onStop();
+            else
+            {
+                Reset();
+                if (!_simulator.Start() && _onStop != null)
+                    _onStop();
+            }
         }
 
         public void Pause()

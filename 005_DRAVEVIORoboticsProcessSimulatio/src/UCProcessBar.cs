@@ -554,6 +554,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 				// icon shown if the run stops at once and calls OnSimulationStop.
 				RunState = true;
 				Simulate.Start();
+				Simulate.Data.ShowPoints.ForEach(ForceUpdate);
 			}
 		}
 

@@ -147,12 +147,18 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// Opens the simulation bar on the operations of the last program. The quick simulator
         /// solves the targets (in wobj0) with the task's robot and the program's tool; the path
         /// editor follows its slider; recalculating generates the operations again; a
-        /// virtual-controller run first writes the program as the module it loads.
+        /// virtual-controller run first writes the program as the module it loads, whose zone the
+        /// bar shows. A program without a robot path opens nothing; a warning says so.
         /// </summary>
         private static void OnSimulation(object sender, ExecuteCommandEventArgs e)
         {
             RsTask task = Station.ActiveStation.ActiveTask;
             ProgramGroupData program = SimulationProgram(false);
+            if (program.All(op => op.RobotPath.Count == 0))
+            {
+                RALogger.Warning("The last program has no robot path to simulate.");
+                return;
+            }
             Kin kin = new Kin();
             kin.DefineRobotDH(task.Mechanism);
             kin.SetTool(program.Select(op => op.ToolData).FirstOrDefault(tool => tool != null) ?? task.ActiveTool, task.Mechanism);
@@ -187,6 +193,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     RapidGenerator generator = new RapidGenerator { BaseDir = SimulationGlobal.VCFileFolder, TemplateDir = CAMSetup.Instance.RapidGenerator.TemplateDir };
                     generator._ExportSettings.exportUserDefinedAtts.updateValuesforVCSimulation(SimulationGlobal.VCModulename, SimulationGlobal.VCEntryPoint);
                     generator.Export(new List<ProgramGroupData> { program });
+                    ExportUserDefinedAtts user = generator._ExportSettings.exportUserDefinedAtts;
+                    bar.UpdateVCSimParam(user.Speed?.Name, user.Speed?.ToString(), user.Zone, user.ZONE.ToString());
                 }
             };
             simulation.Show("Simulation", bar, RibbonTabId);
