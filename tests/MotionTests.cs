@@ -76,6 +76,16 @@ namespace DRAVEVIO.Robotics.Tests
         }
 
         [Fact]
+        public void PoseWhoseNearestQuadrantSolutionBreaksALimitIsSolvedInsideTheLimits()
+        {
+            Matrix4 pose = Pose(-8, -14, 51, 0, 53, -163);
+            double[] joints;
+            string msg;
+            Assert.Equal(MotionErrorType.NoError, _kin.GetIKSolutionInConfig(pose, new int[3], out joints, out msg));
+            Assert.True(Pose(joints.Select(j => j / D).ToArray()).AlmostEquals(pose));
+        }
+
+        [Fact]
         public void RobotHeldWorkObjectWithFixedToolSolvesBack()
         {
             RsToolData fixedTool = new RsToolData { Name = "Fixed", RobotHold = false };

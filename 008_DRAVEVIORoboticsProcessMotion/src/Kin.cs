@@ -41,6 +41,7 @@ namespace DRAVEVIO.Robotics.Process.Motion
         private bool _robotHoldTool = true;
         private Matrix4 _left = Matrix4.Identity;
         private Matrix4 _right = Matrix4.Identity;
+        private double[] _prevJoints = new double[6];
 
         /// <summary>
         /// One solution: joint values (radians) and whether the pose is singular there.
@@ -123,8 +124,9 @@ namespace DRAVEVIO.Robotics.Process.Motion
 
         /// <summary>
         /// Solves a pose in the given configuration (cf1, cf4, cf6; a missing value leaves that
-        /// joint free): of the solutions, the one whose joints 1, 4 and 6 lie nearest those
-        /// quadrants, then within the limits, then nearest the home position.
+        /// joint free): of the solutions, one within the limits, then the one whose joints 1, 4
+        /// and 6 lie nearest those quadrants, then nearest the previous joints (those that the
+        /// last GetJointsClose2Prev turned towards; at first the home position).
         /// </summary>
         public MotionErrorType GetIKSolutionInConfig(Matrix4 pose, int[] cfg, out double[] joints, out string msg)
         {
@@ -146,7 +148,7 @@ namespace DRAVEVIO.Robotics.Process.Motion
                         cost += System.Math.Max(0, System.Math.Abs(s.Joints[i] - centre) - System.Math.PI / 4);
                     }
                 }
-                double[] key = { System.Math.Round(cost, 6), WithinLimits(s.Joints) ? 0 : 1, s.Joints.Sum(j => j * j) };
+                double[] key = { WithinLimits(s.Joints) ? 0 : 1, System.Math.Round(cost, 6), s.Joints.Select((j, i) => (j - _prevJoints[i]) * (j - _prevJoints[i])).Sum() };
                 if (bestKey == null || Compare(key, bestKey) < 0)
                 {
                     best = s;
@@ -179,7 +181,7 @@ namespace DRAVEVIO.Robotics.Process.Motion
         /// </summary>
         public MotionErrorType GetJointsClose2Prev(double[] joints, double[] prevJoints, ref double[] close, ref string msg)
         {
-            double[] prev = prevJoints ?? new double[6];
+            double[] prev = _prevJoints = prevJoints ?? new double[6];
             close = new double[10];
             for (int i = 0; i < 6; i++)
             {
@@ -275,7 +277,8 @@ namespace DRAVEVIO.Robotics.Process.Motion
         }
 
         /// <summary>
-        /// Up to eight solutions for a flange pose in the robot base; none when out of reach.
+        /// Up to eight solutions for a flange pose in the robot base; none when out of reach or
+        /// the pose is not a number.
         /// </summary>
         private List<Solution> Solve(Matrix4 flange)
         {
@@ -289,7 +292,7 @@ namespace DRAVEVIO.Robotics.Process.Motion
             double wx = _dh[3].A, wy = -System.Math.Sin(_dh[3].Alpha) * _dh[3].D, wz = _dh[2].D + System.Math.Cos(_dh[3].Alpha) * _dh[3].D;
             double e = (_dh[1].D + wz - ca1 * (p.z - _dh[0].D)) / sa1;
             double rho = System.Math.Sqrt(p.x * p.x + p.y * p.y);
-            if (rho < System.Math.Abs(e) - 1e-12)
+            if (flange.IsNaN || rho < System.Math.Abs(e) - 1e-12)
             {
                 return list;
             }
