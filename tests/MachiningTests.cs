@@ -256,6 +256,32 @@ namespace DRAVEVIO.Robotics.Tests
         }
 
         [Fact]
+        public void ExportedModuleDeclaresEachSpeedItsMovesNameWithTheirFeed()
+        {
+            List<TargetInfo> targets = ParseGCode("G1 X0 Y0 Z50 F1200", "G1 Z0", "G1 X50 F600").PathCollectionList.Single().Single().ToolPath;
+            List<RobotInstructionNode> path;
+            ConfigurationResult result = new ConfigurationResult();
+            ConvertCalculator.ConvertTargetInfo2RobotPathNode(targets, Settings(_task.ActiveTool), out path, ref result);
+            RapidGenerator generator = new RapidGenerator { BaseDir = _dir, TemplateDir = ExportDir };
+            ExportUserDefinedAtts user = generator._ExportSettings.exportUserDefinedAtts;
+            user.ModuleName = "MainModule";
+            user.RoutineName = "Main";
+            user.SubModuleName = "SubModule";
+            user.SubRoutineName = "SubPath";
+
+            Assert.True(generator.Export(new List<ProgramGroupData> { new ProgramGroupData { new OperationData { ToolPath = targets, RobotPath = path } } }));
+
+            string[] lines = File.ReadAllLines(Path.Combine(_dir, "MainModule", "MainModule.mod"));
+            string[] moves = lines.Where(l => l.StartsWith("  Move")).ToArray();
+            Assert.Equal(new[] { 20.0, 20.0, 10.0 }, path.Select(n => n.Speed));
+            for (int i = 0; i < moves.Length; i++)
+            {
+                string[] words = moves[i].Split(',');
+                Assert.Equal(path[i].Speed, Numbers(lines.Single(l => l.StartsWith("  VAR speeddata" + words[words.Length - 3] + " := ")).Split('[')[1])[0]);
+            }
+        }
+
+        [Fact]
         public void ShippedTemplatesRoundTripAndMalformedOnesAreRefused()
         {
             string cnc = Path.Combine(CncDir, CncFile);

@@ -282,7 +282,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
         /// <summary>
         /// The speed a move uses: the user's speed when UseSpeed is set or the node has none, else
-        /// the node's; speeds that are not system speeds are collected for declaration.
+        /// the node's; a move with neither takes its feed under the default name (numbered from
+        /// the second feed on). Speeds that are not system speeds are collected for declaration.
         /// </summary>
         private string SpeedName(RobotInstructionNode node, List<Speedinfo> speeds)
         {
@@ -292,9 +293,16 @@ namespace DRAVEVIO.Robotics.Process.Machining
             {
                 speed = user.Speed;
             }
+            if (speed == null && node.SpeedName == null)
+            {
+                string name = _ExportSettings.exportBaseAtts._strdefaultSpeed;
+                List<Speedinfo> feeds = speeds.FindAll(item => item.Name.StartsWith(name));
+                // Reorientation at 500 degrees/s, as in the system speeds.
+                speed = feeds.Find(item => item.TCP == node.Speed) ?? new Speedinfo(feeds.Count == 0 ? name : name + "_" + (feeds.Count + 1), node.Speed, 500);
+            }
             if (speed == null)
             {
-                return node.SpeedName ?? _ExportSettings.exportBaseAtts._strdefaultSpeed;
+                return node.SpeedName;
             }
             if (!speed.isSystem && !speeds.Exists(item => item.Name == speed.Name))
             {
