@@ -1105,6 +1105,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 PathConvertSettings pcs = new PathConvertSettings();
                 pcs._childs.Add(operation.GetPathConvertSetting());
                 pcsList.Add(pcs);
+                double _initAngle = configSetting.AxisSettings.AngleZ;
 
                 TargetConfigOptimizer optimize = new TargetConfigOptimizer(progs, pcsList,
                     PathGroupType.Operation, 0);
@@ -1132,7 +1133,14 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     {
                         best = (index - cycleCount * 2) * 5;
                     }
-                    configSetting.AxisSettings.AngleZ = best;
+                    if (best.Equals(_initAngle) | _initAngle.Equals(0))
+                    {                        
+                        configSetting.AxisSettings.AngleZ = best;
+                    }
+                    else
+                    {
+                        configSetting.AxisSettings.AngleZ = _initAngle;
+                    }
                     operation.TargetConfig = configSetting;
                     ConfigurationResult result = new ConfigurationResult();
                     List<RobotInstructionNode> nodeList = operation.Convert(ref result);
