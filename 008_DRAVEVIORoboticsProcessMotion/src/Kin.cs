@@ -125,8 +125,9 @@ namespace DRAVEVIO.Robotics.Process.Motion
         /// <summary>
         /// Solves a pose in the given configuration (cf1, cf4, cf6; a missing value leaves that
         /// joint free): of the solutions, one within the limits, then the one whose joints 1, 4
-        /// and 6 lie nearest those quadrants, then nearest the previous joints (those that the
-        /// last GetJointsClose2Prev turned towards; at first the home position).
+        /// and 6 lie nearest those quadrants, then nearest the previous joints: the caller's array
+        /// last handed to GetJointsClose2Prev, which the callers update in place to the joints of
+        /// the target they solved last (at first the home position).
         /// </summary>
         public MotionErrorType GetIKSolutionInConfig(Matrix4 pose, int[] cfg, out double[] joints, out string msg)
         {
