@@ -26,8 +26,8 @@ namespace DRAVEVIO.Robotics.Tests
     {
         private static readonly GraphicControl _graphics = new GraphicControl { Width = 800, Height = 600 };
         private readonly Station _station;
-        private readonly CAMOperation _operation;
-        private readonly UCTargetListView _view;
+        private CAMOperation _operation;
+        private UCTargetListView _view;
 
         public PathEditTests()
         {
@@ -39,7 +39,15 @@ namespace DRAVEVIO.Robotics.Tests
             CAMSetup.AppDir = null;
             CAMSetup.Instance = null;
             MachiningAddin.Initialize();
-            _operation = SideMillingOperation();
+            Edit(new TCutter(CAMSetup.Instance.ToolRoot) { SideMachining = true, ContactHValue = 0.02 });
+        }
+
+        /// <summary>
+        /// Generates a side-milling operation with the tool and opens it with the start's command.
+        /// </summary>
+        private void Edit(CAMTool tool)
+        {
+            _operation = SideMillingOperation(tool);
             Assert.Equal(0, _operation.GenerateOperation());
             CommandBarButton.FromID("BtnEditRobotPath").Execute();
             _view = (UCTargetListView)ToolWindowManager.SearchToolWindow("OperationInstructions").Control;
@@ -47,9 +55,9 @@ namespace DRAVEVIO.Robotics.Tests
 
         /// <summary>
         /// A side-milling operation round the edges of a 30 mm by 20 mm plate at the active work
-        /// object, with a T-cutter touching at 20 mm.
+        /// object.
         /// </summary>
-        private CAMOperation SideMillingOperation()
+        private CAMOperation SideMillingOperation(CAMTool tool)
         {
             Part part = new Part { Name = "Plate" };
             part.Bodies.Add(Body.CreateSurfaceRectangle(Matrix4.Identity, 0.03, 0.02));
@@ -62,7 +70,6 @@ namespace DRAVEVIO.Robotics.Tests
             geometry.Area.BuildArea(new List<Face> { plate });
             geometry.SelectedEdges.BuildChain(plate.GetEdges().ToList());
             Assert.Equal(0, geometry.GenerateGeometry());
-            TCutter tool = new TCutter(setup.ToolRoot) { SideMachining = true, ContactHValue = 0.02 };
             return new CAMOperation(geometry, tool, new CAMProgramGroup(setup.ProgramRoot));
         }
 
@@ -245,6 +252,30 @@ namespace DRAVEVIO.Robotics.Tests
                 AssertClose(before[i].Translation + before[i].GetAxisVector(Axis.Z) * (i == first + 3 ? -5 : 0), Targets[i].MatInActiveWobj.Translation);
                 AssertClose(before[i].GetAxisVector(Axis.X), Targets[i].MatInActiveWobj.GetAxisVector(Axis.X));
             }
+
+            // A ball cutter (D 40) in Tool Axis mode, 18 -> 12 mm: the axis is kept and the contact
+            // point lies on the ball 12 mm above the tip; a rotate of 0 deg after it moves nothing.
+            Edit(new BallCutter(CAMSetup.Instance.ToolRoot) { SideMachining = true, TipDiameter = 0.04, HolderDiameter = 0.03, HolderLength = 0.07, ContactHValue = 0.018 });
+            first = StraightRun(3);
+            before = Targets.Select(t => t.MatInActiveWobj).ToList();
+            List<Vector3> contacts = _operation.CAMPath.Select(n => n.PositionInfo.CCSMat.Translation).ToList();
+            SelectRows(first, first + 1, first + 2);
+            Menu(Process.App.Resources.MenuSetToolContact);
+            panel = Panel<UCSetToolContact>(UCTargetListView.SET_TOOL_CONTACT_ID);
+            All(panel).OfType<SliderEx>().Single().Value = 12;
+            Click(panel, Process.App.Resources.Apply);
+
+            for (int i = first; i < first + 3; i++)
+            {
+                Vector3 contact = Targets[i].MatInActiveWobj.Inverse().MultiplyPoint(contacts[i]);
+                Assert.Equal(-12, contact.z, 6);
+                Assert.Equal(20, contact.Distance(new Vector3(0, 0, -20)), 6);
+                AssertClose(before[i].GetAxisVector(Axis.Z), Targets[i].MatInActiveWobj.GetAxisVector(Axis.Z));
+            }
+            before = Targets.Select(t => t.MatInActiveWobj).ToList();
+            Menu(Process.App.Resources.MenuRotateToolContact);
+            Click(Panel<UCRotateToolContact>(UCTargetListView.ROTATE_TOOL_CONTACT_ID), Process.App.Resources.Apply);
+            Assert.True(before.Zip(Targets, (b, t) => b.AlmostEquals(t.MatInActiveWobj)).All(same => same));
         }
 
         [Fact]

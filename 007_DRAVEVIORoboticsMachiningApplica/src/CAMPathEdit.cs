@@ -133,9 +133,17 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         /// </summary>
         private static Matrix4 ContactPose(CAMOperation operation, PosInfo contact, double hValue, bool toolAxisFixed)
         {
+            return contact.CCSMat.Multiply(ContactToTool(operation, contact, hValue, toolAxisFixed));
+        }
+
+        /// <summary>
+        /// The tool pose relative to a contact point's frame at a contact height (mm).
+        /// </summary>
+        private static Matrix4 ContactToTool(CAMOperation operation, PosInfo contact, double hValue, bool toolAxisFixed)
+        {
             CAMTool tool = (CAMTool)operation.ToolParent;
             bool ccw = operation.SideMachining ? contact.IsCCW : operation.CCWDirection;
-            return contact.CCSMat.Multiply(CAMTool.GetContactConvertMarix(tool, hValue / 1000, ccw, toolAxisFixed));
+            return CAMTool.GetContactConvertMarix(tool, hValue / 1000, ccw, toolAxisFixed);
         }
 
         /// <summary>
@@ -150,16 +158,24 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         /// <summary>
         /// The pose of a node's target j at a new contact height (mm). In the panel's Tool Axis mode
-        /// (toolAxisFixed) the target moves along its tool axis by the change of height, its
-        /// orientation kept; otherwise the contact frame gives the tool pose, the roll kept.
+        /// (toolAxisFixed) the orientation is kept and the contact point stays on the tool's surface:
+        /// the target moves along its tool axis by the change of height and toward the contact point
+        /// by the change of the contact circle's radius; otherwise the contact frame gives the tool
+        /// pose, the roll kept.
         /// </summary>
         private static Matrix4 HeightPose(CAMOperation operation, RobotInstructionNode node, int j, double hValue,
             bool toolAxisFixed)
         {
             Matrix4 pose = node.Targets[j].MatInActiveWobj;
-            pose.TranslateLocal(0, 0, hValue - node.ToolContactHeight);
             PosInfo contact = Contacts(node)[j];
-            return toolAxisFixed ? pose : KeepRoll(node.Targets[j], contact, ContactPose(operation, contact, hValue, false));
+            if (!toolAxisFixed)
+                return KeepRoll(node.Targets[j], contact, ContactPose(operation, contact, hValue, false));
+            CAMTool tool = (CAMTool)operation.ToolParent;
+            Vector3 toContact = pose.Inverse().MultiplyPoint(contact.CCSMat.Translation);
+            toContact.z = 0;
+            double radiusChange = tool.GetContactCircleRadius(node.ToolContactHeight / 1000) - tool.GetContactCircleRadius(hValue / 1000);
+            pose.TranslateLocal(toContact.Normal() * radiusChange * 1000 + new Vector3(0, 0, hValue - node.ToolContactHeight));
+            return pose;
         }
 
         /// <summary>
@@ -195,6 +211,10 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     contacts[j].TCSMat = pose.Multiply(Matrix4.RelativeMatrix(nodes[i].Targets[j].MatInActiveWobj,
                         contacts[j].TCSMat));
                     contacts[j].HValue = hValues[i];
+                    // The contact frame follows, so that a later rotate starts from the edited pose.
+                    if (toolAxisFixed)
+                        contacts[j].CCSMat = contacts[j].TCSMat.Multiply(ContactToTool(operation, contacts[j], hValues[i],
+                            operation.ToolAxis == ToolAxisType.Fixed_Axis).Inverse());
                     targets.Add(nodes[i].Targets[j]);
                     matrices.Add(pose);
                 }
