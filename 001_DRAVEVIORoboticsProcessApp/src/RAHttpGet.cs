@@ -14,8 +14,8 @@ namespace DRAVEVIO.Robotics.Process.App
         private const string kUserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
 
         /// <summary>
-        /// Shared by all instances and threads without locking; holds requests so CancelAll can
-        /// abort them.
+        /// Shared by all instances and threads, guarded by locking on itself; holds requests so
+        /// CancelAll can abort them.
         /// </summary>
         private static List<HttpWebRequest> _requests = new List<HttpWebRequest>();
 
@@ -25,7 +25,8 @@ namespace DRAVEVIO.Robotics.Process.App
         {
             CallBack = callBack;
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
-            // This request is never added to the pending list, so CancelAll does not abort it.
+            // Added to the pending list so CancelAll can abort it.
+            lock (_requests) _requests.Add(request);
             request.BeginGetResponse(ReadCallback, request);
         }
 
@@ -35,7 +36,7 @@ namespace DRAVEVIO.Robotics.Process.App
             string html = null;
             HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
 
-            _requests.Remove(webRequest);
+            lock (_requests) _requests.Remove(webRequest);
 
             try
             {
@@ -68,13 +69,14 @@ namespace DRAVEVIO.Robotics.Process.App
         {
             string html = null;
             isTimeout = false;
+            HttpWebRequest request = null;
 
             try
             {
                 RALogger.Debug("HTTP GET: {0}", url);
 
                 // 建立一个新的WebRequest
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                request = (HttpWebRequest)WebRequest.Create(url);
 
                 // Use the system Proxy
                 request.Proxy = WebRequest.GetSystemWebProxy();
@@ -85,17 +87,17 @@ namespace DRAVEVIO.Robotics.Process.App
                 // Sets the UserAgent
                 request.UserAgent = kUserAgent;
 
-                // Added before the request is sent so CancelAll can abort it while it waits, but
-                // it is never removed after completion.
-                _requests.Add(request);
+                // Added before the request is sent so CancelAll can abort it while it waits, and
+                // removed after completion.
+                lock (_requests) _requests.Add(request);
 
                 if (timeout != null)
                     request.Timeout = timeout.Value;
 
                 // 发送请求，等待回应
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                // isTimeout is set only from these status codes; a timeout thrown as an exception
-                // leaves it false and html null.
+                // isTimeout is set from these status codes here, and in the catch below when a
+                // timeout is thrown as an exception.
                 if (response.StatusCode == HttpStatusCode.GatewayTimeout
                     || response.StatusCode == HttpStatusCode.RequestTimeout)
                     isTimeout = true;
@@ -111,6 +113,20 @@ namespace DRAVEVIO.Robotics.Process.App
                 // Every failure, including an abort by CancelAll, returns null instead of
                 // throwing.
                 RALogger.Debug(exc.ToString());
+                WebException webExc = exc as WebException;
+                if (webExc != null)
+                {
+                    HttpWebResponse errResponse = webExc.Response as HttpWebResponse;
+                    if (webExc.Status == WebExceptionStatus.Timeout
+                        || (errResponse != null && (errResponse.StatusCode == HttpStatusCode.GatewayTimeout
+                            || errResponse.StatusCode == HttpStatusCode.RequestTimeout)))
+                        isTimeout = true;
+                }
+            }
+            finally
+            {
+                if (request != null)
+                    lock (_requests) _requests.Remove(request);
             }
 
             return html;
@@ -121,11 +137,16 @@ namespace DRAVEVIO.Robotics.Process.App
         /// </summary>
         public static void CancelAll()
         {
-            foreach (HttpWebRequest request in _requests)
+            HttpWebRequest[] pending;
+            lock (_requests)
+            {
+                pending = _requests.ToArray();
+                _requests.Clear();
+            }
+            foreach (HttpWebRequest request in pending)
             {
                 request.Abort();
             }
-            _requests.Clear();
         }
     }
 }
