@@ -44,8 +44,11 @@ namespace DRAVEVIO.Robotics.Process.Calibration
         public virtual void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
             // Rebuilds the names from the live objects just before writing, so the current station
-            // names are saved; if there is no live list, an empty name list is saved.
-            _workObjectNames = new List<string>();
+            // names are saved; if there is no live list, the stored names are kept (or an empty list).
+            if (_workObjects != null || _workObjectNames == null)
+            {
+                _workObjectNames = new List<string>();
+            }
             if (_workObjects != null)
             {
                 foreach (RsWorkObject wobj in _workObjects)
