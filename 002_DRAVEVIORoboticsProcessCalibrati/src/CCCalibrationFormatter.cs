@@ -124,8 +124,23 @@ namespace DRAVEVIO.Robotics.Process.Calibration
                 // Flush and Close run even after an error, which releases the file.
                 if (sw != null)
                 {
-                    sw.Flush();
-                    sw.Close();
+                    try
+                    {
+                        sw.Flush();
+                    }
+                    catch (Exception e)
+                    {
+                        bSucceed = false;
+                        Logger.AddMessage(new LogMessage("Save CalibData Failed! " + e.ToString(), LogMessageSeverity.Warning));
+                    }
+                    try
+                    {
+                        sw.Close();
+                    }
+                    catch (Exception)
+                    {
+                        bSucceed = false;
+                    }
                 }
             }
 
