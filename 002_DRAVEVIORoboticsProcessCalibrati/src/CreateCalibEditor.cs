@@ -32,6 +32,7 @@ namespace DRAVEVIO.Robotics.Process.Calibration
             _btnClose.Text = App.Resources.Close;
             _calibrationCollection = calibrationCollection;
             _robotHoldWobj = robotHoldWobj;
+            _wobjListBox.ItemCheck += new ItemCheckEventHandler(EnableCreate);
             Init();
         }
         private void Init()
@@ -79,8 +80,8 @@ namespace DRAVEVIO.Robotics.Process.Calibration
         }
         private void _btnCreate_Click(object sender, EventArgs e)
         {
-            // A rejected name disables Create; it turns back on only when the list box selection
-            // changes.
+            // A rejected name disables Create; it turns back on when the list box selection or an
+            // item's check changes.
             if (!_calibrationCollection.IsValidRapidName(_tbName.Text))
             {
                 MessageBox.Show("Invalid rapid name!", "Machining Plus", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -121,12 +122,16 @@ namespace DRAVEVIO.Robotics.Process.Calibration
             Init();
         }
         /// <summary>
-        /// Wired to SelectedIndexChanged, not ItemCheck; with CheckOnClick a click selects and
-        /// checks in one step, so the count usually matches what the user sees.
+        /// Wired to SelectedIndexChanged and ItemCheck; during ItemCheck the count is adjusted by
+        /// the pending change, since CheckedItems is not yet updated.
         /// </summary>
         private void EnableCreate(object sender, EventArgs e)
         {
-            if(_wobjListBox.CheckedItems.Count > 0)
+            int count = _wobjListBox.CheckedItems.Count;
+            ItemCheckEventArgs ice = e as ItemCheckEventArgs;
+            if (ice != null)
+                count += (ice.NewValue != CheckState.Unchecked ? 1 : 0) - (ice.CurrentValue != CheckState.Unchecked ? 1 : 0);
+            if(count > 0)
                 _btnCreate.Enabled = true;
             else
                 _btnCreate.Enabled = false;
