@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using DRAVEVIO.Robotics.Math;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using DRAVEVIO.Robotics.RobotStudio.Stations.Forms;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.RobotStudio.Stations;
@@ -63,6 +64,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             _spindle = 0;
             _newPath = false;
             _newToolNumber = 0;
+            _circleWaitingForGoto = false;
             _subCoordnates = new double[9];
             for (int i = 0; i < _subCoordnates.Length; i++)
                 _subCoordnates[i] = 0;
@@ -120,8 +122,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
         }
         public override List<CLBaseInfo> Parse(string filename)
         {
-            // Init does not reset the feed unit, the position, the direction or the pending-circle
-            // flag, so these carry over from a previous Parse call.
+            // Init does not reset the feed unit, the position or the direction, so these carry
+            // over from a previous Parse call.
             Init();
             string[] strall = File.ReadAllLines(filename);
 
@@ -285,7 +287,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             double result = 0;
             // Fallback for numbers that have trailing text: parsing stops at the first character
             // that is not a sign, dot, space or digit. For example, "12.5A" is parsed from "12.5".
-            if (!double.TryParse(doubleString, out result))
+            if (!double.TryParse(doubleString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
             {
                 int lastIndexOfValidChar = 0;
                 for (int i = 0; i < doubleString.Length; i++)
@@ -300,7 +302,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 // If the string has no invalid character, or the first character is invalid, the
                 // length is 0 and double.Parse throws; the exception is reported by ParseLine as a
                 // line error.
-                result = double.Parse(doubleString.Substring(0, lastIndexOfValidChar));
+                result = double.Parse(doubleString.Substring(0, lastIndexOfValidChar), CultureInfo.InvariantCulture);
             }
             return result;
         }
@@ -418,7 +420,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         {
                             // Only the first run of digits and dots is used, so a sign in front is
                             // dropped.
-                            double value = Double.Parse(matchDecimal.Groups[1].Captures[0].Value);
+                            double value = Double.Parse(matchDecimal.Groups[1].Captures[0].Value, CultureInfo.InvariantCulture);
                             string unit = null;
                             param = param.ToUpper();
                             foreach (var feedUnit in FeedUnits)
@@ -443,11 +445,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
                             // opposite end. Only three-item statements are handled.
                             if (IsSpindleDirection(items[2]))
                             {
-                                SetSpindle(items[0], Double.Parse(items[1]), items[2]);
+                                SetSpindle(items[0], Double.Parse(items[1], CultureInfo.InvariantCulture), items[2]);
                             }
                             else if (IsSpindleDirection(items[0]))
                             {
-                                SetSpindle(items[2], Double.Parse(items[1]), items[0]);
+                                SetSpindle(items[2], Double.Parse(items[1], CultureInfo.InvariantCulture), items[0]);
                             }
                         }
                         break;
@@ -460,7 +462,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         if (items.Length >= 9)
                         {
                             for (int j = 0; j < System.Math.Min(_subCoordnates.Length, items.Length); j++)
-                                _subCoordnates[j] = Double.Parse(items[j]);
+                                _subCoordnates[j] = Double.Parse(items[j], CultureInfo.InvariantCulture);
                         }
                     }
                     break;
