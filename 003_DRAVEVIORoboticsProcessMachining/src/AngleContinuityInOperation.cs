@@ -19,8 +19,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
         public AngleContinuityInOperation(double oldExAngle)
         {
             _oldExAngle = oldExAngle;
-            _oldQuadrant = GetAngleQuadrant(_oldExAngle);
-            _oldNumOfTurn = (int)(_oldExAngle / 360);
+            _oldNumOfTurn = (int)global::System.Math.Floor(_oldExAngle / 360);
+            _oldQuadrant = GetAngleQuadrant(_oldExAngle - _oldNumOfTurn * 360);
         }
 
         public double AdjustAngle(double dExAngle)
