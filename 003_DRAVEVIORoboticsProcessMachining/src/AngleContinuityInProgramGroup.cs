@@ -69,7 +69,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         });
 
                     // Read after the shift so the turn count builds up across operations.
-                    exAngle = pg.LastExAngle(indexOperation, rotaryIndex);
+                    if (pg.OperationDataList[indexOperation].ToolPath.Any())
+                        exAngle = pg.LastExAngle(indexOperation, rotaryIndex);
 
                     numOfTurn = AngleCalcHelper.CalcTurnNum(exAngle);
 
