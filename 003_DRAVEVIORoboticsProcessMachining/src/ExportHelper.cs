@@ -195,7 +195,9 @@ namespace  DRAVEVIO.Robotics.Process.Machining
                     // Replace swaps every occurrence of the placeholder at once, so a repeated
                     // placeholder is substituted on its first match and later matches find nothing
                     // left to change.
-                    text = text.Replace("%" + key, ruleLibrary.SearchRules((e_CNCBehavior)Enum.Parse(typeof(e_CNCBehavior), key))._behavior);
+                    ExportRule rule = ruleLibrary.SearchRules((e_CNCBehavior)Enum.Parse(typeof(e_CNCBehavior), key));
+                    if (rule != null)
+                        text = text.Replace("%" + key, rule._behavior);
                 }
             }
             return text;
