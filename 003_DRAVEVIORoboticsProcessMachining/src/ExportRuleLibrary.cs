@@ -40,6 +40,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             }
             catch
             {
+                throw;
             }
         }
         #endregion
