@@ -23,8 +23,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
             }
             catch (Exception)
             {
-                if (Result != null)
-                    Result = null;
+                Result = null;
+                throw;
             }
             finally
             {
@@ -262,7 +262,15 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
         public static bool CheckExportLibrary(string dir)
         {
-            ExportRuleLibrary Result = ReadXmlTemplate(dir);
+            ExportRuleLibrary Result = null;
+            try
+            {
+                Result = ReadXmlTemplate(dir);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
             if(Result==null)
             {
                 return false;
