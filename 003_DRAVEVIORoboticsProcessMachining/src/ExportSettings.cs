@@ -163,7 +163,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 Speed = settings.Speed,
                 MaxLineCountInSubFile = settings.MaxLineCountInSubFile,
                 ZONE = settings.ZONE,
-                FileFord = settings.FileFord,
+                FileFord = settings.FileFord == "HOME/" + settings.ModuleName ? null : settings.FileFord,
 
                 TargetFileName = settings.TargetFileName,
                 TargetModuleName = settings.TargetModuleName,
