@@ -277,6 +277,10 @@ namespace DRAVEVIO.Robotics.Process.Machining
         /// </summary>
         public void UpdateNoModalState()
         {
+            // The height offset is added to an absolute Z only when it is programmed, so a
+            // compensation change takes effect at the next Z word; it is added once the whole
+            // block is read, so G90/G91 and G43/G49 count wherever they stand in it.
+            if (_CommFlagPos[2] && this._ToolHeightCompEnabled && AbsoluteMode) _CommPos[2] += this._toolHeightComp;
             //非模态状态数据处理，
             if (_ChangeSubCoord)
             {
@@ -667,9 +671,6 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 case e_CNCBehavior.Z:
                     _CommPos[2] = GetMillimeterValue(keyword.DoubleValue);
                     _CommFlagPos[2] = true;
-                    // The height offset is added to Z only when it is programmed, so a
-                    // compensation change takes effect at the next Z word.
-                    if (this._ToolHeightCompEnabled) _CommPos[2] += this._toolHeightComp;
                     break;
                 default:
                     return false;
