@@ -108,7 +108,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
         {
             // The file name comes from the library name and lands in the current working
             // directory.
-            writeXmlFile(_name + ".XML", typeof(GcodeRuleLibrary), this);
+            if (!writeXmlFile(_name + ".XML", typeof(GcodeRuleLibrary), this))
+                throw new IOException(_name + ".XML could not be saved.");
         }
 
         public GcodeRuleLibrary Copy(string NewName)
