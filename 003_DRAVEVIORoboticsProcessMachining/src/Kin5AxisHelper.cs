@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using DRAVEVIO.Robotics.Math;
 
@@ -140,11 +141,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
             // Group 1 holds the key exactly as written in the constants, which lets the switch
             // compare it directly. Group 2 is everything between the second pair of quotes.
             Regex kinvarValueGetRegex = new Regex(string.Format(@"^\s*""\$({0})""\s+""(.+)""\s*$", getRegexGroupStr), RegexOptions.Compiled);
+            StreamReader puiReader = null;
             try
             {
-                // The reader is closed only on the success path. If Parse throws, the file handle
-                // is left to the finalizer.
-                StreamReader puiReader = new StreamReader(puiFile);
+                // The reader is closed in the finally block on every path.
+                puiReader = new StreamReader(puiFile);
                 string line;
                 System.Text.RegularExpressions.Match match;
                 // read the whole file
@@ -179,19 +180,18 @@ namespace DRAVEVIO.Robotics.Process.Machining
                                         data.Type = Kin5AxisCNCM.MachineType._4_Axis_Table;
                                     break;
                                 case KEY_mom_kin_pivot_gauge_offset:
-                                    // double.Parse uses the current culture, so a comma-decimal
-                                    // locale can reject "1.5" or misread it. Any parse failure
+                                    // Values are parsed with the invariant culture. Any parse failure
                                     // makes the whole method return false.
-                                    data.pivot_distance = double.Parse(match.Groups[2].Captures[0].Value);
+                                    data.pivot_distance = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_4th_axis_center_offset_x:
-                                    axisA.axis_center_offset.x = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisA.axis_center_offset.x = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_4th_axis_center_offset_y:
-                                    axisA.axis_center_offset.y = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisA.axis_center_offset.y = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_4th_axis_center_offset_z:
-                                    axisA.axis_center_offset.z = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisA.axis_center_offset.z = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_4th_axis_leader:
                                     // Maps the first letter to an enum value from 1: "A" gives 1,
@@ -215,22 +215,22 @@ namespace DRAVEVIO.Robotics.Process.Machining
                                         axisA.axis_type = Kin5AxisCNCM.RotoaryAxisType.None;
                                     break;
                                 case KEY_mom_kin_4th_axis_vector_x:
-                                    axisA.axis_vector.x = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisA.axis_vector.x = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_4th_axis_vector_y:
-                                    axisA.axis_vector.y = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisA.axis_vector.y = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_4th_axis_vector_z:
-                                    axisA.axis_vector.z = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisA.axis_vector.z = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_5th_axis_center_offset_x:
-                                    axisB.axis_center_offset.x = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisB.axis_center_offset.x = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_5th_axis_center_offset_y:
-                                    axisB.axis_center_offset.y = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisB.axis_center_offset.y = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_5th_axis_center_offset_z:
-                                    axisB.axis_center_offset.z = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisB.axis_center_offset.z = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_5th_axis_leader:
                                     axisB.axis_name = (Kin5AxisCNCM.RotoaryAxisName)(1 + (match.Groups[2].Captures[0].Value[0] - 'A'));
@@ -247,13 +247,13 @@ namespace DRAVEVIO.Robotics.Process.Machining
                                         axisB.axis_type = Kin5AxisCNCM.RotoaryAxisType.None;
                                     break;
                                 case KEY_mom_kin_5th_axis_vector_x:
-                                    axisB.axis_vector.x = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisB.axis_vector.x = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_5th_axis_vector_y:
-                                    axisB.axis_vector.y = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisB.axis_vector.y = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 case KEY_mom_kin_5th_axis_vector_z:
-                                    axisB.axis_vector.z = double.Parse(match.Groups[2].Captures[0].Value);
+                                    axisB.axis_vector.z = double.Parse(match.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture);
                                     break;
                                 default:
                                     break;
@@ -274,6 +274,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
             {
                 // this is preproc path calc so just catch it
                 ret = false;
+            }
+            finally
+            {
+                if (puiReader != null)
+                    puiReader.Close();
             }
             return ret;
         }
