@@ -93,9 +93,9 @@ namespace DRAVEVIO.Robotics.Process.Machining
                     {
                         Vector3 prev = envelopLine[j - 1];
                         Vector3 next = envelopLine[j];
-                        // Comparisons are strict, so a target x that falls exactly on a vertex
-                        // finds no segment and no point is added for it, leaving fewer points.
-                        if (prev.x - startPt.x < targetLength && next.x - startPt.x > targetLength)
+                        // Comparisons are inclusive, so a target x that falls exactly on a vertex
+                        // is matched by the first segment that touches it.
+                        if (prev.x - startPt.x <= targetLength && next.x - startPt.x >= targetLength)
                         {
                             Vector3 v = next - prev;
                             // Linear interpolation by x: the fraction is how far the target x lies
