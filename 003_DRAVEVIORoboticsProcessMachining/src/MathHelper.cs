@@ -38,8 +38,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
         /// <summary>
         /// Finds the centre of an arc of the given radius through stPt and endPt, lying in the
-        /// plane normal to refNormal. Returns false for coincident points, for a radius equal to
-        /// half the chord, or for a chord parallel to refNormal.
+        /// plane normal to refNormal. Returns false for coincident points, for a radius not greater
+        /// than half the chord, or for a chord parallel to refNormal.
         /// </summary>
         public static bool GetCenterPoint(Vector3 stPt, Vector3 endPt, Vector3 refNormal, double radius, bool isCW, out Vector3 cenPt)
         {
@@ -52,7 +52,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
             double chordLength = vecUnit.Length() / 2;
 
-            if (System.Math.Abs(radius - chordLength) < 0.0001)
+            if (System.Math.Abs(radius) - chordLength < 0.0001)
             {
                 return false;
             }
@@ -149,6 +149,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             // The middle frame's z axis is the average of the start and end directions. Each frame
             // is built from the previous one, so the axis fallback stays continuous.
             Vector3 midScanDir = (stDir + endDir)/2;
+            midScanDir.Normalize();
             Matrix4 matMid = MathHelper.GetMatrix(midScanDir, MidScanDir, midPt, ref matStart);
             Matrix4 matEnd = MathHelper.GetMatrix(endDir, Y1, endPt, ref matMid);
             listMat.Add(matStart);
