@@ -276,7 +276,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 for (int j = i + 1; j < list.Count; j++)
                 {
                     //\u5982\u679c\u5b58\u5728\u76f8\u5e76\u7684\u540d\u5b57\uff0c\u5219\u518d\u6b21Check
-                    if (String.Equals(list[i], list[j]))
+                    if (String.Equals(list[i], list[j], StringComparison.OrdinalIgnoreCase))
                     {
                         return false;
                     }
