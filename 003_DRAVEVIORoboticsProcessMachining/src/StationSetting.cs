@@ -135,8 +135,6 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 _baseTooling = StationEntity.GetToolData(task, _baseToolingName);
                 _workObject = StationEntity.GetWorkObject(task, _workObjectName);
 
-                InitWobj0();
-
                 // When no names were saved, both slots stay null.
                 RsMechanicalUnit[] exAxisList = new RsMechanicalUnit[kExAxisCount];
                 if (_exAxisNameList != null)
@@ -154,6 +152,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 // Makes the restored task, tool and work object active, so later getters that fall
                 // back to the current task see the same ones.
                 station.ActiveTask = task;
+                InitWobj0();
                 if (_baseTooling != null)  //check whether active task has this tooldata
                     task.ActiveTool = _baseTooling;
                 if (_workObject != null)
@@ -301,7 +300,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
         [XmlIgnore]
         public bool HasExAxis
         {
-            get { return (_exAxisList.Count(item => (item != null)) > 0); }
+            get { return (_exAxisList != null && _exAxisList.Count(item => (item != null)) > 0); }
         }
 
         public string RobotName
