@@ -397,7 +397,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
                         if (curNode.Targets.Count == 1)
                             continue;
-                        if (p + 1 >= robotPath.Count - 1)
+                        if (p + 1 >= robotPath.Count)
                             continue;
                         // The second target is added as a clone, so later shifts change the copy
                         // and not the path target.
@@ -479,6 +479,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                     }
                 }
             }
+            else
+                return overturn;
             jointValues = new double[] { candidates[0].Joints[0], candidates[0].Joints[1], candidates[0].Joints[2], candidates[0].Joints[3], candidates[0].Joints[4], candidates[0].Joints[5] };
             result = this.CalculatePath(jointValues);
             return overturn = true;
