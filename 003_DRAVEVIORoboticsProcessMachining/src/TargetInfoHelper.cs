@@ -110,10 +110,10 @@ namespace DRAVEVIO.Robotics.Process.Machining
         /// <returns>result</returns>
         public static Matrix4 Transform2Wobj04Positioner(Matrix4 matOrigen, Matrix4 matExAxis, Matrix4 activeWobj, double tableAngle)
         {
-            // activeWobj is a copy passed by value; the table rotation applied to it does not
-            // reach the result.
+            // activeWobj is a copy passed by value; the table rotation is applied to that copy,
+            // which is then used as the source frame.
             activeWobj.Rotate(matExAxis.Translation, new Vector3(matExAxis.z), tableAngle);
-            return TransformMatrix(matOrigen, matExAxis, Matrix4.Identity);
+            return TransformMatrix(matOrigen, activeWobj, Matrix4.Identity);
         }
 
         /// <summary>
