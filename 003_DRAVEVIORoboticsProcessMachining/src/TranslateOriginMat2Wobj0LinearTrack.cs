@@ -131,8 +131,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 // The whole x span of the path maps linearly onto the range
                 // FirstTargetOffset..LastTargetOffset. With minX=0, length=1000, first=100,
                 // last=300, a point at x=250 gets 100 + 200*250/1000 = 150. A path with no x
-                // travel gives length 0 and a division by zero.
+                // travel keeps every target at the first offset.
                 double length = maxX - minX;
+                // With no x travel every numerator over length is zero, so any nonzero length works.
+                if (length == 0)
+                    length = 1;
                 double diff = (_interpolater.LastTargetOffset - _interpolater.FirstTargetOffset);
 
                 double last = 0;
@@ -302,7 +305,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                                                 _lengthAccumulator += line.LengthInX();
                                             }
 
-                                            current.SplitAtX(lineBound_Max, points);
+                                            current.SplitAtX(lineBound_Min, points);
                                             for (int j = current.StartPoint.TargetIndex; j < current.SplitTargetIndex; j++)
                                             {
                                                 _offsetList.Add(internalTargetOffset - targetWidth * (_lengthAccumulator + System.Math.Abs(points[j].x - current.StartX)) / totalDistanceInX);
@@ -439,8 +442,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         {
                             for (int j = line.StartPoint.TargetIndex; j < line.EndPoint.TargetIndex; j++)
                             {
-                                // With every short line of zero x length this divides by zero.
-                                _offsetList.Add(first + totalResidueDistanceInX * (_lengthAccumulator + System.Math.Abs(points[j].x - line.StartX)) / totalDistanceInResidueLinesX);
+                                // With every short line of zero x length the start offset is held.
+                                _offsetList.Add(totalDistanceInResidueLinesX == 0 ? first : first + totalResidueDistanceInX * (_lengthAccumulator + System.Math.Abs(points[j].x - line.StartX)) / totalDistanceInResidueLinesX);
                             }
                             _lengthAccumulator += line.LengthInX();
                         }
