@@ -91,9 +91,9 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
         public void Translate(TargetInfo target, int targetIndex)
         {
-            double foo = 0;
+            double foo = target.ExAxisValues[_rotaryIndex];
             Translate(target.Mat, ref target.MatInWobj0, ref foo);
-            // When interpolation fails, the axis value is still overwritten with 0.
+            // When interpolation fails, the axis value keeps its previous value.
             target.ExAxisValues[_rotaryIndex] = foo;
         }
         
