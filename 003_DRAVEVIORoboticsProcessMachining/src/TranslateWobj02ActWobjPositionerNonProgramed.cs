@@ -32,9 +32,9 @@ namespace DRAVEVIO.Robotics.Process.Machining
                     TargetInfoHelper.MatM2MM(ref _baseframe);
 
                 _ofMatrix = rsActWobj.ObjectFrame.Matrix;
-                // The guard tests _baseframe rather than _ofMatrix, so a NaN object frame is still
-                // scaled whenever the base frame is valid.
-                if (_baseframe.IsNaN == false)
+                // The guard tests _ofMatrix, so a valid object frame is scaled whatever the state
+                // of the base frame.
+                if (_ofMatrix.IsNaN == false)
                     TargetInfoHelper.MatM2MM(ref _ofMatrix);
 
                 _interpolater = interpolater;
