@@ -145,7 +145,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 }
                 else
                 {
-                    _tgList.Add(_station.TemporaryGraphics.DrawArc(mat, radius, startAngle, midAngle, width, color));
+                    _tgList.Add(_station.TemporaryGraphics.DrawArc(mat, radius, startTmp, endTmp, width, color));
                 }
             }
 
@@ -203,9 +203,10 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             double radius;
             Vector3 center, normal;
 
-            // The return value is not checked here, unlike DrawArc. The graphic is returned but
+            // Returns null when the points do not define a circle. The graphic is returned but
             // not added to the canvas list, so Clear and Visible do not affect it.
-            MathFunctions.ThreePointCircle(p1, p2, p3, out radius, out center, out normal);
+            if (!MathFunctions.ThreePointCircle(p1, p2, p3, out radius, out center, out normal))
+                return null;
 
             Vector3 xAxis = p1 - center;
             Vector3 yAxis = normal.Cross(xAxis);
