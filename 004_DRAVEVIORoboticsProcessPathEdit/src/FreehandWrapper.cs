@@ -79,6 +79,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     CommandBarButton cbb = group.Controls[i] as CommandBarButton;
                 }
                 DisablePicker();
+                HideFreehand();
                 _loaded = false;
             }
         }
