@@ -244,6 +244,8 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 float y = Height - kMarginBottom - i * (Height - kMarginTop - kMarginBottom) / _ySteps;
                 g.DrawLine(grayPen, _axisX, y, Width - kMarginRight, y);
             }
+            p.Dispose();
+            grayPen.Dispose();
         }
 
         /// <summary>
@@ -310,7 +312,12 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     g.DrawString(_yUnit, unitFont, yBrush, new RectangleF(x - size.Width,
                         kContentMarginTop, size.Width, size.Height));
                 }
+                yBrush.Dispose();
             }
+
+            font.Dispose();
+            unitFont.Dispose();
+            brush.Dispose();
         }
 
         /// <summary>
@@ -323,6 +330,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             p.DashPattern = new float[] { 4, 2 };
             // The reference line extends 30 pixels into the top margin, up toward the info views.
             g.DrawLine(p, _refLineX, kMarginTop - 30, _refLineX, Height - kMarginBottom);
+            p.Dispose();
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -343,6 +351,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 Font labelFont = new Font(FontFamily.GenericSansSerif, 8.25f, FontStyle.Regular);
                 SizeF labelSize = g.MeasureString(label, labelFont);
                 g.DrawString(label, labelFont, Brushes.Black, _axisX + _axisWidth - InfoViewWidth - labelSize.Width - 5, 9);
+                labelFont.Dispose();
             }
 
             // draw reference line
@@ -373,7 +382,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 int i = (int)System.Math.Round((x - _axisX) / _xPointsPerSpan);
                 // The index must lie within the axis range and must not pass the largest x value
                 // of any curve, so positions beyond the data cannot be selected.
-                if (i >= 0 && i < _xMax - _xBase + 1 && i <= _xPointMax)
+                if (i >= 0 && i < _xMax - _xBase + 1 && i <= _xPointMax - _xBase)
                 {
                     SelectedIndex = i;
                 }
@@ -396,9 +405,8 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 // it is only attached when a key point is hit.
                 ContextMenuStrip = null;
                 // Curves are searched from last to first, matching draw order, so the curve drawn
-                // on top wins. The break only leaves the inner loop, so a hit on an earlier curve
-                // still replaces it.
-                for (int j = _lines.Count - 1; j >= 0; j--)
+                // on top wins. The outer loop stops once a hit has attached the menu.
+                for (int j = _lines.Count - 1; j >= 0 && ContextMenuStrip == null; j--)
                 {
                     GraphicLine line = _lines[j];
                     if (line != null)
@@ -455,9 +463,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     else
                         k++;
                     
-                    // Arrow keys use the same bounds as mouse selection, but unlike
-                    // DetermineSelectedIndex they do not check CanChangeIndex.
-                    if (k >= 0 && k < _xMax - _xBase + 1 && k <= _xPointMax)
+                    // Arrow keys use the same bounds and the same CanChangeIndex lock as mouse
+                    // selection.
+                    if (CanChangeIndex && k >= 0 && k < _xMax - _xBase + 1 && k <= _xPointMax - _xBase)
                     {
                         SelectedIndex = k;
                         Invalidate();
@@ -474,9 +482,11 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
         public void ReloadData()
         {
-            if (_image == null)
+            if (_image == null || (Width > 0 && Height > 0 && (_image.Width != Width || _image.Height != Height)))
             {
-                // The bitmap is created once at the first size and is not resized later.
+                // The bitmap is recreated whenever the control size has changed.
+                if (_image != null)
+                    _image.Dispose();
                 _image = new Bitmap(Width, Height);
             }
             int width = Width;
@@ -527,6 +537,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 // Old info views are removed from Controls before the list is cleared; otherwise
                 // they would stay on screen.
                 Controls.Remove(view);
+                view.Dispose();
             }
             _infoViews.Clear();
 
@@ -543,7 +554,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 _dataSource.LineInfo(this, line, out lineDesc, out linePen, out xnames, out xvals, out yvals, out flags);
 
                 GraphicLine graphicLine = null;
-                if (xvals != null || yvals != null)
+                if (xvals != null && yvals != null)
                 {
                     // adapt line
                     int count = System.Math.Min(xvals.Length, yvals.Length);
@@ -626,6 +637,8 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
                 foreach (GraphicLine graphicLine in _lines)
                 {
+                    if (graphicLine == null)
+                        continue;
                     SizeF size = g.MeasureString(graphicLine.Desc, labelFont);
                     if (size.Width > maxLabelWidth)
                         maxLabelWidth = (int)size.Width;
@@ -640,11 +653,17 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 int y = Height - 18;
                 foreach (GraphicLine graphicLine in _lines)
                 {
-                    g.FillRectangle(new SolidBrush(graphicLine.Pen.Color), x, y + margin + 3, colorSize, 4);
+                    if (graphicLine == null)
+                        continue;
+                    using (SolidBrush colorBrush = new SolidBrush(graphicLine.Pen.Color))
+                        g.FillRectangle(colorBrush, x, y + margin + 3, colorSize, 4);
                     g.DrawString(graphicLine.Desc, labelFont, Brushes.Black, x + colorSize + margin, y);
                     x += labelWidth;
                 }
+                labelFont.Dispose();
             }
+
+            g.Dispose();
 
             // Info views are refreshed after the curves are rebuilt, so a kept selected index
             // shows new values.
