@@ -66,8 +66,12 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
         protected override void OnPaint(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
-            g.DrawRectangle(new Pen(Color.FromArgb(Alpha, this.BackColor)), new Rectangle(0,0, this.Size.Width, this.Size.Height));
-            g.FillRectangle(new SolidBrush(Color.FromArgb(Alpha, this.BackColor)), 0, 0, this.Size.Width, this.Size.Height);
+            using (Pen pen = new Pen(Color.FromArgb(Alpha, this.BackColor)))
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(Alpha, this.BackColor)))
+            {
+                g.DrawRectangle(pen, new Rectangle(0,0, this.Size.Width, this.Size.Height));
+                g.FillRectangle(brush, 0, 0, this.Size.Width, this.Size.Height);
+            }
         }
     }
 }
