@@ -223,6 +223,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 _processBar.Value = _processBar.Minimum;
                 State = PathPlayerState.Idle;
                 _playButton.Image = Resources.player_start;
+                _toolTip.SetToolTip(_playButton, DRAVEVIO.Robotics.Process.App.Resources.StartSimplePathSimulation);
             }
         }
 
