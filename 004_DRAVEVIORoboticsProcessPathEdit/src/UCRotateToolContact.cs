@@ -232,6 +232,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     }
                     else
                     {
+                        _graphicView.CanChangeIndex = true;
                         _graphicView.SelectedIndex = 1;
                     }
                 }
@@ -526,8 +527,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             _modifiedByGraphicView = false;
 
             // Moves the tool to the matrix at the selected index to show that point.
-            if (PathEdit.PreviewMatrices != null)
-                PathEdit.MoveToolPart(PathEdit.PreviewMatrices[index]);
+            int nodeIndex = System.Math.Min(index, Nodes.Count - 1);
+            if (PathEdit.PreviewMatrices != null && Nodes[nodeIndex].Target1 != null)
+                PathEdit.MoveToolPart(PathEdit.PreviewMatrices[Nodes.Take(nodeIndex).Count(n => n.Target1 != null)]);
         }
 
         private void _dynamicPreviewButton_Click(object sender, EventArgs e)
