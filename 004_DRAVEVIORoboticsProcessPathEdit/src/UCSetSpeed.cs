@@ -76,6 +76,8 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
         private void _applyButton_Click(object sender, EventArgs e)
         {
+            if (_comboBox.SelectedIndex < 0)
+                return;
             List<RobotInstructionNode> robotInstructionNodes = Nodes;
             foreach (RobotInstructionNode rIns in robotInstructionNodes)
             {
