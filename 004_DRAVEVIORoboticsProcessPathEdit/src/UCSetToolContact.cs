@@ -157,6 +157,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                     }
                     else
                     {
+                        _graphicView.CanChangeIndex = true;
                         _graphicView.SelectedIndex = 1;
                     }
                 }
@@ -238,7 +239,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
 
                 double limit = _pathEdit.ToolHLimit * 1000;
                 if (limit <= 20)
-                    _yAxis = "0, 5, 10, 20, 25";
+                    _yAxis = "0, 5, 10, 15, 20";
                 else if (limit <= 50)
                     _yAxis = "0, 10, 20, 30, 40, 50";
                 else if (limit <= 100)
