@@ -159,9 +159,11 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // and its Remove button themselves. Nothing is read back here after the modal dialog
             // closes.
             var listcomp = GetComponentsFromListBox(list);
-            var frm = new FrmSelectPart(list, RemoveBtn);
-            frm.Init(listcomp);
-            frm.ShowDialog();
+            using (var frm = new FrmSelectPart(list, RemoveBtn))
+            {
+                frm.Init(listcomp);
+                frm.ShowDialog();
+            }
         }
 
         /// <summary>
