@@ -188,7 +188,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             set 
             {
                 _cs = value;
-                if (_cs.FirstGroup.Count == 0 || _cs.SecondGroup.Count == 0)
+                if (_cs == null || _cs.FirstGroup.Count == 0 || _cs.SecondGroup.Count == 0)
                     _collisionCheck = false;
                 else
                     _collisionCheck = true;
@@ -291,7 +291,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 point.ErrorType != MotionErrorType.Init_ToolNotExist &&
                 point.ErrorType != MotionErrorType.Init_WobjNotExist)
             {
-                if ((_rcd != null) && (point.Joints[0] > -9.0E8))
+                if ((_rcd != null) && (point.Joints != null) && (point.Joints[0] > -9.0E8))
                 {
                     _rcd.JumpTo( point.Joints, point.ExAngles );
                 }
@@ -323,7 +323,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 point.ErrorType != MotionErrorType.Init_ToolNotExist &&
                 point.ErrorType != MotionErrorType.Init_WobjNotExist)
             {
-                if ((_rcd != null) && (point.Joints[0] > -9.0E8))
+                if ((_rcd != null) && (point.Joints != null) && (point.Joints[0] > -9.0E8))
                 {
                     _rcd.JumpTo( point.Joints, point.ExAngles );
                     if (_collisionCheck && _rcd.Check())
@@ -530,7 +530,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             {
                 base.Stop();
                 Data.CurrentIndex = 0;
-                if (OnUpdate != null)
+                if (OnUpdate != null && Data.InPoints.Count > 0)
                 {
                     OnUpdate( Data.InPoints[0].EditPoint, Data.InPoints[0].EditPoint );
                     _drawnPointOffset = 0;
