@@ -139,7 +139,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         {
             int logicalIndex;
             double[] tjoints;
-            RsMechanicalUnit item = _externalAxis[0];
+            RsMechanicalUnit item = _externalAxis.Length > 0 ? _externalAxis[0] : null;
             if (item != null)
             {
                 logicalIndex = item.GetLogicalAxis()[0] - 7;
@@ -147,7 +147,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 tjoints[0] = joints[logicalIndex] * System.Math.PI / 180.0;
                 item.Mechanism.SetJointValues( tjoints, false );
             }
-            item = _externalAxis[1];
+            item = _externalAxis.Length > 1 ? _externalAxis[1] : null;
             if (item != null)
             {
                 tjoints = item.Mechanism.GetJointValues();
@@ -169,7 +169,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
         /// the pair will be { (A,D),(A,E),(B,D),(B,E),(C,D),(C,E) } to check collision 
         /// </summary>
         /// <returns>
-        /// If any check pair has collision, return true. Otherwise, false
+        /// If any check pair has collision, or the check fails, return true. Otherwise, false
         /// </returns>
         public bool Check()
         {
@@ -188,7 +188,8 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             }
             catch
             {
-                return false;
+                // A pair that cannot be checked may collide, so it counts as a collision.
+                return true;
             }
             return false;
         }
