@@ -35,19 +35,25 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                 if (SimulationGlobal.HasCircPoint(ins))
                 {
                     // HasCircPoint only checks the argument text, so CircPoint can still return
-                    // null when no target matches, and reading its Name would then throw.
+                    // null when no target matches; the instruction then has no circular point.
                     RsTarget circ = SimulationGlobal.CircPoint(ins);
-                    moveIns.Target1 = new EditPoint();
-                    moveIns.Target1.Name = circ.Name;
-                    moveIns.Target1.MatInWobj0 = circ.Transform.Matrix;
+                    if (circ != null)
+                    {
+                        moveIns.Target1 = new EditPoint();
+                        moveIns.Target1.Name = circ.Name;
+                        moveIns.Target1.MatInWobj0 = circ.Transform.Matrix;
+                    }
                 }
 
                 if (SimulationGlobal.HasToPoint(ins))
                 {
                     RsTarget to = SimulationGlobal.ToPoint(ins);
-                    moveIns.Target2 = new EditPoint();
-                    moveIns.Target2.Name = to.Name;
-                    moveIns.Target2.MatInWobj0 = to.Transform.Matrix;
+                    if (to != null)
+                    {
+                        moveIns.Target2 = new EditPoint();
+                        moveIns.Target2.Name = to.Name;
+                        moveIns.Target2.MatInWobj0 = to.Transform.Matrix;
+                    }
                 }
 
                 Instructions.Add(moveIns);
