@@ -89,12 +89,20 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                             DRAVEVIO.Robotics.Controllers.Controller con = ControllerFactory.CreateFrom(networkControllers[i]);
                             if (IsControllerInReadyMode(con))
                             {
+                                if (_controller != null && _controller != con)
+                                {
+                                    _controller.Dispose();
+                                }
                                 _controller = con;
                                 if (_controller.CurrentUser == null || _controller.CurrentUser.Name != UserInfo.DefaultUser.Name)
                                 {
                                     _controller.Logon(UserInfo.DefaultUser);
                                 }
                                 break;
+                            }
+                            else if (con != null && con != _controller)
+                            {
+                                con.Dispose();
                             }
 		                }
                     }

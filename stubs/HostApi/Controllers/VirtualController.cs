@@ -151,7 +151,7 @@ namespace DRAVEVIO.Robotics.Controllers
     /// <summary>
     /// A virtual controller: its mode, motors, user and RAPID domain.
     /// </summary>
-    public class Controller
+    public class Controller : System.IDisposable
     {
         private readonly Rapid _rapid;
 
@@ -187,6 +187,13 @@ namespace DRAVEVIO.Robotics.Controllers
         public void Logon(UserInfo user)
         {
             CurrentUser = user;
+        }
+
+        /// <summary>
+        /// Releases the connection; a virtual controller holds none.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         /// <summary>
