@@ -31,7 +31,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 		private Action<bool> _previewCheckChanged;
 
 		// 	Event notifying when Simulation has stopped.
-		//	Might be fired at arbitrary times, *not* in main thread!
+		//	Might be fired at arbitrary times; it is raised on the main thread.
 		public Action SimulationStopped;
 		private RobotStudio.Environment.ToolBarControl _toolStrip;
 		private RobotStudio.Environment.CommandBarComboBox _speedCombo;
@@ -469,7 +469,12 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 		{
 			// RunState is cleared first, which re-enables the slider and restores the start icon,
 			// before SimulationStopped subscribers run. OnStop can arrive off the main thread, so
-			// this runs there too.
+			// the call is passed on to the UI thread first.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new Action(OnSimulationStop));
+				return;
+			}
 			RunState = false;
 
 			if (SimulationStopped != null)
