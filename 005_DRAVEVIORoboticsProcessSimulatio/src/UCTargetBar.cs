@@ -140,6 +140,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // bitmap height.
             int width = _targetLine.Height * 2; // because scaling of graphics is doubled
 
+            DisposePens();
             pGreen = new Pen(Color.Green, width);
             pGray = new Pen(Color.LightGray, width);
             pRed = new Pen(Color.Red, width);
@@ -271,6 +272,9 @@ namespace DRAVEVIO.Robotics.Process.Simulation
 
         private void DrawError(bool isready, ErrorType errorType, Point p1, Point p2)
         {
+            // A run that is closed mid-way still reports its last points after Dispose.
+            if (_targetGraphics == null)
+                return;
             _targetGraphics.DrawLine(GetPenForLine(isready, errorType, _barindex), p1, p2);
             _interpolationGraphics.DrawLine(GetPenForLine(isready, errorType, 2), p1, p2);
             _collisionGraphics.DrawLine(GetPenForLine(isready, errorType, 3), p1, p2);
@@ -393,7 +397,27 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             {
                 components.Dispose();
             }
+            if (disposing && _targetGraphics != null)
+            {
+                DisposePens();
+                _targetGraphics.Dispose();
+                _interpolationGraphics.Dispose();
+                _collisionGraphics.Dispose();
+                _targetLine.Image.Dispose();
+                _interpolationLine.Image.Dispose();
+                _collisionLine.Image.Dispose();
+                _targetGraphics = null;
+            }
             base.Dispose(disposing);
+        }
+
+        private void DisposePens()
+        {
+            if (pGreen != null) pGreen.Dispose();
+            if (pGray != null) pGray.Dispose();
+            if (pRed != null) pRed.Dispose();
+            if (pYellow != null) pYellow.Dispose();
+            if (pBlue != null) pBlue.Dispose();
         }
 
         private void InitializeComponent()
