@@ -73,7 +73,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             {
                 return false;
             }
-            // Loading happens only while RAPID is stopped; otherwise the method still returns true
+            // Loading happens only while RAPID is stopped; otherwise the method returns false
             // without loading anything.
             Logger.AddMessage("Load Rapid, isMaster:" + _controller.Rapid.IsMaster + " task state: " + _task.ExecutionStatus);
             if (_controller.Rapid.IsMaster)
@@ -85,6 +85,10 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                     // The fixed one-second waits give the controller time to finish deleting or
                     // loading before the next call.
                     System.Threading.Thread.Sleep(1000);
+                }
+                else
+                {
+                    return false;
                 }
 
             }
@@ -99,6 +103,10 @@ namespace DRAVEVIO.Robotics.Process.Simulation
                         UnLoad();
                         _task.LoadModuleFromFile(filePath, RapidLoadMode.Replace);
                         System.Threading.Thread.Sleep(1000);
+                    }
+                    else
+                    {
+                        return false;
                     }
                 }
 
@@ -351,7 +359,16 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             }
 
             // The file is hashed on every start, so edits to the module file trigger a reload.
-            VCSimulator.CurrentProgramHashCode = ComputeHash(GetAbsolutePathOfMainRapidModule());
+            try
+            {
+                VCSimulator.CurrentProgramHashCode = ComputeHash(GetAbsolutePathOfMainRapidModule());
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Fail to Start, the RAPID module file cannot be read!");
+                Stop();
+                return false;
+            }
 
             if (NeedReloadRapid())
             {
@@ -443,7 +460,7 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             // compared for equality, never interpreted.
             using (HashAlgorithm crypto = HashAlgorithm.Create())
             {
-                // Throws when the module file does not exist; Start does not check for it first.
+                // Throws when the module file does not exist; Start catches the exception.
                 using (System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open))
                 {
                     byte[] hash = crypto.ComputeHash(fs);
