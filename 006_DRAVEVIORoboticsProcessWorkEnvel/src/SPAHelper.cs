@@ -139,6 +139,9 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
 
             Station stn = SPAHelper.GetStation();
 
+            if (stn == null)
+                return robots;
+
             foreach (GraphicComponent gc in stn.GraphicComponents)
             {
                 if (gc is Mechanism)
@@ -160,6 +163,8 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
             List<Part> robots = new List<Part>();
 
             Station stn = SPAHelper.GetStation();
+            if (stn == null)
+                return robots;
 
             foreach (GraphicComponent gc in stn.GraphicComponents)
             {
@@ -251,7 +256,10 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
 
         public static ProjectObject GetProjectObjectFromStation(string objName)
         {
-            foreach (ProjectObject obj in GetStation().GetAllObjects())
+            Station stn = GetStation();
+            if (stn == null)
+                return null;
+            foreach (ProjectObject obj in stn.GetAllObjects())
             {
                 if (obj.Name == objName)
                     return obj;
@@ -660,7 +668,14 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
                     {
                         // A copy of the root component is returned, so the loaded library object
                         // itself is never placed in the station.
-                        tempGC = tempGCLib.RootComponent.CopyInstance();
+                        try
+                        {
+                            tempGC = tempGCLib.RootComponent.CopyInstance();
+                        }
+                        finally
+                        {
+                            tempGCLib.Close();
+                        }
                     }
                 }
                 else // part, sc
@@ -701,6 +716,9 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
             if (string.IsNullOrEmpty(name))
                 name = "gc";
             if (NameIsValid_GraphicComponent(name))
+                return name;
+            // Without an active station no name can be checked, so the name is kept as given.
+            if (GetStation() == null)
                 return name;
 
             // Suffixes start at 1 and rise until a free name is found. For example, "Part" taken
@@ -1080,8 +1098,9 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
                     }
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                OutputLog(ex);
             }
 
             return rapidDataCollection;
@@ -1235,8 +1254,9 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
                     return controller.IOSystem.GetSignal(sigName);
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                OutputLog(ex);
             }
 
             return null;
