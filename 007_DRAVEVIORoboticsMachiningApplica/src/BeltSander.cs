@@ -387,7 +387,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         public bool IsParallel(Vector3 n1, Vector3 n2, double gap)
         {
             var inner=System.Math.Abs(n1.Dot(n2));
-            if(inner < gap)
+            if(1 - inner < gap)
             {
                 return true;
             }
