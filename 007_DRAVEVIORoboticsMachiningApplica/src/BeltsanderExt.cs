@@ -135,7 +135,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Matrix4 u2tcs = Matrix4.Identity;
             Matrix4 uz2us = Matrix4.Identity;
             uz2us.Rotate(Vector3.ZVector, -taAngle);
-            uz2us.Rotate(Vector3.XVector, Math.PI / 2);
+            uz2us.Rotate(Vector3.XVector, System.Math.PI / 2);
             u2tcs.TranslateLocal(0, p4.z, -tool.RollerRadius);
             u2tcs = u2tcs.Multiply(uz2us);
             u2tcs.Translation = u2tcs.Translation * 1000d;
