@@ -246,6 +246,13 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         }
         /// <summary>Constructor</summary>
         public PosInfoCollection() { }
+        /// <summary>Ensures the storage exists after loading, since the initializer is skipped.</summary>
+        [ProtoAfterDeserialization()]
+        private void EnsureDataArray()
+        {
+            if (DataArray == null)
+                DataArray = new System.Collections.ArrayList();
+        }
         /// <summary>
         /// The is Synchronized to be true or false.  This property cannot be assigned to in user code. 
         /// </summary>
