@@ -2,7 +2,7 @@
  * Holds one point of a machining path: a name, a 4x4 transform matrix, a virtual-or-physical flag
  * and a list of user fields. Every constructor runs the parameterless one first, so each new point
  * starts with an empty, non-null user field list. Clone builds a new point from the name, the
- * matrix and a clone of each user field.
+ * matrix, the virtual flag and a clone of each user field.
  */
 using System.Collections.Generic;
 using DRAVEVIO.Robotics.Math;
@@ -73,6 +73,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             CAMPoint cp = new CAMPoint();
             cp.Name = this.Name;
             cp.Mat = this.Mat;
+            cp.Virtual = this.Virtual;
             // UserFields must not be null here, or the loop throws; it is only non-null by
             // default.
             foreach (UserField item in this.UserFields)
