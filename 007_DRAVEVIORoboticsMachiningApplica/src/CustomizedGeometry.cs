@@ -52,7 +52,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Body b = Body.CreateLine(p1InGlobal, p2InGlobal);
             dummyPart.Bodies.Add(b);
             Station.ActiveStation.ActiveTask.PartsList.Add(dummyPart);
-
+            try
+            {
             Edge curve = b.Wires[0].GetEdges()[0];
             Matrix4 m = curve.Body.Transform.GlobalMatrix;
             ParameterRange range = new ParameterRange();
@@ -79,8 +80,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     result.Add(resultPoint);
                 }
             }
-            dummyPart.Delete();
             return result.ToArray();
+            }
+            finally
+            {
+                dummyPart.Delete();
+            }
         }
 
         public static Body[] CreateSplinesOnArea(PointSet[] psList, Face[] faces)
