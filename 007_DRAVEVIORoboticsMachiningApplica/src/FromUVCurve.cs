@@ -60,7 +60,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
       }
       catch
       {
-        Logger.AddMessage("Machining PowerPac: Failed to get average normal!");
+        Logger.AddMessage("Machining PowerPac: Failed to generate UV curves!");
+        return null;
       }
       return featureCurveList.ToArray();
     }
