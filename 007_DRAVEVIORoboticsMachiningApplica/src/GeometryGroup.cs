@@ -202,7 +202,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             int result = 0;
             foreach (CAMOperation operation in this.Children)
             {
-                if (operation.GenerateOperation() != 0)
+                result = operation.GenerateOperation();
+                if (result != 0)
                 {
                     break;
                 }
