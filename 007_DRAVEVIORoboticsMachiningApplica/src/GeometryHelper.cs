@@ -207,7 +207,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     {
                         double step = System.Math.Abs(range.End - range.Start) / 10.0;
                         int start = (debugging ? 5 : 0);
-                        int end = (debugging ? 5 : 0);
+                        int end = (debugging ? 5 : 10);
                         for (int i = start; i <= end; i++)
                         {
                             Body b = Body.CreateParametricCurveV(face, range.Start + i * step);
@@ -224,7 +224,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     {
                         double step = System.Math.Abs(range.End - range.Start) / 10.0;
                         int start = (debugging ? 5 : 0);
-                        int end = (debugging ? 5 : 0);
+                        int end = (debugging ? 5 : 10);
                         for (int i = start; i <= end; i++)
                         {
                             Body b = Body.CreateParametricCurveU(face, range.Start + i * step);
