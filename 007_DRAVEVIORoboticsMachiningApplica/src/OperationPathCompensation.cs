@@ -58,11 +58,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             this._start = 0;
             this._end = collection.Count - 1;
 
-            double gradient = (_endValue - _startValue) / (_end - _start);
+            double gradient = _end > _start ? (_endValue - _startValue) / (_end - _start) : 0;
 
             double intercept = _startValue - gradient * _start;
             
-            for (int i = 1; i < collection.Count; i++)
+            for (int i = 0; i < collection.Count; i++)
             {
                 double offset = gradient * i + intercept;
 
@@ -108,7 +108,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             }
 
             double c = _startValue;
-            double b = (this._endValue - c - this._end * this._end * a) / this._end;
+            double b = this._end > 0 ? (this._endValue - c - this._end * this._end * a) / this._end : 0;
             for (int i = 0; i < collection.Count; i++)
             {
                 double value = a * i * i + b * i + c;
@@ -146,8 +146,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             this._end = collection.Count - 1;
 
             double c = _startValue;
-            double a = (this._endValue - c) / (this._end * this._end);
-            for (int i = 1; i < collection.Count; i++)
+            double a = this._end > 0 ? (this._endValue - c) / (this._end * this._end) : 0;
+            for (int i = 0; i < collection.Count; i++)
             {
                 double value = a * i * i + c;
 
