@@ -30,7 +30,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         {
             Boundary boundary = CloneGroup.Boundary;
             boundary.CutArea = CloneGroup.Area;
-            boundary.PlaneMatrix = boundary.PlaneMatrix.Multiply(Moffset.GlobalOffset);
+            boundary.PlaneMatrix = Moffset.GlobalOffset.Multiply(boundary.PlaneMatrix);
         }
     }
     /// <summary>
@@ -361,7 +361,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             {
                 for (int j = i + 1; j < links.Count; j++)
                 {
-                    if (links[j].OriBody.Equals(links[i].OriBody))
+                    if (links[i] != null && links[j] != null && links[j].OriBody.Equals(links[i].OriBody))
                     {
                         links[j].CloneBody = links[i].CloneBody;
                         links[j].CloneFace = links[j].GetCloneFace(
