@@ -69,7 +69,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             catch
             {
                 Logger.AddMessage("Machining PowerPac : Extend curve failed!");
-                return wiresNew.ToArray();
+                throw;
             }
 
             return wiresNew.ToArray();
@@ -128,6 +128,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             }
 
             Body bodyVector = CreateNewProjectCurve(lstPtSet.ToArray(), isSpline, false);
+            if (bodyVector == null)
+                return null;
             Matrix4 mtTmp = Matrix4.Identity;
             mtTmp.Rotate(Vector3.ZeroVector, Vector3.ZVector, Globals.DegToRad(angle));
             bodyVector.Transform.GlobalMatrix = mtx.Multiply(mtTmp);
@@ -202,15 +204,14 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         wireDvCurve = wires.ToArray();
                     }
                 }
-                wireDvCurve = CoverAllArea(wireDvCurve);
 
                 Body[] bodyCuttedArea = GeometryHelper.CreatePartFromFaces(cutArea.ToArray()).Bodies.ToArray();
 
                 //select wires on different faces.
-                for (int i = 0; i < wireDvCurve.Length; i+=3)
+                for (int i = 0; i < wireDvCurve.Length; i++)
                 {
                     FeatureCurve fCurve = new FeatureCurve(); //Well, how many faces are cut, how many wires should go in.
-                    Wire[] wirePiece = new Wire[] { wireDvCurve[i], wireDvCurve[i + 1], wireDvCurve[i + 2] };
+                    Wire[] wirePiece = CoverAllArea(new Wire[] { wireDvCurve[i] });
 
                     foreach (Face fa in cutArea)
                     {
@@ -243,6 +244,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             catch
             {
                 RALogger.Warning("Machining PowerPac : Projection failed!");
+                return null;
             }
             return feaCurve.ToArray();
         }
