@@ -95,7 +95,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Vector3 baseVec = basePos.GetAxisVector(Math.Axis.Z);
             Vector3 safeVec = safeFrame.GetAxisVector(Math.Axis.Z);
             double angel = baseVec.Angle(safeVec);
-            if (angel == 0)
+            if (System.Math.Cos(angel) == 0)
                 return 1000;
             double distance = System.Math.Abs(z / System.Math.Cos(angel));
 
