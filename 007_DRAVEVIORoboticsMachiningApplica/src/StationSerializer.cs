@@ -383,7 +383,14 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             }
             if (!isOK)
             {
-                System.IO.File.Delete(filename);// delete the partially data file
+                try
+                {
+                    System.IO.File.Delete(filename);// delete the partially data file
+                }
+                catch (Exception ex)
+                {
+                    Log("SaveObjectToFile delete ex: {0}", ex.ToString());
+                }
             }
             return isOK;
         }
@@ -399,9 +406,11 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 if (System.IO.File.Exists(filename))
                 {
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    obj = formatter.Deserialize(stream);
-                    stream.Close();
+                    using (Stream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        obj = formatter.Deserialize(stream);
+                        stream.Close();
+                    }
                 }
             }
             catch (Exception ex)
