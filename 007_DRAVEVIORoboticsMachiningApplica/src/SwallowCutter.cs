@@ -16,7 +16,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         public SwallowCutter(CAMGroup parent) : base(parent)
         {
-            this.Name = SyntaxChecker.GetUniqueCAMName("EndMillCutter");
+            this.Name = SyntaxChecker.GetUniqueCAMName("SwallowCutter");
 
             this.HolderDiameter = 0.05;
             this.HolderLength = 0.08;
