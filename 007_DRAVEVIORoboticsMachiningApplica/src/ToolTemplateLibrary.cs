@@ -94,12 +94,12 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
 		public void Save()
 		{
-			ToolTemplateLibrary sysLib=XMLSerializer<ToolTemplateLibrary>.Load(SysDatabaseFile);
+			ToolTemplateLibrary sysLib=File.Exists(SysDatabaseFile)?XMLSerializer<ToolTemplateLibrary>.Load(SysDatabaseFile):null;
 			ToolTemplateLibrary userlib= Copy();
 			for(int i=userlib.ToolTemplateCol.Count-1;i>=0;i--)
 			{
 				ToolTemplate tempTemplate=userlib.ToolTemplateCol[i];
-				if (sysLib.FindTemplate(tempTemplate.Name)!=null)
+				if (sysLib!=null && sysLib.FindTemplate(tempTemplate.Name)!=null)
 					userlib.ToolTemplateCol.Remove(tempTemplate);
 			}
 			DRAVEVIO.Robotics.Process.App.XMLSerializer<ToolTemplateLibrary>.Save(userlib,UserDatabaseFile);
