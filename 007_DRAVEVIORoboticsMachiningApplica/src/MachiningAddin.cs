@@ -130,7 +130,10 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 bool written = new CCCalibrationFormatter(CalibrationCollection).ToFiles(dialog.SelectedPath, out files,
                     out error);
                 string message = written ? string.Join("\n", files) : error;
-                new CalibrationExportResult(message, dialog.SelectedPath).ShowDialog(UIEnvironment.MainWindow);
+                using (CalibrationExportResult result = new CalibrationExportResult(message, dialog.SelectedPath))
+                {
+                    result.ShowDialog(UIEnvironment.MainWindow);
+                }
             }
         }
 
