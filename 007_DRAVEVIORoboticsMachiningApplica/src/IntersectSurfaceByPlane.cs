@@ -192,6 +192,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             catch
             {
                 Logger.AddMessage("Machining PowerPac : Failed to intersect the surface!");
+                return null;
             }
             return lstFeaCurve.ToArray();
         }
