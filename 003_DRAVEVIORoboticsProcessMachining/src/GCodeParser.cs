@@ -1,6 +1,7 @@
 using DRAVEVIO.Robotics.Math;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -144,7 +145,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         var matchSubCoords = subCoordRegex.Matches(line);
                         foreach (Match match in matchSubCoords)
                         {
-                            decimal number = decimal.Parse(match.Groups[1].Captures[0].Value);
+                            decimal number = decimal.Parse(match.Groups[1].Captures[0].Value, CultureInfo.InvariantCulture);
                             foreach (var rule in subCoordList)
                             {
                                 if (rule._keynumber == number)
@@ -271,7 +272,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 item.Key = char.Parse(match.Groups[1].Captures[0].Value);
                 Group keyValue = match.Groups["value"];
                 if (keyValue != null && keyValue.Captures[0].Value.Length > 0)
-                    item.Decimal = decimal.Parse(keyValue.Captures[0].Value);
+                    item.Decimal = decimal.Parse(keyValue.Captures[0].Value, CultureInfo.InvariantCulture);
                 else
                     item.Decimal = 65535m;
                 item.StartIndex = match.Index;
