@@ -230,6 +230,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
                         Vector3 by = pos + 2 * circleInfo.IJKOffset;
                         Vector3 dir = (listCutterInfo[i].Direction + circleInfo.Direction) * 0.5;
+                        dir.Normalize();
 
                         double angle = 0;
                         List<Matrix4> lst = MathHelper.GetArcInfo(listCutterInfo[i].Position, listCutterInfo[i].Direction, by, dir, calc, circleInfo.IsClockwise, ref circleInfo.RefNormal, ref lastMat, out angle);
