@@ -149,6 +149,14 @@ namespace DRAVEVIO.Robotics.Tests
             AssertTarget(path[2], e_MotionType.CircularVia, 100 + 50 / System.Math.Sqrt(2), 50 - 50 / System.Math.Sqrt(2), 0);
             AssertTarget(path[3], e_MotionType.Circular, 150, 50, 0);
             Assert.All(path, target => Assert.Equal(20f, target.Federate));
+
+            // A parser that read a file ending in a circle without its goto reads the next file whole.
+            APTParser parser = new APTParser();
+            Parse(parser, "GOTO/0,0,50", "GOTO/100,0,0", "CIRCLE/100,50,0,0,0,1,50", "END");
+            path = Parse(parser, "GOTO/0,0,50", "GOTO/10,0,0", "END").PathCollectionList.Single().Single().ToolPath;
+            Assert.Empty(_errors);
+            Assert.Equal(2, path.Count);
+            AssertTarget(path[0], e_MotionType.Linear, 0, 0, 50);
         }
 
         [Fact]
@@ -204,6 +212,14 @@ namespace DRAVEVIO.Robotics.Tests
             Assert.Equal(carried.x + 100, target.ExAxisValues[1], 6);
             TargetInfo onTable = TargetConfigCalculater.GetAdjustedTargetInfo(new List<TargetInfo> { target }, settings).Single();
             AssertNear(target.Mat.Translation, onTable.MatInActiveWobj.Translation, 1e-6);
+
+            // A path that ends with a plunge at the same track x keeps the last offset, not NaN.
+            TranslateOriginMat2Wobj0LinearTrack bounding = new TranslateOriginMat2Wobj0LinearTrack
+            {
+                Interpolator = new LinearTrackInterpolater { Mode = LinearTrackInterpolationMode.MINIMUM_BOUNDING, FirstTargetOffset = 100, LastTargetOffset = 300, ReturnValve = 50 }
+            };
+            bounding.Prepare(new[] { 0, 500, 1000, 1000, 1000 }.Select((x, i) => new TargetInfo { MatInWobj0 = new Matrix4(new Vector3(x, 10 * System.Math.Max(0, i - 2), 0)) }).ToList());
+            Assert.Equal(new double[] { 100, 200, 300, 300, 300 }, bounding.OffsetList);
         }
 
         private static RsMechanicalUnit Unit(string name, JointType type, double min, double max, Vector3 position)

@@ -252,6 +252,10 @@ namespace DRAVEVIO.Robotics.Tests
                 AssertClose(before[i].Translation + before[i].GetAxisVector(Axis.Z) * (i == first + 3 ? -5 : 0), Targets[i].MatInActiveWobj.Translation);
                 AssertClose(before[i].GetAxisVector(Axis.X), Targets[i].MatInActiveWobj.GetAxisVector(Axis.X));
             }
+            // The right arrow key cannot step the graph of one node past it, so the slider still previews.
+            Message rightArrow = Message.Create(IntPtr.Zero, 0x0100, (IntPtr)39, IntPtr.Zero);
+            All(panel).OfType<LineGraphView>().Single().PreProcessMessage(ref rightArrow);
+            All(panel).OfType<SliderEx>().Single().Value = 12;
 
             // A ball cutter (D 40) in Tool Axis mode, 18 -> 12 mm: the axis is kept and the contact
             // point lies on the ball 12 mm above the tip; a rotate of 0 deg after it moves nothing.
