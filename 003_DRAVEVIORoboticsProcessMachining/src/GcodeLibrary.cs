@@ -93,13 +93,18 @@ namespace DRAVEVIO.Robotics.Process.Machining
             catch
             {
                 bResult = false;
-                if (tw != null)
-                    tw.Close();
             }
             finally
             {
-                if (tw != null)
-                    tw.Close();
+                try
+                {
+                    if (tw != null)
+                        tw.Close();
+                }
+                catch
+                {
+                    bResult = false;
+                }
             }
             return bResult;
         }

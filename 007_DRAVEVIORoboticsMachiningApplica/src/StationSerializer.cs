@@ -379,7 +379,15 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             }
             finally
             {
-                if (stream != null) stream.Close();
+                try
+                {
+                    if (stream != null) stream.Close();
+                }
+                catch (Exception ex)
+                {
+                    isOK = false;
+                    Log("SaveObjectToFile ex: {0}", ex.ToString());
+                }
             }
             if (!isOK)
             {
