@@ -1,7 +1,0 @@
-namespace DRAVEVIO.Robotics.MachiningApplication
-{
-    public enum PathExtendShrink
-    {
-        None,Shrink,Extend
-    }
-}
