@@ -88,12 +88,12 @@ namespace DRAVEVIO.Robotics.Process.Machining
             maxX = lines[0].EndPoint.Position.x;
             foreach (KeyMotionLine line in lines)
             {
-                double tmp1 = System.Math.Min(line.StartPoint.Position.x, line.EndPoint.Position.x);
-                double tmp2 = System.Math.Max(line.StartPoint.Position.x, line.EndPoint.Position.x);
-                if (tmp1 < minX)
-                    minX = tmp1;
-                if (tmp2 > maxX)
-                    maxX = tmp2;
+                double lineMinX = System.Math.Min(line.StartPoint.Position.x, line.EndPoint.Position.x);
+                double lineMaxX = System.Math.Max(line.StartPoint.Position.x, line.EndPoint.Position.x);
+                if (lineMinX < minX)
+                    minX = lineMinX;
+                if (lineMaxX > maxX)
+                    maxX = lineMaxX;
             }
         }
 

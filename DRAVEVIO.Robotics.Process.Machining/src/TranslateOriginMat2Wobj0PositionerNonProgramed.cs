@@ -91,10 +91,10 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
         public void Translate(TargetInfo target, int targetIndex)
         {
-            double foo = target.ExAxisValues[_rotaryIndex];
-            Translate(target.Mat, ref target.MatInWobj0, ref foo);
+            double exAxisValue = target.ExAxisValues[_rotaryIndex];
+            Translate(target.Mat, ref target.MatInWobj0, ref exAxisValue);
             // When interpolation fails, the axis value keeps its previous value.
-            target.ExAxisValues[_rotaryIndex] = foo;
+            target.ExAxisValues[_rotaryIndex] = exAxisValue;
         }
         
 
