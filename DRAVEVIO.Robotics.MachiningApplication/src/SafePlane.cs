@@ -76,9 +76,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         public Matrix4 transfer(Matrix4 from, Matrix4 to)
         {
-            Matrix4 temp = from * GetFrameOfSafePlane();
-
-            return Matrix4.RelativeMatrix(to, temp);
+            return Matrix4.RelativeMatrix(to, from * GetFrameOfSafePlane());
         }
 
         public double CalculateDistanceToSafePlane(Matrix4 basePos)

@@ -138,7 +138,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             for (int i = 0; i < strall.Count(); i++)
             {
                 nlinecounter++;
-                string strOneline = (string)strall[i];
+                string strOneline = strall[i];
                 // Lines containing "$$" are shown as not converted and are never parsed.
                 if (regSubstract.IsMatch(strOneline))
                 {

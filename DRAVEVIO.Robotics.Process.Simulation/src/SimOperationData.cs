@@ -280,9 +280,8 @@ namespace DRAVEVIO.Robotics.Process.Simulation
             double minValue = 100.0;
             foreach (double db in ret)
             {
-                double temp = (double)db;
-                if (temp < minValue)
-                    minValue = temp;
+                if (db < minValue)
+                    minValue = db;
             }
             return ret.IndexOf(minValue);
         }
