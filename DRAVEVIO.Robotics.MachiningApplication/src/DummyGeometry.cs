@@ -133,7 +133,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
         {
             ExAxisValues = new double[6];
             for (int i = 0; i < ExAxisValues.Length; i++)
-                ExAxisValues[i] = 9e9;
+                ExAxisValues[i] = DummyGeometryCollection.kInvalidValue;
             CustomizedOrientation = false;
         }
 

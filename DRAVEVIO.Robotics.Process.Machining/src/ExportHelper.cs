@@ -115,7 +115,7 @@ namespace  DRAVEVIO.Robotics.Process.Machining
             // other value is multiplied by units, so 0.25 with units 1000 becomes "250".
             for (int i = 0; i < 6; i++)
             {
-                if (target.ExAxisValues[i] == 9e9)
+                if (target.ExAxisValues[i] == RobotTarget.INVALID_EXAXIS_VALUE)
                     extTemp[i] = "9E9"; //RAPID language, 9E9 means the external axis is not active in the program.
                 else
                     extTemp[i] = (target.ExAxisValues[i] * units).ToString(new CultureInfo("en-US"));

@@ -109,7 +109,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 // this reset, so an index outside 0 to 5 still throws on the ExFlags line.
                 if (index >= 0 && index < ExAngle.Length)
                 {
-                    if (ExAngle[index] == 9e9)
+                    if (ExAngle[index] == RobotTarget.INVALID_EXAXIS_VALUE)
                     {
                         ExAngle[index] = 0.0;
                     }

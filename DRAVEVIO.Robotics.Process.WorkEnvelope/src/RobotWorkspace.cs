@@ -349,7 +349,7 @@ namespace DRAVEVIO.Robotics.Process.WorkEnvelope
         /// </summary>
         Part createpart(bool forward, double radius)
         {
-            const double pi = 3.141592653589793;
+            const double pi = System.Math.PI;
             var work_info = GetRobotWorkspaceContour(forward);
             if (work_info == null) return null;
             var start_theta = _wsRobot.Joints[0].Upper;
