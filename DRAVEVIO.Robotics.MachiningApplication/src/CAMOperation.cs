@@ -997,7 +997,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
 
         private void ResetCAMPath(List<RobotInstructionNode> riList)
         {
-            List<string> cn = new List<string>();
+            List<string> nameParts = new List<string>();
             CAMProgramGroup prog = ProgramParent as CAMProgramGroup;
             int opId = OperationID;
 
@@ -1026,37 +1026,37 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                 }
                 else if (CAMSetup.Instance.Preferences.InstructionNameComponents != null)
                 {
-                    cn.Clear();
+                    nameParts.Clear();
                     foreach (NameComponent comp in CAMSetup.Instance.Preferences.InstructionNameComponents)
                     {
                         switch (comp)
                         {
                             case NameComponent.ProgramId:
                                 if (prog != null)
-                                    cn.Add("Prog" + prog.ProgramID);
+                                    nameParts.Add("Prog" + prog.ProgramID);
                                 break;
                             case NameComponent.ProgramName:
                                 if (prog != null)
-                                    cn.Add(GetValidName(prog.Name, prog.ProgramID));
+                                    nameParts.Add(GetValidName(prog.Name, prog.ProgramID));
                                 break;
                             case NameComponent.OperationId:
-                                cn.Add("Opr" + opId);
+                                nameParts.Add("Opr" + opId);
                                 break;
                             case NameComponent.OperationName:
-                                cn.Add(GetValidName(Name, opId));
+                                nameParts.Add(GetValidName(Name, opId));
                                 break;
                             case NameComponent.ProcessType:
-                                cn.Add(cin.ProcessType.ToString());
+                                nameParts.Add(cin.ProcessType.ToString());
                                 break;
                             case NameComponent.InstructionIndex:
-                                cn.Add((i).ToString());
+                                nameParts.Add((i).ToString());
                                 break;
                         }
                     }
-                    if (cn.Count > 0)
+                    if (nameParts.Count > 0)
                     {
                         cin.CustomizedName = true;
-                        cin.NumberName = String.Join("_", cn);
+                        cin.NumberName = String.Join("_", nameParts);
                         cin.Target1.TargetName = cin.NumberName;
                     }
                 }
@@ -2078,28 +2078,28 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             if (CAMSetup.Instance.Preferences.InstructionNameComponents != null)
             {
                 CAMProgramGroup prog = ProgramParent as CAMProgramGroup;
-                List<string> cn = new List<string>();
+                List<string> nameParts = new List<string>();
                 foreach (NameComponent comp in CAMSetup.Instance.Preferences.InstructionNameComponents)
                 {
                     switch (comp)
                     {
                         case NameComponent.ProgramId:
                             if (prog != null)
-                                cn.Add("Prog" + prog.ProgramID);
+                                nameParts.Add("Prog" + prog.ProgramID);
                             break;
                         case NameComponent.ProgramName:
                             if (prog != null)
-                                cn.Add(GetValidName(prog.Name, prog.ProgramID));
+                                nameParts.Add(GetValidName(prog.Name, prog.ProgramID));
                             break;
                         case NameComponent.OperationId:
-                            cn.Add("Opr" + OperationID);
+                            nameParts.Add("Opr" + OperationID);
                             break;
                         case NameComponent.OperationName:
-                            cn.Add(GetValidName(Name, OperationID));
+                            nameParts.Add(GetValidName(Name, OperationID));
                             break;
                     }
                 }
-                prefix = string.Join("_", cn);
+                prefix = string.Join("_", nameParts);
             }
             _prefixStartName = prefix + "_SSP_";
             _prefixEndName = prefix + "_ESP_";
@@ -2492,10 +2492,10 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                             start.EulerZYX = Matrix4.Identity.EulerZYX;
                             offsets.Add(new NonProcessPosOffset(start, ProcessType.ApproachEnd, e_MotionType.Circular));
 
-                            Matrix4 orinate2 = Matrix4.Identity;
-                            orinate2.Rotate(center, axis, -angle3 / 2);
-                            orinate2.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(orinate2, ProcessType.ProcStart, e_MotionType.CircularVia));
+                            Matrix4 procStartVia = Matrix4.Identity;
+                            procStartVia.Rotate(center, axis, -angle3 / 2);
+                            procStartVia.EulerZYX = Matrix4.Identity.EulerZYX;
+                            offsets.Add(new NonProcessPosOffset(procStartVia, ProcessType.ProcStart, e_MotionType.CircularVia));
                         }
                         else
                         {
@@ -2586,15 +2586,15 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                         if (BufferDistance > 0)
                         {
                             double angle3 = DepartingArcAngle*BufferDistance/(DepartingArcAngle*DepartingRadius);
-                            Matrix4 orinte = Matrix4.Identity;
-                            orinte.Rotate(center, axis, angle3/2);
-                            orinte.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(orinte, ProcessType.ProcVia, e_MotionType.CircularVia));
+                            Matrix4 procVia = Matrix4.Identity;
+                            procVia.Rotate(center, axis, angle3/2);
+                            procVia.EulerZYX = Matrix4.Identity.EulerZYX;
+                            offsets.Add(new NonProcessPosOffset(procVia, ProcessType.ProcVia, e_MotionType.CircularVia));
 
-                            Matrix4 star = Matrix4.Identity;
-                            star.Rotate(center, axis, angle3);
-                            star.EulerZYX = Matrix4.Identity.EulerZYX;
-                            offsets.Add(new NonProcessPosOffset(star, ProcessType.ProcEnd, e_MotionType.Circular));
+                            Matrix4 procEnd = Matrix4.Identity;
+                            procEnd.Rotate(center, axis, angle3);
+                            procEnd.EulerZYX = Matrix4.Identity.EulerZYX;
+                            offsets.Add(new NonProcessPosOffset(procEnd, ProcessType.ProcEnd, e_MotionType.Circular));
 
                             Matrix4 buf =  Matrix4.Identity;
                             buf.Rotate(center, axis, (DepartingArcAngle + angle3)/2);

@@ -130,9 +130,9 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             Body bodyVector = CreateNewProjectCurve(lstPtSet.ToArray(), isSpline, false);
             if (bodyVector == null)
                 return null;
-            Matrix4 mtTmp = Matrix4.Identity;
-            mtTmp.Rotate(Vector3.ZeroVector, Vector3.ZVector, Globals.DegToRad(angle));
-            bodyVector.Transform.GlobalMatrix = mtx.Multiply(mtTmp);
+            Matrix4 zRotation = Matrix4.Identity;
+            zRotation.Rotate(Vector3.ZeroVector, Vector3.ZVector, Globals.DegToRad(angle));
+            bodyVector.Transform.GlobalMatrix = mtx.Multiply(zRotation);
 
             return bodyVector;
         }

@@ -18,7 +18,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
     {
         private IndexRangeCollection _curIndexRangeCollection;
         private Dictionary<int, IndexRangeCollection> _LineIndexRange;
-        private static List<ToolHeightCompItem> dl;
+        private static List<ToolHeightCompItem> _toolHeightCompList;
 
         public Dictionary<int, IndexRangeCollection> LineIndexRange => _LineIndexRange;
 
@@ -45,8 +45,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
         /// </summary>
         public static List<ToolHeightCompItem> ToolHeightCompList
         {
-            get => dl;
-            set => dl = value;
+            get => _toolHeightCompList;
+            set => _toolHeightCompList = value;
         }
 
         /// <summary>

@@ -56,15 +56,15 @@ namespace DRAVEVIO.Robotics.Process.Machining
         public static List<ITranslateOriginMat2Wobj0> Create(PathConvertSettings settings)
         {
             List<ExAxisInterpolater> lisInterp = InterpolaterHelper.MakeExAxisInterplaters(settings);
-            List<ITranslateOriginMat2Wobj0> lisT = new List<ITranslateOriginMat2Wobj0>();
+            List<ITranslateOriginMat2Wobj0> translators = new List<ITranslateOriginMat2Wobj0>();
             // Index 0 is always the converter without an external axis; entries after it follow
             // the interpolator order.
-            lisT.Add(Create(settings, null));
+            translators.Add(Create(settings, null));
             foreach (ExAxisInterpolater interp in lisInterp)
             {
-                lisT.Add(Create(settings, interp));
+                translators.Add(Create(settings, interp));
             }
-            return lisT;
+            return translators;
         }
 	}
 }

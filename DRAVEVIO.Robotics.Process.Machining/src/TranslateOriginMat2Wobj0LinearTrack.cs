@@ -551,14 +551,14 @@ namespace DRAVEVIO.Robotics.Process.Machining
             // starts the next line; target indices are kept so offsets can be written per target.
             for (int i = 2; i < poses.Count; i++)
             {
-                Vector3 anothe = poses[i];
-                if (!IsPointsInSameDirection(startOfLine.Position, theMiddle, anothe))
+                Vector3 nextPoint = poses[i];
+                if (!IsPointsInSameDirection(startOfLine.Position, theMiddle, nextPoint))
                 {
                     KeyMotionLine l = new KeyMotionLine(startOfLine, new KeyMotionPoint(theMiddle, i - 1));
                     lines.Add(l);
                     startOfLine = l.EndPoint;
                 }
-                theMiddle = anothe;
+                theMiddle = nextPoint;
             }
             // The final run always closes at the last target, so the lines cover every target.
             lines.Add(new KeyMotionLine(startOfLine, new KeyMotionPoint(theMiddle, poses.Count - 1)));
