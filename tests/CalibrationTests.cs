@@ -146,6 +146,13 @@ namespace DRAVEVIO.Robotics.Tests
 
             Assert.Single(MachiningAddin.CalibrationCollection.Calibrations);
             Assert.False(editor._btnCreate.Enabled);
+
+            // A check change alone, without a new selection, turns Create on or off by what is checked.
+            wobjs.SetItemChecked(1, true);
+            Assert.True(editor._btnCreate.Enabled);
+            wobjs.SetItemChecked(0, false);
+            wobjs.SetItemChecked(1, false);
+            Assert.False(editor._btnCreate.Enabled);
         }
 
         [Fact]
