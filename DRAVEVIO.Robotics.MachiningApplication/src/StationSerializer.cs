@@ -417,7 +417,6 @@ namespace DRAVEVIO.Robotics.MachiningApplication
                     using (Stream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
                         obj = formatter.Deserialize(stream);
-                        stream.Close();
                     }
                 }
             }

@@ -261,7 +261,6 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         }
                     }
                 }
-                puiReader.Close();
                 // The planes are derived only after the whole file has been read, because the
                 // vector components may arrive in any order.
                 axisA.axis_plane = GetPlaneFromVector(axisA.axis_vector);
