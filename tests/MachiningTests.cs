@@ -117,6 +117,10 @@ namespace DRAVEVIO.Robotics.Tests
         {
             GcodeRuleLibrary library = new GcodeRuleLibrary(CncDir, CncFile);
             library._rules.First(rule => rule._name == "G1")._atts.Add(new GcodeAtt("D", e_CNCBehavior.D, string.Empty));
+            library._rules.First(rule => rule._name == "G1")._atts.Add(new GcodeAtt("U", e_CNCBehavior.UDE, "Test"));
+            GcodeRule heightRule = new GcodeRule("H") { _keyWord = string.Empty, _keynumber = -1, _acceptType = e_acceptType.KeyWordOrAtts };
+            heightRule._atts.Add(new GcodeAtt("H", e_CNCBehavior.UDE, "Height"));
+            library._rules.Add(heightRule);
             XMLSerializer<GcodeRuleLibrary>.Save(library, Path.Combine(_dir, "rules.xml"));
             GCodeParser parser = new GCodeParser();
             parser.UpdateCNCRuleLibrary(_dir, "rules.xml", false);
@@ -128,6 +132,13 @@ namespace DRAVEVIO.Robotics.Tests
             Assert.Equal(new[] { e_MotionType.Linear, e_MotionType.CircularVia, e_MotionType.Circular, e_MotionType.Linear }, path.Select(t => t.Type).ToArray());
             AssertTarget(path[3], e_MotionType.Linear, 20, -5, -2);
 
+            // A rule met through its attributes alone, and a letter that is both an attribute and a UDE attribute.
+            _errors.Clear();
+            TargetInfo height = Parse(parser, "H3", "G1 X-10 U7 Y5").PathCollectionList.Single().Single().ToolPath.Single();
+            Assert.Empty(_errors);
+            AssertTarget(height, e_MotionType.Linear, -10, 5, 0);
+            Assert.Equal("Test=7", string.Join(",", height.UDEAttList.Select(u => u._UDEbehavior + "=" + u._value)));
+
             _errors.Clear();
             ParseGCode("G17", "G2 X20 Y10 I10 J0", "G1 X0");
             Assert.Contains("2:Don't start program with circular motion", _errors);
@@ -137,7 +148,7 @@ namespace DRAVEVIO.Robotics.Tests
         public void AptFileParsesToTheSameKindOfTargets()
         {
             NcPathGroupData data = Parse(new APTParser(),
-                "TOOL PATH/PROFILE", "LOADTL/3", "FEDRAT/MMPM,1200", "RAPID", "GOTO/0,0,50", "GOTO/100,0,0",
+                "TOOL PATH/PROFILE", "LOADTL/3", "FEDRAT/MMPM,1200", "FEDRAT/50,IPM", "RAPID", "GOTO/0,0,50", "GOTO/100,0,0",
                 "CIRCLE/100,50,0,0,0,1,50", "GOTO/150,50,0", "SPINDL/RPM,3000,CLW", "MSYS/0,0,0,1,0,0,0,1,0", "END");
 
             Assert.Empty(_errors);

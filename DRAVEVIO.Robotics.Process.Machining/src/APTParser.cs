@@ -431,6 +431,9 @@ namespace DRAVEVIO.Robotics.Process.Machining
                                     break;
                                 }
                             }
+                            // A unit that is not listed is kept too, so its value is not read as MMPM.
+                            if (unit == null)
+                                unit = param.Split(',').Select(item => item.Trim()).FirstOrDefault(item => Regex.IsMatch(item, "^[A-Z]+$"));
                             SetFeedRate(unit, value); 
                         }
                     }

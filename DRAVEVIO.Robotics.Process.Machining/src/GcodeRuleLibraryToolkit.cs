@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DRAVEVIO.Robotics.Process.Machining
 {
@@ -18,8 +19,11 @@ namespace DRAVEVIO.Robotics.Process.Machining
             //search key word
             int keyIndex = -1;
             // A _keynumber of -1 means the rule matches any number after its letter. Otherwise
-            // both the letter and the number must match.
-            if (rule._keynumber != -1)
+            // both the letter and the number must match. A rule without a keyword is applied
+            // through its attributes alone.
+            if (rule._keyWord.Length == 0)
+                keyIndex = -1;
+            else if (rule._keynumber != -1)
                 keyIndex = searchKeyword(keyworkList, rule._keyWord[0], rule._keynumber);
             else
                 keyIndex = searchKeyword(keyworkList, rule._keyWord[0]);
@@ -42,7 +46,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
             {
                 GcodeAtt theKew = att;
                 // Only the first occurrence of each attribute letter on the line is used.
-                int attIndex = searchKeyword(keyworkList, theKew._keyWord[0]);
+                int attIndex = theKew._keyWord.Length > 0 ? searchKeyword(keyworkList, theKew._keyWord[0]) : -1;
                 
                 if (attIndex != -1)
                 {
@@ -76,7 +80,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
                 foreach (GcodeAtt att in rule._UDEatts)
                 {
                     GcodeAtt theKew = att;
-                    int attIndex = searchKeyword(keyworkList, theKew._keyWord[0]);
+                    int attIndex = theKew._keyWord.Length > 0 ? searchKeyword(keyworkList, theKew._keyWord[0]) : -1;
                     if (attIndex != -1)
                     {
 
@@ -99,9 +103,10 @@ namespace DRAVEVIO.Robotics.Process.Machining
             //delete the data has been applied from keyworkList
             if (bApply && arrIndex.Count > 0)
             {
-                // Indices are removed from highest to lowest so earlier removals do not shift the
-                // positions still waiting to be removed. For example, removing {1, 3} as 3 then 1
-                // leaves the right items gone.
+                // Indices are removed once each, from highest to lowest, so earlier removals do not
+                // shift the positions still waiting to be removed. For example, removing {1, 3} as 3
+                // then 1 leaves the right items gone.
+                arrIndex = arrIndex.Distinct().ToList();
                 arrIndex.Sort();
                 arrIndex.Reverse();
                 foreach (int index in arrIndex)
