@@ -259,6 +259,7 @@ namespace DRAVEVIO.Robotics.Tests
                 foreach (CAMTool tool in tools)
                 {
                     Assert.True(tool.PartModel.Transform.GlobalMatrix.AlmostEquals(tool.ToolData.Frame.GlobalMatrix));
+                    Assert.Equal(tool.MaxContactHValue, loaded.FindTemplate(tool.Name + "_1").MCH);
                     CAMTool back = CAMTool.Create(loaded.FindTemplate(tool.Name + "_1"));
                     Assert.IsType(tool.GetType(), back);
                     Assert.Same(tool.ToolData, back.ToolData);

@@ -102,8 +102,8 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             set { ch = value; }
         }
         /// <summary>
-        /// Create never sets this field, so a template built from a tool keeps 0 here. It gets a
-        /// value only through the setter or through Copy.
+        /// Create takes the tool's MaxContactHValue here; otherwise it gets a value only through
+        /// the setter or through Copy.
         /// </summary>
         double mch;
         ///<summary>Max stickout</summary>
@@ -167,6 +167,7 @@ namespace DRAVEVIO.Robotics.MachiningApplication
             template.TD = tool.TipDiameter;
             // CH takes the tool's ContactHValue.
             template.CH = tool.ContactHValue;
+            template.MCH = tool.MaxContactHValue;
             
             return template;
         }
