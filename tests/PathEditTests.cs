@@ -306,6 +306,21 @@ namespace DRAVEVIO.Robotics.Tests
             assertMoved(false);
             Assert.True(Project.UndoContext.Redo());
             assertMoved(true);
+
+            // In the parent (work object) frame two differently turned targets move the same way.
+            int turned = Enumerable.Range(0, Targets.Count).First(i => !Targets[i].MatInActiveWobj.GetAxisVector(Axis.X).AlmostEquals(Targets[6].MatInActiveWobj.GetAxisVector(Axis.X)));
+            List<Matrix4> before = Targets.Select(t => t.MatInActiveWobj).ToList();
+            SelectRows(6, turned);
+            Menu(Process.App.Resources.MenuSetPosition);
+            ReferenceComboBox reference = All(tool).OfType<ReferenceComboBox>().Single();
+            reference.SelectedItem = reference.Items.OfType<ParentRefCoordSys>().Single();
+            position.Value = position.Value + new Vector3(0, 0.010, 0);
+            Click(tool, "Apply");
+            foreach (int i in new[] { 6, turned })
+            {
+                AssertClose(before[i].Translation + new Vector3(0, 10, 0), Targets[i].MatInActiveWobj.Translation);
+                Assert.True(before[i].GetAxisVector(Axis.X).AlmostEquals(Targets[i].MatInActiveWobj.GetAxisVector(Axis.X)));
+            }
         }
 
         [Fact]

@@ -212,9 +212,9 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
             Matrix4 refInv = refCoordSys.Inverse();
             Matrix4 refMat0 = refInv * mat0;
             Matrix4 refMat1 = refInv * mat1;
-            // Delta expressed in the reference frame: refMat0 * delta == refMat1. Example: with
-            // refCoordSys at identity, delta reduces to mat0.Inverse() * mat1.
-            Matrix4 delta = refMat0.Inverse() * refMat1;
+            // Delta expressed in the reference frame: delta * refMat0 == refMat1. Example: with
+            // refCoordSys at identity, delta reduces to mat1 * mat0.Inverse().
+            Matrix4 delta = refMat1 * refMat0.Inverse();
 
             List<Matrix4> retLst = new List<Matrix4>();
             //delta tempMat by the transform of refCoordSys
@@ -223,7 +223,7 @@ namespace DRAVEVIO.Robotics.Process.PathEdit
                 //1. convert to the ref coordinate
                 //2. transform by the delta
                 //3. convert back to the current coodinate
-                retLst.Add(refCoordSys * (refInv * mat * delta));
+                retLst.Add(refCoordSys * (delta * (refInv * mat)));
             }
             
             return retLst;
