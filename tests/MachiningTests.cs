@@ -197,6 +197,25 @@ namespace DRAVEVIO.Robotics.Tests
         }
 
         [Fact]
+        public void AFullWristTurnThatWouldBreakALimitLeavesEveryTargetAsSolved()
+        {
+            // Joint 6 climbs past 360 degrees in steps under 100, then has to jump back; turning
+            // the path a full turn down would put the second target past -400 degrees.
+            double D = System.Math.PI / 180;
+            List<TargetInfo> targets = new[] { 30.0, -50, 20, 100, 175, 272, 350, 370, 450 }.Select(j6 =>
+            {
+                Matrix4 pose = new Matrix4(new Vector3(900, 200, 600), new Vector3(System.Math.PI, 0, (192.5 - j6) * D));
+                return new TargetInfo { Type = e_MotionType.Linear, MatInActiveWobj = pose, MatInWobj0 = pose };
+            }).ToList();
+            TargetConfiguration configuration = new TargetConfiguration();
+            configuration.PrepareRobotPath(ref targets);
+            configuration.PrepareCalculation(Settings(_task.DataDeclarations.OfType<RsToolData>().Single(t => t.Name == "tool0")));
+
+            Assert.Equal(1, configuration.CalculatePath(configuration.Path).LargeJointChange);
+            Assert.Equal(new[] { 30.0, -50 }, configuration.Path.Take(2).Select(n => System.Math.Round(n.Target1.Joints[5] / D, 1)));
+        }
+
+        [Fact]
         public void TrackAndPositionerConvertersPlaceTargetsWithTheirInterpolaters()
         {
             PathConvertSettings settings = Settings(_task.ActiveTool);

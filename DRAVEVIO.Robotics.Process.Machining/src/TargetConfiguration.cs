@@ -418,8 +418,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
         /// <summary>
         /// Tries to move a wrist joint near its limit by one full turn for all candidates. If any
-        /// candidate would then break a limit, it returns false at once, and shifts already applied
-        /// to earlier candidates stay in place. On success, the path is solved again from the first
+        /// candidate would then break a limit, it returns false at once, and every candidate gets
+        /// back the joints it had before. On success, the path is solved again from the first
         /// candidate's joints.
         /// </summary>
         private bool checkOverturn(ref ConfigurationResult result, double[] minLimits, double[] maxLimits, ref List<RobotTarget> candidates, RobotTarget target1, RobotTarget target2)
@@ -436,6 +436,7 @@ namespace DRAVEVIO.Robotics.Process.Machining
 
             RobotTarget candidate;
             double[] jointValues;
+            List<float[]> keptJoints = candidates.Select(c => (float[])c.Joints.Clone()).ToList();
 
             // The 0.9 factor means a joint within 90% of its limit counts as near. Example: max
             // 3.49 rad gives 3.141 rad.
@@ -451,11 +452,12 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         // target unless it was cloned.
                         candidate.Joints[index] -= (float)System.Math.PI * 2;
                         List<int> jointMaxNums = new List<int>(), jointMinNums = new List<int>();
-                        // The limit is tested only for the first candidate that breaks it, then
-                        // that candidate's shift is undone.
+                        // At the first candidate that breaks a limit, the shifts done so far
+                        // are undone on every candidate.
                         if (this.exceedJointMax(candidate, 1, maxLimits, out jointMaxNums) || this.exceedJointMin(candidate, 1, minLimits, out jointMaxNums))
                         {
-                            candidate.Joints[index] += (float)System.Math.PI * 2;
+                            for (int k = 0; k < candidates.Count; k++)
+                                keptJoints[k].CopyTo(candidates[k].Joints, 0);
                             return overturn;
                         }
                     }
@@ -473,7 +475,8 @@ namespace DRAVEVIO.Robotics.Process.Machining
                         List<int> jointMaxNums = new List<int>(), jointMinNums = new List<int>();
                         if (this.exceedJointMax(candidate, 1, maxLimits, out jointMaxNums) || this.exceedJointMin(candidate, 1, minLimits, out jointMinNums))
                         {
-                            candidate.Joints[index] -= (float)System.Math.PI * 2;
+                            for (int k = 0; k < candidates.Count; k++)
+                                keptJoints[k].CopyTo(candidates[k].Joints, 0);
                             return overturn;
                         }
                     }
